@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Controllers.CraftResources
+{
+    public class MiningTreeMarker : MonoBehaviour
+    {
+        public MiningTreeMarker()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Controllers.World
+{
+    public class DummyPlayerHeadObject : MonoBehaviour
+    {
+        public PlayerHeadObject PlayerRealHead;
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using Models;
+using UnityEngine;
+
+namespace Controllers.World.Spawn
+{
+    public class ResourceProducersSpawnZone : SpawnZone
+    {
+        public List<SerializedResourceProducerSpawnType> SpawnList;
+        [HideInInspector]
+        public List<ResourceProducerWorldPlacer> ResourceProducerPlacers = new List<ResourceProducerWorldPlacer>();
+    
+        protected override void SpawnObjects()
+        {
+            foreach (var spawnObj in SpawnList)
+            {
+                for (int i = 0; i < spawnObj.Amount; ++i)
+                {
+                    if (UnityEngine.Random.Range(0f, 100f) <= spawnObj.Chance)
+                    {
+                        var worldItemPlacer = new ResourceProducerWorldPlacer();
+                        var pos = ZoneApi.GetRandomPointVector3();
+                        pos.y = Terrain.activeTerrain.SampleHeight(pos) + 0.6f;
+                        worldItemPlacer.Position = pos;
+                        worldItemPlacer.ProducerType = spawnObj.ResourceProducerPlacerType;
+                        ResourceProducerPlacers.Add(worldItemPlacer);
+                    }
+                }
+            }
+        }
+    
+        void Update () {
+        
+        }
+    }
+    
+    [Serializable]
+    public class SerializedResourceProducerSpawnType
+    {
+        public ResourceProducerType ResourceProducerPlacerType;
+        public int Amount;
+        public float Chance;
+    }    
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Controllers.World.Spawn
+{
+    [Serializable]
+    public class SerializedAnimalSpawnObject
+    {
+        public AnimalType SpawnableAnimal;
+        public int Amount;
+        public float Chance;
+    }
+}

@@ -1,0 +1,3 @@
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+}

@@ -1,0 +1,45 @@
+using System;
+using Controllers.LockedData;
+using ThirdParty.JSON;
+using UnityEngine;
+using WorkWithFiles;
+
+namespace Models.Items
+{
+    [Serializable]
+    public class ItemDecor : ItemGroundPlaced
+    {
+        public ItemDecor() : base()
+        {
+            CraftCategory = CraftCategory.Decor;
+        }
+        public static ItemDecor GetModel(JSONObject jsonObj)
+        {
+            ItemDecor model = new ItemDecor();
+            model.Names = MyJsonHelper.GetListStringField(jsonObj, "names");
+            model.LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", "");
+            model.Icon = MyJsonHelper.GetStringField(jsonObj, "icon", "");
+        
+            model.Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", "");
+            model.TemplatePrefab = MyJsonHelper.GetStringField(jsonObj, "template_prefab", "");    
+        
+            string localizedDescription = MyJsonHelper.GetStringField(jsonObj, "localized_description", "");
+            if (!string.IsNullOrEmpty(localizedDescription))
+            {
+                model.LocalizedDescription = localizedDescription;
+            }
+        
+            model.ShopPrice = new LockedInt();
+            model.ShopPrice.Value = MyJsonHelper.GetIntField(jsonObj, "shop_price", 0);
+            model.CraftTime = MyJsonHelper.GetFloatField(jsonObj, "craft_time", 0.0f);
+            model.CraftPointsToLearn = MyJsonHelper.GetFloatField(jsonObj, "craft_points_to_learn", 0.0f);
+            model.MaxConditionPoints = MyJsonHelper.GetFloatField(jsonObj, "max_condition_points", 0.0f);
+            model.IsStackable = MyJsonHelper.GetBoolField(jsonObj, "is_stackable", false);
+            model.MaxInSlot = MyJsonHelper.GetIntField(jsonObj, "max_in_slot", 0);
+            model.NeedWorkbench = MyJsonHelper.GetBoolField(jsonObj, "need_workbench", false);
+            model.Recipe = MyJsonHelper.GetDictStringInt(jsonObj, "recipe");
+        
+            return model;
+        }
+    }
+}

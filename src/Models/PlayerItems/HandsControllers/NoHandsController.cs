@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Models.PlayerItems.HandsControllers
+{
+    public class NoHandsController : BaseHandsController
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using Controllers;
+using Controllers.PlayerActions;
+using Controllers.World.Base;
+using DarkTonic.MasterAudio;
+using altemex;
+using Models.Items;
+using Models.MapConstructions;
+using Models.PlayerItems.HandsControllers;
+using Models.PlayerItems.ItemControllers;
+using UI.HUD;
+using UnityEngine;
+
+namespace Models.PlayerItems.ItemControllers
+{
+    public class EmptyItemController : BaseItemController
+    {
+        protected override void OnControllerInitialize()
+        {
+            base.OnControllerInitialize();
+            SelectedItem = null;
+        }
+
+        protected override void OnControllerEnable()
+        {
+            base.OnControllerEnable();
+            GameManager.LevelManager.Player.Interface.MainHud.SwitchHudMode(MainHudMode.Simple);
+        }
+
+        public override void AttackClicked()
+        {
+            base.AttackClicked();
+            HandsController.SetAnimation(HandsAnimationType.Attack);
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using Controllers;
+using Controllers.PlayerActions;
+using Controllers.World.Base;
+using DarkTonic.MasterAudio;
+using altemex;
+using Models.Items;
+using Models.MapConstructions;
+using Models.PlayerItems.HandsControllers;
+using Models.PlayerItems.ItemControllers;
+using UI.HUD;
+using UnityEngine;
+using Models.Items.SpecialItems;
+using NGUI.Scripts.Internal;
+using RAIN.Navigation.Graph;
+
+namespace Models.PlayerItems.ItemControllers
+{
+    public class MeleeItemController : BaseItemController
+    {
+        private const float MELEE_ATTACK_DISTANCE = 3f;
+
+        protected override void OnControllerEnable()
+        {
+            base.OnControllerEnable();
+            Player.Interface.MainHud.SwitchHudMode(MainHudMode.Simple);
+        }
+
+        protected override void OnItemWasSelected(ItemHolder itemHolder)
+        {
+            var item = itemHolder.Item as ItemHandy;
+            HandsController.InstantiatedWeapon =
+                GameResourcesManager.InstantiateFromReferenceScaleSaving(item.InHandPrefab,
+                    HandsController.WeaponPlacer);
+            HandsController.SetAnimation(HandsAnimationType.Idle);
+        }
+
+        public override void AttackClicked()
+        {
+            base.AttackClicked();
+
+            if (SelectedItem.Item is ItemTorch)
+            {
+                return;
+            }
+
+            HandsController.SetAnimation(HandsAnimationType.Attack);
+
+            Player.CurrentPlayerAction = new MeleeAttack();
+            Player.CurrentPlayerAction.Init();
+            ((MeleeAttack)Player.CurrentPlayerAction).OnAttackTime += OnMeleeAttack;
+        }
+
+        private void OnMeleeAttack()
+        {
+            PlayerViewController player = GameManager.LevelManager.Player;
+            if (SelectedItem != null && SelectedItem.Item.DamagePoints > 0)
+            {
+                Ray ray = player.PlayerCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
+
+                RaycastHit hit;
+                if (player.RaycastIgnorePlayer(ray, out hit, MELEE_ATTACK_DISTANCE))
+                {
+                    if (hit.collider != null)
+                    {
+                        GameObject go = hit.collider.gameObject;
+
+                        IHitable hitable = go.GetComponent<IHitable>();
+                        if (hitable == null)
+                        {
+                            HitableReference hrefer = go.GetComponent<HitableReference>();
+                            if (hrefer != null)
+                                hitable = hrefer.HitableObject.GetComponent<IHitable>();
+                        }
+
+                        if (hitable != null)
+                        {
+                            MaterialType materialType = hitable.GetMaterialType();
+
+                            PlayHitSound(materialType);
+
+                            hitable.Hit(SelectedItem.Item, 1);
+
+                            if(hitable != null)
+                            { 
+                                var dmgVal = hitable as IDamageable;
+                                if (dmgVal != null && dmgVal.NeedShowDamage())
+                                { 
+                                    string text = dmgVal.GetHp() + "/" + dmgVal.GetMaxHp();
+                                    player.Interface.MainHud.ShowLogText(text);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            PlayHitSound(MaterialType.None);
+                        }
+                    }
+                }
+                else
+                {
+                    PlayHitSound(MaterialType.None);
+                }
+            }
+        }
+
+        private void PlayHitSound(MaterialType matType)
+        {
+            var equipedHandyItem = SelectedItem.Item as ItemTool;
+            if(equipedHandyItem != null)
+            { 
+                if (matType == MaterialType.Wood)
+                    GameManager.SoundManager.PlayGameFx(equipedHandyItem.AttackWoodSound);
+
+                if (matType == MaterialType.Stone)
+                    GameManager.SoundManager.PlayGameFx(equipedHandyItem.AttackStoneSound);
+
+                if (matType == MaterialType.Meat)
+                    GameManager.SoundManager.PlayGameFx(equipedHandyItem.AttackBodySound);
+
+                if (matType == MaterialType.None)
+                    GameManager.SoundManager.PlayGameFx(equipedHandyItem.AttackAirSound);
+            }
+        }
+
+        public override void ManualUpdate(float deltaTime)
+        {
+            base.ManualUpdate(deltaTime);
+        }
+    }
+}

@@ -1,0 +1,162 @@
+using System.Collections;
+using Controllers.World.Underwater;
+using FactoryManager;
+using UI.HUD;
+using UnityEngine;
+
+namespace Models.PlayerItems.ItemControllers
+{
+    public class RaftFishingRodController : BaseItemController
+    {
+        private Transform _fishingRodEnd;
+        private LineRenderer _rope;
+        private float _refreshTimer;
+        private float _timeToFishBite;
+        private float _fishOnTheHookTime;
+        private HandsControllers.RaftNoHands _raftHands;
+
+        public Vector3 PrevInWaterPos { get; set; }
+
+        protected override void OnControllerEnable()
+        {
+            base.OnControllerEnable();
+            GameManager.LevelManager.Player.Interface.MainHud.SwitchHudMode(MainHudMode.Simple);
+            _raftHands = HandsController as HandsControllers.RaftNoHands;
+            if (_rope == null)
+            {
+                _fishingRodEnd = _raftHands.WeaponEndPoint.transform;
+                PrevInWaterPos = Vector3.zero;
+                PrepareLine();
+            }
+            _rope.enabled = true;
+        }
+
+        protected override void OnItemWasSelected(Controllers.World.Base.ItemHolder itemHolder)
+        {
+            HandsController.SetAnimation(HandsAnimationType.Idle);
+        }
+
+        public override void AttackClicked()
+        {
+            base.AttackClicked();
+            _raftHands.WeaponAnimation.Play("pull");
+            Controllers.World.Spawn.FishSpawnController fishSpawnController = GameManager.LevelManager.FishSpawnController;
+            if (fishSpawnController.NearFish != null
+                && _fishOnTheHookTime > 0)
+            {
+                _fishOnTheHookTime = -1;
+                StartCoroutine(ReleaseFish(fishSpawnController.NearFish));
+                fishSpawnController.NearFish.IsDead = true;
+                fishSpawnController.NearFish = null;
+            }
+        }
+
+        private IEnumerator ReleaseFish(FishController fish)
+        {
+            var fishSpawnController = GameManager.LevelManager.FishSpawnController;
+            var fishTrans = fishSpawnController.NearFish.transform;
+            fishTrans.parent = _fishingRodEnd;
+            fishTrans.localEulerAngles = new Vector3(-90f, 0f, 0);
+            float timer = 1;
+            while (timer > 0)
+            {
+                fishTrans.position = PrevInWaterPos;
+                timer -= Time.deltaTime;
+                yield return new WaitForEndOfFrame();
+            }
+            fish.IsDead = true;
+            fish.NeedToBeFree = true;
+            fishTrans.parent = null;
+            fishTrans.position = Vector3.zero;
+            fishTrans.localEulerAngles = new Vector3(0, 0, 0);
+
+            GameManager.LevelManager.Player.Inventory.Add(ItemHolderFactory.GetItem("raw_fish"));
+        }
+
+        #region Ineractions with fish
+
+
+        private void PrepareLine()
+        {
+            var obj = new GameObject();
+            obj.transform.position = Vector3.zero;
+            obj.AddComponent<LineRenderer>();
+            _rope = obj.GetComponent<LineRenderer>();
+            _rope.material = new Material(Shader.Find("Particles/Additive"));
+            var _color = new Color(0.3f, 0.3f, 0.3f, 0.5f);
+            _rope.SetColors(_color, _color);
+            _rope.SetWidth(0.025f, 0.025f);
+        }
+
+        #endregion
+
+        private void LateUpdate()
+        {
+            if (_rope != null
+                && _rope.enabled)
+            {
+                if (PrevInWaterPos == Vector3.zero)
+                {
+                    PrevInWaterPos = _fishingRodEnd.position + Vector3.down * 3;
+                }
+                _rope.SetPosition(0, _fishingRodEnd.position);
+                _rope.SetPosition(1, PrevInWaterPos);
+
+                PrevInWaterPos = _fishingRodEnd.position + Vector3.down * 3;
+                if (_refreshTimer <= 0)
+                {
+                    Ray ray = new Ray(_fishingRodEnd.position, Vector3.down);
+                    RaycastHit hit;
+
+                    if (Physics.Raycast(ray, out hit, 3f))
+                    {
+                        if (hit.collider.GetComponent<Controllers.World.WaterVolumeController>() != null
+                            && !Player.IsUnderWater)
+                        {
+                            PrevInWaterPos = hit.point;
+                            _timeToFishBite -= Time.deltaTime;
+                            if (_timeToFishBite < 0)
+                            {
+                                _fishOnTheHookTime = 2f;
+                                _timeToFishBite = Random.Range(5f, 10f);
+                                _raftHands.WeaponAnimation.Play("fish_hooked");
+                            }
+                            if (_fishOnTheHookTime > 0)
+                            {
+                                _fishOnTheHookTime -= Time.deltaTime;
+
+                            }
+                        }
+                        else
+                        {
+                            _refreshTimer = 2;
+                        }
+                    }
+                    else
+                    {
+                        _refreshTimer = 2;
+                    }
+                }
+                else
+                {
+                    _refreshTimer -= Time.deltaTime;
+                }
+            }
+        }
+
+        protected override void OnControllerDisable()
+        {
+            base.OnControllerDisable();
+            _rope.enabled = false;
+        }
+
+        private void OnDestroy()
+        {
+            if (_rope != null)
+            {
+                Destroy(_rope.gameObject);
+            }
+        }
+
+    }
+}

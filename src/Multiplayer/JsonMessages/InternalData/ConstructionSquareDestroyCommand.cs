@@ -1,0 +1,8 @@
+namespace Multiplayer.JsonMessages.InternalData
+{
+    public class ConstructionSquareDestroyCommand
+    {
+        public int PosX;
+        public int PosZ;
+    }
+}

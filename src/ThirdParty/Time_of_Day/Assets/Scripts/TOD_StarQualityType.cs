@@ -1,0 +1,12 @@
+/*
+ * Star quality levels, ordered from low to high.
+ */
+namespace ThirdParty.Time_of_Day.Assets.Scripts
+{
+	public enum TOD_StarQualityType
+	{
+		Low,
+		Medium,
+		High
+	}
+}

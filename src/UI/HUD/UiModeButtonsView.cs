@@ -1,0 +1,64 @@
+using Controllers;
+using Models.PlayerItems.ItemControllers;
+using NGUI.Scripts.Internal;
+using UI.HUD.raft;
+using UI.Menu;
+using UnityEngine;
+
+namespace UI.HUD
+{
+    public class UiModeButtonsView : UiBaseWidget
+    {
+        public GameObject InteractivePanelButton;
+        public GameObject ItemsShopButton;
+
+        private Models.PlayerViewController _player;
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+
+            _player = GameManager.LevelManager.Player;
+            UIEventListener.Get(InteractivePanelButton).onClick += OnInteractiveClick;
+            UIEventListener.Get(ItemsShopButton).onClick += OnItemsShopClick;
+        }
+
+        private void OnItemsShopClick(GameObject go)
+        {
+            if (IsHook())
+            {
+                return;
+            }
+
+            var ob = GameResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, "IngameShopPanel").GetComponent<UIView>();
+            ob.Init(GameManager);
+
+            ((UiNewShopView) ob).SetMoneyMode(false);
+        }
+
+        private void OnInteractiveClick(GameObject go)
+        {
+            if (IsHook())
+            {
+                return;
+            }
+
+            var panel = GameManager.DisplayManager.ShowView(@"InteractiveHUDPanel") as InteractiveHudPanel;
+            panel.AsShop = false;
+            panel.Init(GameManager);
+        }
+
+        private bool IsHook()
+        {
+            var hookController =
+                    GameManager.LevelManager.Player.PlayerEquipmentController.GetCurrentItemController() as
+                        RaftHookController;
+            if (hookController != null && hookController.HookState != RaftHookController.HookStateEnum.Empty)
+            {
+                return true;
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using NGUI.Scripts.UI;
+using UnityEngine;
+
+namespace UI.HUD
+{
+    public class UiScreenCenterView : UiBaseWidget
+    {
+        public InfoLogTextController InfoLog;
+        public UISprite Crosshair;
+        public UILabel CentralInfoLabel;
+    }
+}

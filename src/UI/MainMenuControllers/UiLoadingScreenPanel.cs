@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace UI.MainMenuControllers
+{
+    public class UiLoadingScreenPanel : UiMenuPanel
+    {
+    }
+}
