@@ -1,5 +1,4 @@
 using Models;
-using Models.FactoryManager;
 using Models.Items;
 using Models.MapConstructions;
 using System.Collections.Generic;
@@ -71,7 +70,7 @@ namespace Controllers
         {
             foreach (var saveModel in constructionObjects)
             {
-                var item = ItemBasePool.GetItem(saveModel.BaseItemName) as ItemConstruction;
+                var item = FactoryManager.ItemBasePool.GetItem(saveModel.BaseItemName) as ItemConstruction;
                 var position = new Vector3(saveModel.Position[0], saveModel.Position[1], saveModel.Position[2]);
                 var rotation = new Vector3(saveModel.Rotation[0], saveModel.Rotation[1], saveModel.Rotation[2]);
 

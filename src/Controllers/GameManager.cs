@@ -301,7 +301,7 @@ namespace Controllers
 
 		public void LoadMainMenu()
 		{
-			if (CurrentGameState == GameState.None)
+			if (CurrentGameState == GameState.CoreScene)
 			{
 				StartCoroutine(LoadMainSceneCoroutine());
 			}
@@ -341,7 +341,7 @@ namespace Controllers
 				backgroundCameraSelector.Initialize();
 
 				// Это не меню, первый вход
-				if (CurrentGameState == GameState.None)
+				if (CurrentGameState == GameState.CoreScene)
 				{
 					DataManager.ApplyMainSettings();
 				}

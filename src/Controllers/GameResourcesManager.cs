@@ -4,7 +4,6 @@ namespace Controllers
 
     using ThirdParty.JSON;
 
-    using UI.GUI_IAP_Shop;
 
     using UnityEngine;
 

@@ -8,11 +8,9 @@
  * objects are parented to the root it creates.
  */
 using Models;
-using Models.FactoryManager;
 using Models.Interactive;
 using Models.Items;
 using Models.MultiplayerWorld;
-using Models.ObjectHolder;
 using Models.SaveModels;
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,7 +64,7 @@ namespace Controllers
         {
             foreach (GroundItemSaveModel model in items)
             {
-                ItemGroundPlaced itemGrounPlaced = ItemHolderFactory.GetItem(model.BaseItemName).Item as ItemGroundPlaced;
+                ItemGroundPlaced itemGrounPlaced = FactoryManager.ItemHolderFactory.GetItem(model.BaseItemName, 1).Item as ItemGroundPlaced;
 
                 if (!string.IsNullOrEmpty(itemGrounPlaced.TemplatePrefab))
                 {

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using Controllers.World;
 using Extensions;
 using Models;
-using Models.FactoryManager;
 using Models.GameSettings;
 using Models.SaveModels;
 using Network;
@@ -148,7 +147,7 @@ namespace Controllers
             var player = _gameManager.LevelManager.Player;
             player.StartGameTime = DateTime.Now;
             player.TotalSecondsPlayed = 0;
-            player.Inventory.Add(ItemHolderFactory.GetItem("hook", 1));
+            player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("hook", 1));
             player.PlayerStatsManager.LoadDefaultSkillsData();
             player.LastAirDropDay = 0;
         }
@@ -265,7 +264,7 @@ namespace Controllers
             {
                 foreach (var item in test.ItemsToAdd)
                 {
-                    _gameManager.LevelManager.Player.Inventory.Add(ItemHolderFactory.GetItem(item.Key, item.Value));
+                    _gameManager.LevelManager.Player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem(item.Key, item.Value));
                 }
             }
         }

@@ -1,7 +1,5 @@
 using Controllers;
 using Controllers.World;
-using Stores;
-using TigerForge;
 using UnityEngine;
 using WorkWithFiles;
 using RestSharp;

@@ -1,6 +1,4 @@
 using Controllers;
-using Controllers.ServerCommunication;
-using Managers;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
@@ -42,7 +40,7 @@ namespace Models
             MaxSlots = 8;
             InitialItems = new System.Collections.Generic.Dictionary<string, int>();
 
-            if (LootBoxType == LootType.Raft)
+            if (LootBoxType == LootType.Simple)
             {
                 InitialItems["water_bottle"] = UnityEngine.Random.Range(1, 2);
                 InitialItems["canned_food_fish"] = UnityEngine.Random.Range(1, 2);

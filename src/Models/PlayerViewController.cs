@@ -7,7 +7,7 @@ using Controllers.World;
 using Controllers.World.Base;
 using Models.Interactive;
 using UnityEngine;
-using Controllers.Characters.Behaviours.BasicLifeFormBehavior;
+using static Controllers.Characters.Behaviours.BasicLifeFormBehavior;
 using Controllers.CraftResources;
 using Controllers.Effects;
 using Controllers.PlayerActions;
@@ -16,7 +16,6 @@ using Models.PlayerItems;
 using Models.SaveModels;
 using NGUI.Scripts.Internal;
 using UI;
-using Utils;
 using BaseInteractiveReference = Controllers.BaseInteractiveReference;
 using Character = Models.Character;
 

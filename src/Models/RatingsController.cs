@@ -222,7 +222,7 @@ namespace Models
 			{
 				return;
 			}
-            GooglePlayGames.ISocialPlatform.PlayGamesPlatform platform = (GooglePlayGames.ISocialPlatform.PlayGamesPlatform)Social.Active;
+            GooglePlayGames.PlayGamesPlatform platform = (GooglePlayGames.PlayGamesPlatform)Social.Active;
 			
 			platform.ShowLeaderboardUI();
 		}
@@ -241,7 +241,7 @@ namespace Models
 				return;
 			}
 
-			GooglePlayGames.ISocialPlatform.PlayGamesPlatform.Instance.ReportScore(score, ratingId, (bool success) => {});
+			GooglePlayGames.PlayGamesPlatform.Instance.ReportScore(score, ratingId, (bool success) => {});
 		}
 	}
 }

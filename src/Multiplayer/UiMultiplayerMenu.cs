@@ -1,6 +1,5 @@
 using UI.MainMenuControllers;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Multiplayer
 {

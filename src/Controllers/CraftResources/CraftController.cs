@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Models;
 using Models.CraftModels;
-using Models.FactoryManager;
 using Models.Items;
 using Models.Interactive;
 using UI.MainMenuControllers;
@@ -74,7 +73,7 @@ namespace Controllers.CraftResources
             {
                 foreach (var kvp in CurrentCraft.Item.Recipe)
                 {
-                    _player.Inventory.Add(ItemHolderFactory.GetItem(kvp.Key, kvp.Value * CurrentCraft.ItemAmount));
+                    _player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem(kvp.Key, kvp.Value * CurrentCraft.ItemAmount));
                 }
                 CurrentCraft = null;
             }
@@ -130,7 +129,7 @@ namespace Controllers.CraftResources
         {
             foreach (var kvp in CurrentCraft.Item.Recipe)
             {
-                _player.Inventory.RemoveAmountResource(ItemBasePool.GetItem(kvp.Key), kvp.Value * CurrentCraft.ItemAmount);
+                _player.Inventory.RemoveAmountResource(FactoryManager.ItemBasePool.GetItem(kvp.Key), kvp.Value * CurrentCraft.ItemAmount);
             }
             _player.Inventory.NeedsRefresh = true;
             _player.Interface.QuickslotsPanel.Refresh();

@@ -1,4 +1,3 @@
-using Models.FactoryManager;
 using Models.Items;
 using UnityEngine;
 using UnityEngine.AI;
@@ -119,15 +118,15 @@ namespace Controllers.CraftResources
             base.UseOnFinished();
             if (_currentItem.Names.Contains("shark_raw_meat"))
             {
-                Player.Inventory.Add(ItemHolderFactory.GetItem("shark_grilled_meat", 1));
+                Player.Inventory.Add(Models.FactoryManager.ItemHolderFactory.GetItem("shark_grilled_meat", 1));
             }
             if (_currentItem.Names.Contains("raw_fish"))
             {
-                Player.Inventory.Add(ItemHolderFactory.GetItem("grilled_fish", 1));
+                Player.Inventory.Add(Models.FactoryManager.ItemHolderFactory.GetItem("grilled_fish", 1));
             }
             if (_currentItem.Names.Contains("raw_potato"))
             {
-                Player.Inventory.Add(ItemHolderFactory.GetItem("grilled_potato", 1));
+                Player.Inventory.Add(Models.FactoryManager.ItemHolderFactory.GetItem("grilled_potato", 1));
             }
 
             GrilledFishObject.SetActive(false);
@@ -137,7 +136,7 @@ namespace Controllers.CraftResources
 
         private void SetItemToProcess(string itemName)
         {
-            _currentItem = ItemBasePool.GetItem(itemName);
+            _currentItem = Models.FactoryManager.ItemBasePool.GetItem(itemName);
             RawFishObject.SetActive(false);
             GrilledFishObject.SetActive(false);
             PotatoObject.SetActive(false);

@@ -62,7 +62,7 @@ namespace Controllers.CraftResources
                 _player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("metal_scrap", 1));
             }
             
-            if (swimItem.ItemType == SwimmingItemType.Kelp)
+            if (swimItem.ItemType == SwimmingItemType.Seaweed)
             {
                 _player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("seaweed", 1));
             }

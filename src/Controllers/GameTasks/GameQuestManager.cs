@@ -4,7 +4,6 @@ namespace Controllers.GameTasks
 
     using ThirdParty.JSON;
 
-    using UI.Helpers;
 
     using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Data.DB;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using ThirdParty.JSON;

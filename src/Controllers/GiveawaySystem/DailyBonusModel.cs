@@ -1,5 +1,4 @@
 using System;
-using Data.DB;
 using ThirdParty.JSON;
 using UnityEngine;
 using WorkWithFiles;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Controllers.GameReferences;
 using Controllers.MainManagers;
-using Data.DB;
 using ThirdParty.JSON;
 using UnityEngine;
 using WorkWithFiles;

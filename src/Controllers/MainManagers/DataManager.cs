@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Models;
-using Models.FactoryManager;
 using Models.GameSettings;
 using Multiplayer;
 using UnityEngine;

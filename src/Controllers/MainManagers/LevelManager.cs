@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using Controllers.CraftResources;
-using Controllers.Environment;
 using Controllers.MainManagers.EventManager;
 using Controllers.Multiplayer;
-using Controllers.UI.Hints;
 using Controllers.World.Farming;
 using Models;
-using Models.Climat;
 using Models.Items;
 using Models.MapConstructions;
 using Models.MultiplayerWorld;
@@ -14,9 +11,7 @@ using Models.SaveModels;
 using UnityEngine;
 using Controllers.World;
 using Controllers.World.Spawn;
-using Controllers.MessageController;
 using Controllers.Loot;
-using Controllers.Rating;
 
 namespace Controllers.MainManagers
 {

@@ -34,7 +34,7 @@ namespace Controllers.MainManagers
 
     static ServerTimeManager()
     {
-      Client = new RestClient("http://www.google.com/");
+      Client = new RestClient(Network.ParseRestApi.ServerUrl + "/time");
       Client.Timeout = 5000;
     }
 

@@ -7,16 +7,13 @@
  * animal, tracked in _spawnedAnimals. Deactivation destroys those animals, and reactivation
  * creates fresh ones at the same positions.
  */
-using Controllers.Quests.Objectives;
 using UnityEngine;
 using System.Collections.Generic;
 using Controllers.Characters;
-using Controllers.State.Animal;
 using Controllers.World.Spawn;
 using Controllers.ZoneSystem.ZoneApi;
 using Models;
 using Models.Items.SpecialItems;
-using Models.Level;
 
 namespace Controllers.World
 {

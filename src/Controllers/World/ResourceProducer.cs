@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Controllers.World.Base;
 using Models;
-using Models.Achievements;
 using Models.Base;
 using Models.Items;
 using Models.PlayerItems.ItemControllers;

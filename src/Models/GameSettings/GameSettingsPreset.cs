@@ -1,7 +1,6 @@
 using Controllers;
 using NGUI.Scripts.Internal;
 using ThirdParty.JSON;
-using UI.Core;
 using UnityEngine;
 using WorkWithFiles;
 using Debug = UnityEngine.Debug;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NGUI.Scripts.Internal;
 using ThirdParty.JSON;
-using UI.Core;
 using UnityEngine;
 using WorkWithFiles;
 using Debug = UnityEngine.Debug;

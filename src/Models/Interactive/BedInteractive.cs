@@ -1,7 +1,6 @@
 using Controllers;
 using Controllers.World;
 using Controllers.World.Base;
-using Models.World.Base;
 using UnityEngine;
 
 using UI;

@@ -5,7 +5,6 @@ using Controllers;
 using Controllers.World;
 using Controllers.World.Base;
 using Models.Items;
-using Models.World.Base;
 using UnityEngine;
 
 using UI;

@@ -3,7 +3,6 @@ using Controllers;
 using Controllers.LockedData;
 using ThirdParty.JSON;
 using UnityEngine;
-using UnityEngine.UI;
 using WorkWithFiles;
 
 namespace Models.Items

@@ -1,6 +1,5 @@
 using System;
 using Controllers.LockedData;
-using ControllersNet;
 using ThirdParty.JSON;
 using UnityEngine;
 using WorkWithFiles;

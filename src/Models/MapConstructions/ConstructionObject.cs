@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Controllers.World.Base;
-using Devdog.General;
 using Models.Items;
 using UnityEngine;
 using Random = UnityEngine.Random;

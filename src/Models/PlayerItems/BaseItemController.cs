@@ -1,15 +1,12 @@
 using Controllers;
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using DarkTonic.MasterAudio;
-using altemex;
 using Models.Items;
 using Models.PlayerItems.HandsControllers;
 using Models.PlayerItems.ItemControllers;
 using UI.HUD;
 using UnityEngine;
 using NGUI.Scripts.Internal;
-using RAIN.Navigation.Graph;
 
 namespace Models.PlayerItems
 {

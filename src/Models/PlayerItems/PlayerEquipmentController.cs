@@ -1,11 +1,9 @@
 using System;
 using Controllers;
 using Controllers.World.Base;
-using FactoryManager;
 using Models.Items;
 using Models.PlayerItems.ItemControllers;
 using Models.Items.SpecialItems;
-using Enums;
 using UnityEngine;
 
 namespace Models.PlayerItems
@@ -140,7 +138,7 @@ namespace Models.PlayerItems
                 {
                     foreach (var kvp in consumable.LeaveAfterUse)
                     {
-                        _player.Inventory.Add(ItemHolderFactory.GetItem(kvp.Key, kvp.Value));
+                        _player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem(kvp.Key, kvp.Value));
                     }
                 }
 
@@ -162,7 +160,7 @@ namespace Models.PlayerItems
                 {
                     foreach (var kvp in consumable.LeaveAfterUse)
                     {
-                        ItemHolder newItem = ItemHolderFactory.GetItem(kvp.Key, kvp.Value);
+                        ItemHolder newItem = FactoryManager.ItemHolderFactory.GetItem(kvp.Key, kvp.Value);
                         if (!_player.Inventory.TryAddToQuickSlots(newItem))
                         {
                             _player.Inventory.Add(newItem);

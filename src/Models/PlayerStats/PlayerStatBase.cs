@@ -1,6 +1,5 @@
 using UnityEngine;
 using Models.PlayerStats;
-using Enums;
 
 namespace Models.PlayerStats {
     public class PlayerStatBase

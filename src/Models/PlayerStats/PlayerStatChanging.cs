@@ -1,5 +1,4 @@
 using UnityEngine;
-using Enums;
 
 namespace Models.PlayerStats
 {

@@ -5,6 +5,7 @@ using Models.Items;
 using Models.SaveModels;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.Internal;
+using UI.HUD.raft;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -12,7 +13,7 @@ namespace UI.Craft
 {
 	public class CraftPanel : MonoBehaviour
 	{
-		public CraftDescriptionView CraftDescriptionView;
+		public ItemInfoPanel CraftDescriptionView;
 		public UIScrollView ScrollView;
 		public UIGrid Grid;
 		public GameObject CraftCategoryButtonsRoot;
@@ -51,7 +52,7 @@ namespace UI.Craft
 			}
 			SelectCategory(_buttonsList[0].gameObject);
 
-			CraftDescriptionView.Initialize(_gameManager);
+			CraftDescriptionView.Init(_gameManager, false);
 		}
 
 
@@ -140,7 +141,7 @@ namespace UI.Craft
 				if (slotController.Key == item)
 				{
 					slotController.Value.Selected(true);
-					CraftDescriptionView.SetItem(item);
+					CraftDescriptionView.ShowPanel(item);
 				}
 				else
 				{

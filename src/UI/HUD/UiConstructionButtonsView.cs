@@ -1,6 +1,5 @@
 using Controllers;
 using NGUI.Scripts.Internal;
-using UI.Menu.Util;
 using UnityEngine;
 
 namespace UI.HUD

@@ -1,6 +1,7 @@
 using Controllers;
 using Models.PlayerItems.ItemControllers;
 using NGUI.Scripts.Internal;
+using NGUI.Scripts.UI;
 using UI.HUD.raft;
 using UI.Menu;
 using UnityEngine;
@@ -53,7 +54,7 @@ namespace UI.HUD
             var hookController =
                     GameManager.LevelManager.Player.PlayerEquipmentController.GetCurrentItemController() as
                         RaftHookController;
-            if (hookController != null && hookController.HookState != RaftHookController.HookStateEnum.Empty)
+            if (hookController != null && hookController.HookState != HookState.InHand)
             {
                 return true;
             }

@@ -3,7 +3,6 @@ using Controllers.World.Base;
 using Models;
 using Models.Items;
 using UI.HUD;
-using UI.HUD.ItemContextPanel;
 using UnityEngine;
 
 namespace UI.InventoryControllers

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Controllers;
 using Controllers.World.Base;
 using Models;
-using Models.Farming;
 using Models.Items;
 using NGUI.Scripts;
 using NGUI.Scripts.Internal;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Controllers;
-using Controllers.Networking.ObjectsData;
 using Controllers.World.Base;
-using Models.FactoryManager;
 using Models.Items;
 using NGUI.Scripts.UI;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Controllers;
 using Controllers.World.Base;
-using Models.FactoryManager;
 using Models.Interactive;
 using Models.Items;
 using NGUI.Scripts.Interaction;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Controllers;
 using Controllers.World.Base;
-using Models.FactoryManager;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
@@ -99,7 +98,7 @@ namespace UI.InventoryControllers
                     {
                         if (_destSlot.ItemHolder == null)
                         {
-                            _destSlot.ItemHolder = ItemHolderFactory.GetItem(_sourceSlot.ItemHolder.Item.Names[0], moveAmount);
+                            _destSlot.ItemHolder = Models.FactoryManager.ItemHolderFactory.GetItem(_sourceSlot.ItemHolder.Item.Names[0], moveAmount);
                             _sourceSlot.ItemHolder.Amount -= moveAmount;
                         }
                         else if (
@@ -109,7 +108,7 @@ namespace UI.InventoryControllers
                             _destSlot.ItemHolder.Amount += moveAmount;
                             _sourceSlot.ItemHolder.Amount -= moveAmount;
                         }
-                        else if (_destSlot.Inventory.Add(ItemHolderFactory.GetItem(_sourceSlot.ItemHolder.Item.Names[0], moveAmount)))
+                        else if (_destSlot.Inventory.Add(Models.FactoryManager.ItemHolderFactory.GetItem(_sourceSlot.ItemHolder.Item.Names[0], moveAmount)))
                         {
                             _sourceSlot.ItemHolder.Amount -= moveAmount;
                         }

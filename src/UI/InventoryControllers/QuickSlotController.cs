@@ -1,6 +1,5 @@
 using Controllers;
 using Controllers.World.Base;
-using Models.Effects;
 using Models.Items;
 using NGUI.Scripts.Internal;
 using UnityEngine;

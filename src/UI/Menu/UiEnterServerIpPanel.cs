@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Controllers;
-using Controllers.MultiplayerControllers;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;

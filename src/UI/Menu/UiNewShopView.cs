@@ -94,7 +94,7 @@ namespace UI.Menu
         {
             int ind = 0;
 
-            foreach (var package in ModelsManager.ModelsData.ShopItems)
+            foreach (var package in Controllers.ModelsManager.ModelsData.ShopItems)
             {
                 var slot = GameResourcesManager.AddChildFromReference(PacksGrid.gameObject, "ShopItemPackageSlot");
                 slot.name = "slot_" + ind;

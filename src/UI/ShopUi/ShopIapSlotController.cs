@@ -2,7 +2,6 @@ using NGUI.Scripts.Interaction;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using Models;
-using Models.Items.Rewards;
 using UnityEngine;
 using Controllers;
 using Controllers.Shop;

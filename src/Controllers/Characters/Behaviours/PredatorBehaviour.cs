@@ -110,7 +110,7 @@ namespace Controllers.Characters.Behaviours
         {            
             var deltaTime = Time.deltaTime;
             var direction = (StateParams.Player.CachedTransform.position - StateParams.CachedTransform.position).normalized;
-            StateParams.CachedTransform.localRotation.SetLookRotation(direction);
+            StateParams.CachedTransform.localRotation = Quaternion.LookRotation(direction);
             if (!StateParams.CharController.isGrounded)
             {
                 // Applies a simple fall at 9.8 units per second while the CharacterController is
@@ -147,7 +147,7 @@ namespace Controllers.Characters.Behaviours
 
             public override void Update()
             {
-                if (_behavior.ZoneState == NavZoneApiState.None)
+                if (_behavior.ZoneState == NavZoneApiState.Disabled)
                 {
                     // While the habitat zone reports None, the animal freezes in place and does no
                     // checks, including the death check.
@@ -208,7 +208,7 @@ namespace Controllers.Characters.Behaviours
 
             public override void Update()
             {
-                if (_behavior.ZoneState == NavZoneApiState.None)
+                if (_behavior.ZoneState == NavZoneApiState.Disabled)
                 {
                     return;
                 }

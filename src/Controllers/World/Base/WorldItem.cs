@@ -1,5 +1,4 @@
 using Models;
-using Models.FactoryManager;
 using UnityEngine;
 
 namespace Controllers.World.Base
@@ -29,7 +28,7 @@ namespace Controllers.World.Base
         {
             if (!string.IsNullOrEmpty(ItemType) && ItemHolder == null)
             {
-                ItemHolder = ItemHolderFactory.GetItem(ItemType, 1);
+                ItemHolder = FactoryManager.ItemHolderFactory.GetItem(ItemType, 1);
             }
         }
 

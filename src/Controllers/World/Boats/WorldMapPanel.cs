@@ -2,6 +2,7 @@ using Controllers.MainManagers;
 using Models.Items;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
+using UI;
 using UI.MainMenuControllers;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Controllers.World.Base;
 using Models;
-using Models.FactoryManager;
 using Models.Interactive;
 using Models.Items;
 using Models.MultiplayerWorld;
@@ -110,7 +109,7 @@ namespace Controllers.World.Farming
             }
             else
             {
-                var itemGarden = ItemBasePool.GetItem(gardenBedName) as ItemFarming;
+                var itemGarden = FactoryManager.ItemBasePool.GetItem(gardenBedName) as ItemFarming;
                 GameObject gardenBedObject = GameResourcesManager.LoadPrefabFromReference(itemGarden.Prefab);
                 if (gardenBedObject != null)
                 {

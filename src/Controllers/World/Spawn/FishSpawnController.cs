@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Controllers.World.Underwater;
 using Models.PlayerItems.ItemControllers;
-using Scripts;
 using UnityEngine;
 
 namespace Controllers.World.Spawn

@@ -3,7 +3,6 @@ using Models;
 using Models.Items;
 using Models.MultiplayerWorld;
 using Models.PlayerItems.ItemControllers;
-using Scripts;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,5 +1,4 @@
 using Models.PlayerItems.ItemControllers;
-using RAIN.Navigation.Graph;
 using UnityEngine;
 
 namespace Models.PlayerItems.HandsControllers

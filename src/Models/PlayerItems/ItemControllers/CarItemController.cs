@@ -1,8 +1,6 @@
 using Controllers;
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using DarkTonic.MasterAudio;
-using altemex;
 using Models.Items;
 using Models.MapConstructions;
 using Models.PlayerItems.HandsControllers;

@@ -4,8 +4,6 @@ using Controllers.CraftResources;
 using Controllers.EventBusSystem;
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using DarkTonic.MasterAudio;
-using altemex;
 using Models.Items;
 using Models.MapConstructions;
 using Models.PlayerItems.HandsControllers;
@@ -199,7 +197,7 @@ namespace Models.PlayerItems.ItemControllers
             if (cs != null)
             {
                 var craftState = Player.CraftController.CanStartCraft(cs, 1);
-                if (craftState == TryToStartCraftState.Cool)
+                if (craftState == TryToStartCraftState.Ok)
                 {
                     var ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
                     var constructionMount = RaycastWhileNotFoundConstructionPlacer(ray, RAYCAST_DISTANCE, cs.ConstructionType);

@@ -1,8 +1,6 @@
 using Controllers;
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using DarkTonic.MasterAudio;
-using altemex;
 using Models.Items;
 using Models.MapConstructions;
 using Models.PlayerItems.HandsControllers;
@@ -11,7 +9,6 @@ using UI.HUD;
 using UnityEngine;
 using Models.Items.SpecialItems;
 using NGUI.Scripts.Internal;
-using RAIN.Navigation.Graph;
 
 namespace Models.PlayerItems.ItemControllers
 {

@@ -3,8 +3,6 @@ using Controllers.CraftResources;
 using Controllers.EventBusSystem;
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using DarkTonic.MasterAudio;
-using altemex;
 using Models.Items;
 using Models.MapConstructions;
 using Models.PlayerItems.HandsControllers;

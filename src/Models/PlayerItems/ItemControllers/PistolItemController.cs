@@ -1,7 +1,5 @@
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using DarkTonic.MasterAudio;
-using altemex;
 using Models.Items;
 using Models.PlayerItems.HandsControllers;
 using Models.PlayerItems.ItemControllers;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Controllers.World.Underwater;
-using FactoryManager;
 using UI.HUD;
 using UnityEngine;
 
@@ -70,7 +69,7 @@ namespace Models.PlayerItems.ItemControllers
             fishTrans.position = Vector3.zero;
             fishTrans.localEulerAngles = new Vector3(0, 0, 0);
 
-            GameManager.LevelManager.Player.Inventory.Add(ItemHolderFactory.GetItem("raw_fish"));
+            GameManager.LevelManager.Player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("raw_fish", 1));
         }
 
         #region Ineractions with fish

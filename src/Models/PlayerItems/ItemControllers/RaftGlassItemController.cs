@@ -76,7 +76,7 @@ namespace Models.PlayerItems.ItemControllers
                         if (holder == _selectedItemHolder)
                         {
                             Player.Inventory.QuickSlots[i] =
-                                FactoryManager.ItemHolderFactory.GetItem("tincan_raw_water");
+                                FactoryManager.ItemHolderFactory.GetItem("tincan_raw_water", 1);
                             Player.Interface.QuickslotsPanel.Refresh();
                             OnItemWasSelected(Player.Inventory.QuickSlots[i]);
                             return;

@@ -2,7 +2,6 @@ using Controllers;
 using Controllers.CraftResources;
 using Controllers.PlayerActions;
 using Controllers.World.Base;
-using Controllers.World.Harvest;
 using UnityEngine;
 
 namespace Models.PlayerItems.ItemControllers

@@ -1,6 +1,5 @@
 using Controllers;
 using Controllers.CraftResources;
-using Controllers.World.Harvest;
 using UI.HUD;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UI.HUD;
 using System.Collections;
 using Controllers.World.Underwater;
-using FactoryManager;
 
 namespace Models.PlayerItems.ItemControllers
 {
@@ -67,7 +66,7 @@ namespace Models.PlayerItems.ItemControllers
             fishTrans.position = Vector3.zero;
             fishTrans.localEulerAngles = new Vector3(0, 0, 0);
 
-            GameManager.LevelManager.Player.Inventory.Add(ItemHolderFactory.GetItem("raw_fish"));
+            GameManager.LevelManager.Player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("raw_fish", 1));
         }
 
         #region Ineractions with fish

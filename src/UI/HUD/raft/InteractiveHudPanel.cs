@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.Tweening;
-using Stores;
 
 namespace UI.HUD.raft
 {

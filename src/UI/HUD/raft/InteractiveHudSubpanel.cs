@@ -5,7 +5,6 @@ using System.Diagnostics;
 using Controllers;
 using Models;
 using Models.Items;
-using Models.Items.Structures;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.UI;

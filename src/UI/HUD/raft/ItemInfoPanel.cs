@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Controllers;
+using Controllers.CraftResources;
 using Models;
 using Models.Items;
 using NGUI.Scripts.Internal;
@@ -172,7 +173,7 @@ namespace UI.HUD.raft
             else
             {
                 CraftButton.color = _gameManager.LevelManager.Player.CraftController
-                    .CanStartCraft(_currentItem, 1) == ConditionStatus.Success 
+                    .CanStartCraft(_currentItem, 1) == TryToStartCraftState.Ok 
                     ? Color.green 
                     : Color.red;
             }

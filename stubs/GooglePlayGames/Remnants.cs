@@ -1,0 +1,45 @@
+// Stand-in for the Google Play Games plug-in (Invitation, TurnBasedMatch, ResponseStatus, IEvent, EndpointDetails): the types that the plug-in's declarations kept in src/GooglePlayGames name in their signatures; nothing in the game makes or reads them.
+namespace GooglePlayGames.BasicApi
+{
+	public enum ResponseStatus
+	{
+		Success = 1,
+		SuccessWithStale = 2,
+		LicenseCheckFailed = -1,
+		InternalError = -2,
+		NotAuthorized = -3,
+		VersionUpdateRequired = -4,
+		Timeout = -5
+	}
+}
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+	public class Invitation
+	{
+		public string InvitationId { get; set; }
+	}
+
+	public class TurnBasedMatch
+	{
+		public string MatchId { get; set; }
+	}
+}
+
+namespace GooglePlayGames.BasicApi.Events
+{
+	public interface IEvent
+	{
+		string Id { get; }
+		ulong CurrentCount { get; }
+	}
+}
+
+namespace GooglePlayGames.BasicApi.Nearby
+{
+	public struct EndpointDetails
+	{
+		public string EndpointId { get; set; }
+		public string Name { get; set; }
+	}
+}

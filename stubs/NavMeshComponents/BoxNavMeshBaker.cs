@@ -1,0 +1,23 @@
+// Stand-in for the box navmesh baker (ThirdParty.NavMeshComponents.BoxNavMeshBaker): records the box and agent type of the last bake.
+using UnityEngine;
+
+namespace ThirdParty.NavMeshComponents
+{
+	public class BoxNavMeshBaker : MonoBehaviour
+	{
+		public bool Initialized;
+		public Bounds BakedBounds;
+		public int AgentTypeId;
+
+		public void Initialize()
+		{
+			Initialized = true;
+		}
+
+		public void Bake(Bounds bounds, int agentTypeId)
+		{
+			BakedBounds = bounds;
+			AgentTypeId = agentTypeId;
+		}
+	}
+}
