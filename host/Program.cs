@@ -136,6 +136,11 @@ namespace Host
 				text.AppendLine("panel: " + PathOf(panel.transform));
 			}
 
+			foreach (var button in Object.FindObjectsOfType<UIEventListener>())
+			{
+				text.AppendLine("button " + PathOf(button.transform));
+			}
+
 			foreach (var label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 			{
 				text.AppendLine("label " + PathOf(label.transform) + ": " + label.text);

@@ -13,7 +13,7 @@ namespace Controllers
     /// </summary>
     public class GooglePlaySavedGamesController
     {
-        private const string SAVE_NAME = "OceanIsHomeSave";
+        private const string SAVE_NAME = "GameSave";
 
         private GameManager _gameManager;
 

@@ -1,8 +1,8 @@
 /*
  * The game's client of its Parse backend over REST (RestSharp): signs the account up and logs it in, keeps it
  * on the device as local user data, uploads the account's fields when they change (IsDirty), and stores
- * ratings, achievements and purchase records as objects of the backend's classes. Answers arrive on
- * RestSharp's thread and are handled on the main thread, in Update. Without the backend the game plays on the
+ * ratings, achievements and purchase records as objects of the backend's classes. Requests are answered before
+ * they return, so the game's loop sees their results at once. Without the backend the game plays on the
  * local user data.
  */
 using System;
@@ -23,7 +23,7 @@ namespace Network
 	public class ParseRestApi : MonoBehaviour, IApiService
 	{
 		private const string LOCAL_USER_DATA = "LocalUserData";
-		private const string APPLICATION_ID = "OceanIsHome";
+		private const string APPLICATION_ID = "game";
 		private const string MONEY_KEY = "YOUR_AES_KEY_16B";
 
 		private GameManager _gameManager;
@@ -31,7 +31,6 @@ namespace Network
 		private bool _loggingIn;
 		private bool _uploading;
 		private readonly List<Action> _afterLogIn = new List<Action>();
-		private readonly List<Action> _answers = new List<Action>();
 
 		// Адрес сервера: переменная окружения GAME_SERVER_URL.
 		public static string ServerUrl
@@ -278,18 +277,6 @@ namespace Network
 		// Изменённый пользователь сохраняется на устройстве и, если вход выполнен, выгружается на сервер.
 		private void Update()
 		{
-			Action[] answers;
-			lock (_answers)
-			{
-				answers = _answers.ToArray();
-				_answers.Clear();
-			}
-
-			foreach (var answer in answers)
-			{
-				answer();
-			}
-
 			if (User == null || !User.IsDirty || _uploading)
 			{
 				return;
@@ -398,18 +385,16 @@ namespace Network
 				}
 
 				gameManager.RefLoadStatus = RefLoadStatus.RefsFileLoading;
-				new RestClient(newest["file"]["url"].str).ExecuteAsync(new RestRequest(Method.GET), file => Enqueue(() =>
+				var file = new RestClient(newest["file"]["url"].str).Execute(new RestRequest(Method.GET));
+				if (!IsSuccess(file))
 				{
-					if (!IsSuccess(file))
-					{
-						gameManager.RefLoadStatus = RefLoadStatus.RefsLoadFailed;
-						return;
-					}
+					gameManager.RefLoadStatus = RefLoadStatus.RefsLoadFailed;
+					return;
+				}
 
-					gameManager.RefLoadStatus = RefLoadStatus.RefsFileLoaded;
-					File.WriteAllBytes(gameManager.ReferencesManager.LocalRefsPath, file.RawBytes);
-					gameManager.RefLoadStatus = RefLoadStatus.RefsFileWritten;
-				}));
+				gameManager.RefLoadStatus = RefLoadStatus.RefsFileLoaded;
+				File.WriteAllBytes(gameManager.ReferencesManager.LocalRefsPath, file.RawBytes);
+				gameManager.RefLoadStatus = RefLoadStatus.RefsFileWritten;
 			});
 		}
 
@@ -436,15 +421,7 @@ namespace Network
 				request.AddHeader("X-Parse-Session-Token", User.SessionToken);
 			}
 
-			_client.ExecuteAsync(request, response => Enqueue(() => onAnswer(response)));
-		}
-
-		private void Enqueue(Action answer)
-		{
-			lock (_answers)
-			{
-				_answers.Add(answer);
-			}
+			onAnswer(_client.Execute(request));
 		}
 
 		// Запросы от имени пользователя ждут окончания входа; без входа они не отправляются.

@@ -84,6 +84,10 @@ namespace UnityEngine
 		internal static void Raise(string condition, string stackTrace, LogType type)
 		{
 			Output.WriteLine(type == LogType.Log ? condition : type + ": " + condition);
+			if (type == LogType.Exception)
+			{
+				Output.WriteLine(stackTrace);
+			}
 			logMessageReceived?.Invoke(condition, stackTrace, type);
 		}
 	}

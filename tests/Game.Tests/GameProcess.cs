@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Game.Tests
+{
+	// Starts the game as its users do (the host program, commands on standard input) in a process of its own, with a
+	// fresh data folder and its own backend port, and collects what it prints.
+	public sealed class GameProcess : IDisposable
+	{
+		private readonly Process _process;
+		private readonly List<string> _lines = new List<string>();
+
+		public GameProcess(string dataPath = null, int serverPort = 0, Dictionary<string, string> settings = null)
+		{
+			DataPath = dataPath ?? NewFolder();
+			ServerPort = serverPort == 0 ? FreePort() : serverPort;
+			var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				UseShellExecute = false,
+				WorkingDirectory = AppContext.BaseDirectory
+			};
+			start.Environment["GAME_DATA_PATH"] = DataPath;
+			start.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:" + ServerPort + "/parse";
+			start.Environment["PLAYGAMES_ROOM"] = Path.Combine(DataPath, "room");
+			foreach (var setting in settings ?? new Dictionary<string, string>())
+			{
+				start.Environment[setting.Key] = setting.Value;
+			}
+
+			_process = Process.Start(start);
+			_process.OutputDataReceived += (sender, e) => Add(e.Data);
+			_process.ErrorDataReceived += (sender, e) => Add(e.Data);
+			_process.BeginOutputReadLine();
+			_process.BeginErrorReadLine();
+		}
+
+		public string DataPath { get; private set; }
+
+		public int ServerPort { get; private set; }
+
+		public string Output
+		{
+			get
+			{
+				lock (_lines)
+				{
+					return string.Join("\n", _lines);
+				}
+			}
+		}
+
+		public static string NewFolder()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(path);
+			return path;
+		}
+
+		public static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint) listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		// Runs the commands, then quits and waits for the end; returns everything printed.
+		public static string Play(params string[] commands)
+		{
+			using (var game = new GameProcess())
+			{
+				return game.RunToEnd(commands);
+			}
+		}
+
+		public string RunToEnd(params string[] commands)
+		{
+			Send(commands.Concat(new[] { "quit" }).ToArray());
+			_process.StandardInput.Close();
+			_process.WaitForExit(120000);
+			_process.WaitForExit();
+			return Output;
+		}
+
+		public void Send(params string[] commands)
+		{
+			foreach (var command in commands)
+			{
+				_process.StandardInput.WriteLine(command);
+			}
+
+			_process.StandardInput.Flush();
+		}
+
+		// Waits until a printed line holds the text; returns that line.
+		public string WaitFor(string text, int seconds = 60)
+		{
+			var until = DateTime.UtcNow.AddSeconds(seconds);
+			while (DateTime.UtcNow < until)
+			{
+				lock (_lines)
+				{
+					var line = _lines.FirstOrDefault(l => l.Contains(text));
+					if (line != null)
+					{
+						return line;
+					}
+				}
+
+				Thread.Sleep(20);
+			}
+
+			throw new TimeoutException("Not printed: " + text + "\n" + Output);
+		}
+
+		private void Add(string line)
+		{
+			if (line != null)
+			{
+				lock (_lines)
+				{
+					_lines.Add(line);
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			if (!_process.HasExited)
+			{
+				_process.Kill(true);
+			}
+
+			_process.Dispose();
+		}
+	}
+}
