@@ -1,4 +1,5 @@
-// Stand-in for NGUI (UIScrollBar): a value from 0 to 1, snapped to numberOfSteps; onChange runs when it changes.
+// Stand-in for NGUI (UIScrollBar): a value from 0 to 1, snapped to numberOfSteps; onChange runs when it changes; dragging
+// it sideways moves the value, a bar being 100 pixels long.
 using System;
 using System.Collections.Generic;
 using NGUI.Scripts.Internal;
@@ -25,6 +26,11 @@ namespace NGUI.Scripts.Interaction
 					EventDelegate.Execute(onChange);
 				}
 			}
+		}
+
+		private void OnDrag(Vector2 delta)
+		{
+			value = _value + delta.x / 100f;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for NGUI (Localization): the CSV table of the "Localization" text asset (KEY,English,Russian,... then a key a
-// line); Get answers the selected language's text, or the key itself when missing; the language is kept in PlayerPrefs.
+// line); Get answers the selected language's text, or the key itself when missing; the language is kept in PlayerPrefs,
+// and a change of language refreshes every UILocalize.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -18,7 +19,14 @@ namespace NGUI.Scripts.Internal
 				Load();
 				return PlayerPrefs.GetString("Language", _languages[0]);
 			}
-			set { PlayerPrefs.SetString("Language", value); }
+			set
+			{
+				PlayerPrefs.SetString("Language", value);
+				foreach (var localize in Object.FindObjectsOfType<UI.UILocalize>())
+				{
+					localize.OnLocalize();
+				}
+			}
 		}
 
 		public static string Get(string key)
