@@ -40,6 +40,7 @@ namespace UI.HUD
 			FishingWidget.Initialize(gameManager);
 
 			GoldInfo.Initialize(gameManager);
+			GetComponentInChildren<UiGameTimeWidget>().Initialize(gameManager);
  			AddedItemsWidget.Initialize(gameManager);
 
 			JoystickView.Initialize();

@@ -15,6 +15,7 @@ namespace UI.Menu
         public GameObject CloseWindowButton;
         public GameObject SaveButton;
         public GameObject ExitButton;
+        public GameObject ErrorLogButton;
 
         public override void Init(GameManager gameManager)
         {
@@ -24,6 +25,7 @@ namespace UI.Menu
             UIEventListener.Get(SaveButton).onClick += OnSaveClicked;
             UIEventListener.Get(ExitButton).onClick += OnExitClicked;
             UIEventListener.Get(CloseWindowButton).onClick += OnCloseClicked;
+            UIEventListener.Get(ErrorLogButton).onClick += OnErrorLogButtonClicked;
         }
 
         private void OnErrorLogButtonClicked(GameObject go)
