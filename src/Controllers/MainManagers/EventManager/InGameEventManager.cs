@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Controllers.Characters.Behaviours;
+using Controllers.MainManagers.EventManager.Events;
 using Controllers.World.Base;
 using UnityEngine;
 
@@ -23,6 +25,7 @@ namespace Controllers.MainManagers.EventManager
     public void Init(GameManager gameManager)
     {
       Events = new List<InGameEventBase>();
+      Events.Add(new DroneFlyingInGameEvent(FindObjectOfType<HelicopterAi>(), System.TimeSpan.FromMinutes(3), System.TimeSpan.FromMinutes(1), System.TimeSpan.FromMinutes(10)));
     }
 
     public void StartEvent(InGameEvents inGameEvent)
