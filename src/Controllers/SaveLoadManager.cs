@@ -51,7 +51,7 @@ namespace Controllers
                 if (!string.IsNullOrEmpty(_gameManager.NetworkService.User.SaveData))
                 {
                     var data = StringCompression.Decompress(_gameManager.NetworkService.User.SaveData);
-                    CurrentSaveString = WorkWithFiles.AES.Decrypt(data, "");
+                    CurrentSaveString = WorkWithFiles.AES.Decrypt(data, "SAVE_ENCRYPTION_KEY_PLACEHOLDER");
                 }
                 else
                 {
@@ -183,6 +183,7 @@ namespace Controllers
 
             player.RestoreDataFromSaveModel(GameWorldModel.PlayerSaveModel);
             _gameManager.LevelManager.RestoreFromModel(GameWorldModel);
+            _gameManager.CurrentGameState = GameState.LevelInitialized;
         }
 
         private void LoadCurrentScene()

@@ -795,6 +795,7 @@ namespace Models
             TimeDiffSinceLastLogin = diff;
             StartGameTime = DateTime.Now;
             TotalSecondsPlayed = saveModel.TotalSecondsPlayed;
+            LastAirDropDay = saveModel.LastAirDropDay;
 
             //set up transform
             transform.localPosition = saveModel.Position;

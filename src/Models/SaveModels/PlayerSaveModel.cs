@@ -28,6 +28,8 @@ namespace Models.SaveModels
             CurrentScene = MyJsonHelper.GetStringField(jsonObj, "CurrentScene", "SmallIsland");
             CurrentCycleTime = MyJsonHelper.GetFloatField(jsonObj, "CurrentCycleTime", 450f);
             CurrentGameDay = MyJsonHelper.GetIntField(jsonObj, "CurrentGameDay", 122); // start day
+            TotalSecondsPlayed = MyJsonHelper.GetIntField(jsonObj, "TotalSecondsPlayed", 0);
+            LastAirDropDay = MyJsonHelper.GetIntField(jsonObj, "LastAirDropDay", 0);
             LogoutTs = DateTime.Parse(MyJsonHelper.GetStringField(jsonObj, "LogoutTs", DateTime.Now.ToString()));
             Position = MyJsonHelper.GetVector3Field(jsonObj, "Position");
             Rotation = MyJsonHelper.GetVector3Field(jsonObj, "Rotation");
