@@ -95,6 +95,7 @@ namespace Controllers
         public void TravelToScene(string sceneName)
         {
             UpdateWorldModel();
+            _gameManager.LevelManager.ClearAllSubmanagers();
             _gameManager.LevelManager.CurrentScene = sceneName;
             _state = LoadManagerState.Travel;
             LoadCurrentScene();

@@ -117,7 +117,6 @@ namespace Controllers.World.Boats
             var sgmc = GameManager.DataManager.SaveLoadManager;
             GameManager.DisplayManager.LoaderScreen.Show();
             UiMenuPanel.ClearAllPanels();
-            GameManager.LevelManager.CurrentScene = islandName;
             sgmc.TravelToScene(islandName);
         }
 

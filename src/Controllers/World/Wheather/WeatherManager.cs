@@ -66,7 +66,7 @@ namespace Controllers.World.Wheather
 				}
 				else
 				{
-					_currentEvent.ManualUpdate(_gameManager.LevelManager.WorldController.GameTimeController.GetDayNightCycleSmoothPercent());
+					_currentEvent.ManualUpdate(GetComponent<WorldController>().GameTimeController.GetDayNightCycleSmoothPercent());
 				}
 			}
 			var placePos = _gameManager.LevelManager.Player.CachedTransform.position;
