@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using Extensions;
+using Models.SaveModels;
+using ThirdParty.JSON;
+using WorkWithFiles;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GameTests
+	{
+		private static readonly string[] NewGame = { "wait 3", "click NewGameButton", "click YesButton", "wait 3" };
+
+		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
+
+		private static readonly string[] UseBoat = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
+
+		private static string[] Play(params IEnumerable<string>[] parts)
+		{
+			return parts.SelectMany(p => p).ToArray();
+		}
+
+		// The last save the game printed, as JSON.
+		private static JsonNode LastSave(string output)
+		{
+			const string marker = "SaveLocalProgress from GameWorldModel: ";
+			var line = output.Split('\n').Last(l => l.StartsWith(marker));
+			return JsonNode.Parse(line.Substring(marker.Length));
+		}
+
+		private static string[] Ids(JsonNode save, string scene)
+		{
+			return save["AllScenesSaveModel"]["ScenesData"][scene]["ConstructionObjects"].AsArray()
+				.Select(c => (string) c["BaseItemName"] + ":" + (string) c["Id"]).ToArray();
+		}
+
+		[Fact]
+		public void NewGameStartsOnMainIslandWithHudHookAndRaft()
+		{
+			var output = GameProcess.Play(Play(NewGame, new[] { "look" }, Save));
+
+			Assert.Contains("CreatingNewGame", output);
+			Assert.Contains("scene: MainIsland", output);
+			Assert.Contains("view: UI Root/MainHud(Clone)/QuickSlots", output);
+			var save = LastSave(output);
+			Assert.Equal("hook", (string) save["PlayerSaveModel"]["PlayerInventory"]["ItemsInSlots"][0]["ItemName"]);
+			Assert.Equal(4, Ids(save, "MainIsland").Count(id => id.StartsWith("wood_foundation:")));
+		}
+
+		[Fact]
+		public void SavedGameContinuesOnTheNextStart()
+		{
+			string dataPath = GameProcess.NewFolder();
+			string first;
+			using (var game = new GameProcess(dataPath))
+			{
+				first = game.RunToEnd(Play(NewGame, new[] { "key Space", "wait 1", "key W 0.5" }, Save));
+			}
+
+			string second;
+			using (var game = new GameProcess(dataPath))
+			{
+				second = game.RunToEnd(Play(new[] { "wait 3", "click ContinueGameButton", "wait 3" }, Save));
+			}
+
+			Assert.Contains("LoadingGame", second);
+			var saved = LastSave(first)["PlayerSaveModel"];
+			var restored = LastSave(second)["PlayerSaveModel"];
+			Assert.Equal("MainIsland", (string) restored["CurrentScene"]);
+			Assert.NotEqual(1.5f, (float) saved["Position"][2]);
+			Assert.Equal(saved["Position"].ToJsonString(), restored["Position"].ToJsonString());
+			Assert.Equal(saved["PlayerInventory"].ToJsonString(), restored["PlayerInventory"].ToJsonString());
+			Assert.Equal(saved["Skills"].ToJsonString(), restored["Skills"].ToJsonString());
+			Assert.Equal(Ids(LastSave(first), "MainIsland"), Ids(LastSave(second), "MainIsland"));
+		}
+
+		[Fact]
+		public void ContinueWithoutSaveStartsNewGame()
+		{
+			var output = GameProcess.Play("wait 3", "click ContinueGameButton", "wait 3", "look");
+
+			Assert.Contains("CreatingNewGame", output);
+			Assert.Contains("scene: MainIsland", output);
+		}
+
+		[Fact]
+		public void GameTimeAdvancesOnTheTimeWidget()
+		{
+			var output = GameProcess.Play(Play(NewGame, new[] { "look", "wait 60", "look" }));
+
+			var times = output.Split('\n').Where(l => l.Contains("GameTime/TimeLabel: ")).ToArray();
+			Assert.Equal(2, times.Length);
+			Assert.NotEqual(times[0], times[1]);
+			Assert.Contains(output.Split('\n'), l => l.Contains("GameTime/DateLabel: ") && l.Trim().Length > l.IndexOf(": ") + 2);
+			Assert.Contains(output.Split('\n'), l => l.Contains("GameTime/TemperatureLabel: ") && l.EndsWith(" c"));
+		}
+
+		[Fact]
+		public void BoatMapTravelsToHarborIslandAndBackKeepingEachIsland()
+		{
+			var output = GameProcess.Play(Play(NewGame, UseBoat, new[] { "look", "click HarborIsland", "wait 3", "look" }, UseBoat,
+				new[] { "click HarborIsland", "wait 1", "click MainIsland", "wait 3", "look" }, Save));
+
+			Assert.Contains("view: UI Root/Camera/WorldMapPanel(Clone)", output);
+			Assert.Contains("scene: HarborIsland", output);
+			Assert.Single(output.Split('\n'), l => l.Contains("Load Scene HarborIsland"));
+			var save = LastSave(output);
+			Assert.Equal("MainIsland", (string) save["PlayerSaveModel"]["CurrentScene"]);
+			Assert.Equal(4, Ids(save, "MainIsland").Length);
+			Assert.Empty(Ids(save, "HarborIsland"));
+		}
+
+		[Fact]
+		public void IngameOptionsCloseSaveAndExitToMenu()
+		{
+			var output = GameProcess.Play(Play(NewGame, new[] { "click OptionsButton", "look", "click CloseButton", "look" }, Save,
+				new[] { "click OptionsButton", "click ExitButton", "wait 2", "look" }, NewGame, new[] { "look" }));
+
+			var looks = output.Split("scene: ").Skip(1).ToArray();
+			Assert.Contains("view: UI Root/Camera/IngameOptionsPanel(Clone)", looks[0]);
+			Assert.DoesNotContain("IngameOptionsPanel", looks[1]);
+			Assert.Contains("SaveLocalProgress from GameWorldModel", output);
+			Assert.StartsWith("MainMenuSceneNew", looks[2]);
+			Assert.StartsWith("MainIsland", looks[3]);
+			Assert.Equal(2, output.Split('\n').Count(l => l.Contains("CreatingNewGame")));
+		}
+
+		[Fact]
+		public void ErrorsDuringPlayAreCollectedForTheErrorLog()
+		{
+			// A save from before the inventory was kept: restoring it fails while the level loads.
+			string save = "{\"PlayerSaveModel\":{\"CurrentScene\":\"MainIsland\",\"Position\":[1,1,1],\"Rotation\":[0,0,0],\"Stats\":{\"health\":50,\"hunger\":100,\"thirst\":100,\"comfort\":0}},"
+				+ "\"AllScenesSaveModel\":{\"ScenesData\":{}}}";
+			var user = new JsonObject { ["username"] = "old_player", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
+				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
+			string dataPath = GameProcess.NewFolder();
+			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
+			string output;
+			using (var game = new GameProcess(dataPath))
+			{
+				output = game.RunToEnd("wait 3", "click ContinueGameButton", "wait 3", "click OptionsButton", "click ErrorLogButton", "look");
+			}
+
+			Assert.Contains("Exception: ArgumentOutOfRangeException", output);
+			Assert.Contains("label UI Root/Camera/ErrorsLogPanel(Clone)/ErrorsCount: ui-errors_count: 1", output);
+			Assert.Contains("ErrorsLogPanel(Clone)/CurrentErrorType: ArgumentOutOfRangeException", output);
+		}
+
+		[Fact]
+		public void SaveRoundTripKeepsEmptySlotsInPlaceAndPlayTime()
+		{
+			var model = new PlayerSaveModel
+			{
+				TotalSecondsPlayed = 1234,
+				LastAirDropDay = 7,
+				Stats = new Dictionary<string, float>(),
+				Skills = new Dictionary<string, float>(),
+				PlayerInventory = new PlayerInventorySaveModel()
+			};
+			model.PlayerInventory.ItemsInSlots.AddRange(new[] { null, new ItemHolderSaveModel { ItemName = "hook", Amount = 1 }, null });
+			model.PlayerInventory.ItemsInEquipSlots.AddRange(new ItemHolderSaveModel[] { null, null });
+
+			var restored = new PlayerSaveModel(new JSONObject(model.GetSerializedJson().ToString()));
+
+			Assert.Equal(1234, restored.TotalSecondsPlayed);
+			Assert.Equal(7, restored.LastAirDropDay);
+			Assert.Equal(3, restored.PlayerInventory.ItemsInSlots.Count);
+			Assert.Null(restored.PlayerInventory.ItemsInSlots[0]);
+			Assert.Equal("hook", restored.PlayerInventory.ItemsInSlots[1].ItemName);
+			Assert.Null(restored.PlayerInventory.ItemsInSlots[2]);
+			Assert.Equal(2, restored.PlayerInventory.ItemsInEquipSlots.Count);
+		}
+	}
+}
