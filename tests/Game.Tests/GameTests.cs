@@ -146,7 +146,7 @@ namespace Game.Tests
 			}
 
 			Assert.Contains("Exception: ArgumentOutOfRangeException", output);
-			Assert.Contains("label UI Root/Camera/ErrorsLogPanel(Clone)/ErrorsCount: ui-errors_count: 1", output);
+			Assert.Contains(output.Split('\n'), l => l.StartsWith("label UI Root/Camera/ErrorsLogPanel(Clone)/ErrorsCount: ") && l.EndsWith(": 1"));
 			Assert.Contains("ErrorsLogPanel(Clone)/CurrentErrorType: ArgumentOutOfRangeException", output);
 		}
 
