@@ -3,6 +3,10 @@ namespace UnityEngine
 {
 	public class AnimationCurve
 	{
+		public AnimationCurve() : this(new Keyframe[0])
+		{
+		}
+
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			this.keys = keys ?? new Keyframe[0];
