@@ -107,18 +107,30 @@ namespace Host
 			Engine.Step();
 		}
 
-		// The first active object of that name, or whose path ends with that slash-separated path.
+		// The first active object of that name, or whose path ends with that slash-separated path; NAME#N picks the Nth.
 		public static GameObject FindActive(string name)
 		{
+			int hash = name.LastIndexOf('#');
+			int index = hash > 0 ? int.Parse(name.Substring(hash + 1)) - 1 : 0;
+			name = hash > 0 ? name.Substring(0, hash) : name;
 			return Object.FindObjectsOfType<Transform>()
 				.Where(t => PathOf(t) == name || PathOf(t).EndsWith("/" + name))
 				.Select(t => t.gameObject)
+				.Skip(index)
 				.FirstOrDefault();
 		}
 
 		public static string PathOf(Transform transform)
 		{
 			return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+		}
+
+		// The path, with #N when other active objects before it have the same path.
+		private static string Named(Transform transform)
+		{
+			string path = PathOf(transform);
+			int before = Object.FindObjectsOfType<Transform>().TakeWhile(t => t != transform).Count(t => PathOf(t) == path);
+			return before == 0 ? path : path + "#" + (before + 1);
 		}
 
 		// The screen as text: the open views and panels, then every active label's text and sprite's name.
@@ -138,17 +150,17 @@ namespace Host
 
 			foreach (var button in Object.FindObjectsOfType<UIEventListener>())
 			{
-				text.AppendLine("button " + PathOf(button.transform));
+				text.AppendLine("button " + Named(button.transform));
 			}
 
 			foreach (var label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
 			{
-				text.AppendLine("label " + PathOf(label.transform) + ": " + label.text);
+				text.AppendLine("label " + Named(label.transform) + ": " + label.text);
 			}
 
 			foreach (var sprite in Object.FindObjectsOfType<UISprite>().Where(s => s.enabled))
 			{
-				text.AppendLine("sprite " + PathOf(sprite.transform) + ": " + sprite.spriteName);
+				text.AppendLine("sprite " + Named(sprite.transform) + ": " + sprite.spriteName);
 			}
 
 			return text.ToString();
