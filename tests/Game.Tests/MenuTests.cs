@@ -92,7 +92,7 @@ namespace Game.Tests
 			var second = Run(data, Backend.Value, "wait 3", "look");
 
 			Assert.Contains("panel: UI Root/DailyBonusPanel(Clone)", first);
-			Assert.Contains("_dayIdLabel: 5", first);
+			Assert.Contains("_dayIdLabel#5: 5", first);
 			Assert.Single(Regex.Matches(first, "button .*TakeButton"));
 			var prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(data, "prefs.json"))).RootElement;
 			Assert.Equal("2", prefs.GetProperty("TakedDailyBonus").GetString());
