@@ -115,10 +115,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void IngameOptionsCloseSaveAndExitToMenu()
+		public void IngameOptionsCloseSaveAndExitToMenuThenContinueAndNewGame()
 		{
 			var output = GameProcess.Play(Play(NewGame, new[] { "click OptionsButton", "look", "click CloseButton", "look" }, Save,
-				new[] { "click OptionsButton", "click ExitButton", "wait 2", "look" }, NewGame, new[] { "look" }));
+				new[] { "click OptionsButton", "click ExitButton", "wait 2", "look", "click ContinueGameButton", "wait 3", "look" },
+				new[] { "click OptionsButton", "click ExitButton" }, NewGame, new[] { "look" }));
 
 			var looks = output.Split("scene: ").Skip(1).ToArray();
 			Assert.Contains("view: UI Root/Camera/IngameOptionsPanel(Clone)", looks[0]);
@@ -126,6 +127,8 @@ namespace Game.Tests
 			Assert.Contains("SaveLocalProgress from GameWorldModel", output);
 			Assert.StartsWith("MainMenuSceneNew", looks[2]);
 			Assert.StartsWith("MainIsland", looks[3]);
+			Assert.Contains("LoadingGame", output);
+			Assert.StartsWith("MainIsland", looks[4]);
 			Assert.Equal(2, output.Split('\n').Count(l => l.Contains("CreatingNewGame")));
 		}
 
