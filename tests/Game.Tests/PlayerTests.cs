@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Extensions;
+using WorkWithFiles;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PlayerTests
+	{
+		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
+
+		// A saved game on MainIsland: the raft of four foundations, the player at the position with the stats, the quick slots.
+		private static string Saved(float[] position, string quickSlots, float health = 100, float hunger = 1000, float thirst = 1000)
+		{
+			var foundations = new JsonArray();
+			foreach (var corner in new[] { new[] { 0, 0 }, new[] { 3, 0 }, new[] { 0, 3 }, new[] { 3, 3 } })
+			{
+				foundations.Add(new JsonObject { ["BaseItemName"] = "wood_foundation", ["Id"] = "f" + corner[0] + corner[1], ["ParentId"] = "", ["ParentPlacerId"] = 0, ["Hp"] = 100,
+					["Position"] = new JsonArray(corner[0], 0, corner[1]), ["Rotation"] = new JsonArray(0, 0, 0), ["CustomObjects"] = new JsonArray() });
+			}
+
+			var player = new JsonObject
+			{
+				["SaveVersion"] = 1, ["CurrentCycleTime"] = 450, ["CurrentGameDay"] = 118, ["LogoutTs"] = "12/18/2026 13:45:01", ["CurrentScene"] = "MainIsland",
+				["Position"] = new JsonArray(position.Select(p => (JsonNode) p).ToArray()), ["Rotation"] = new JsonArray(0, 0, 0),
+				["Stats"] = new JsonObject { ["health"] = health, ["hunger"] = hunger, ["thirst"] = thirst, ["comfort"] = 0 },
+				["Skills"] = new JsonObject { ["Medical"] = 5 },
+				["PlayerInventory"] = JsonNode.Parse("{\"ItemsInSlots\":[" + string.Join(",", Enumerable.Repeat("null", 15)) + "],\"ItemsInQuickSlots\":[" + quickSlots
+					+ "],\"ItemsInEquipSlots\":[null,null,null,null]}")
+			};
+			var scene = new JsonObject { ["ConstructionObjects"] = foundations, ["GroundItems"] = new JsonArray(), ["GardenBeds"] = new JsonArray() };
+			return new JsonObject { ["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } } }
+				.ToJsonString();
+		}
+
+		private static readonly string[] LookDown = { "mouse 1500 500 0", "mouse 1500 100 0", "mouse 1500 100" };
+
+		private static string Slot(string item, int amount = 1)
+		{
+			return "{\"ItemName\":\"" + item + "\",\"Amount\":" + amount + "}";
+		}
+
+		// Continues the saved game through the menu, then runs the commands.
+		private static string Continue(string save, params IEnumerable<string>[] commands)
+		{
+			var user = new JsonObject { ["username"] = "raft_player", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
+				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
+			string dataPath = GameProcess.NewFolder();
+			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
+			using (var game = new GameProcess(dataPath))
+			{
+				return game.RunToEnd(new[] { "wait 3", "click ContinueGameButton", "wait 3" }.Concat(commands.SelectMany(c => c)).ToArray());
+			}
+		}
+
+		// The player part of every save the game printed.
+		private static JsonNode[] Saves(string output)
+		{
+			return SaveLines(output).Select(l => JsonNode.Parse(l)["PlayerSaveModel"]).ToArray();
+		}
+
+		private static string[] SaveLines(string output)
+		{
+			const string marker = "SaveLocalProgress from GameWorldModel: ";
+			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => l.Substring(marker.Length)).ToArray();
+		}
+
+		// The hit points of the raft's pieces in the last save.
+		private static float[] Hp(string output)
+		{
+			return JsonNode.Parse(SaveLines(output).Last())["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["ConstructionObjects"].AsArray()
+				.Select(c => (float) c["Hp"]).OrderBy(hp => hp).ToArray();
+		}
+
+		// The items of a part of the saved inventory, as "name:amount" or "-" for an empty slot.
+		private static string Items(JsonNode save, string part)
+		{
+			return string.Join(" ", save["PlayerInventory"][part].AsArray().Select(s => s == null ? "-" : (string) s["ItemName"] + ":" + (int) s["Amount"]));
+		}
+
+		private static float At(JsonNode save, int axis)
+		{
+			return (float) save["Position"][axis];
+		}
+
+		[Fact]
+		public void HungerAndThirstFallAndEatingAndDrinkingFromQuickSlotsRestoreThem()
+		{
+			var saves = Saves(Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("raw_fish", 2) + "," + Slot("tincan_water") + ",null,null,null"),
+				new[] { "wait 10" }, Save, new[] { "click QuickSlot(Clone)", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
+
+			Assert.InRange((float) saves[0]["Stats"]["hunger"], 980f, 991f);
+			Assert.InRange((float) saves[0]["Stats"]["thirst"], 970f, 985f);
+			Assert.InRange((float) saves[1]["Stats"]["hunger"] - (float) saves[0]["Stats"]["hunger"], 245f, 250f);
+			Assert.InRange((float) saves[1]["Stats"]["thirst"] - (float) saves[0]["Stats"]["thirst"], 795f, 800f);
+			Assert.Equal(98f, (float) saves[1]["Stats"]["health"]);
+			Assert.Equal("raw_fish:1 - tincan:1 - -", Items(saves[1], "ItemsInQuickSlots"));
+		}
+
+		[Fact]
+		public void StarvingEndsInTheAfterDeathPanelWhoseLoadLastSaveRestoresTheSavedGame()
+		{
+			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, "null,null,null,null,null", health: 8, hunger: 1, thirst: 1),
+				Save, new[] { "key Space", "wait 1", "key W 0.5", "wait 12", "look", "click LoadLastSaveButton", "wait 3", "look" }, Save);
+
+			var looks = output.Split("scene: ").Skip(1).ToArray();
+			Assert.Contains("view: UI Root/Camera/AfterDeathPanel(Clone)", looks[0]);
+			Assert.DoesNotContain("AfterDeathPanel", looks[1]);
+			Assert.Contains("view: UI Root/MainHud(Clone)/QuickSlots", looks[1]);
+			var saves = Saves(output);
+			Assert.Equal(saves[0]["Position"].ToJsonString(), saves[1]["Position"].ToJsonString());
+			Assert.InRange((float) saves[1]["Stats"]["health"], 1f, (float) saves[0]["Stats"]["health"]);
+		}
+		[Fact]
+		public void KeyEUsesTheBoatInFront()
+		{
+			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, "null,null,null,null,null"), new[] { "key Space", "wait 1.5", "key E", "wait 0.5", "look" });
+
+			Assert.Contains("view: UI Root/Camera/WorldMapPanel(Clone)", output);
+		}
+
+		[Fact]
+		public void TheHookThrownOnTheWaterBringsBackTheDebrisThatFloatedIntoIt()
+		{
+			var saves = Saves(Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("hook") + ",null,null,null,null"),
+				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 90", "click AttackButton", "wait 5" }, Save));
+
+			Assert.Matches("^((wood|metal_scrap|seaweed|bottle|nail|seed_palm|raw_potato):[1-9] )+", Items(saves[0], "ItemsInSlots"));
+		}
+
+		[Fact]
+		public void TheRodOverTheWaterCatchesARawFish()
+		{
+			var saves = Saves(Continue(Saved(new[] { -0.5f, 0.5f, 4.3f }, Slot("fishing_rod") + ",null,null,null,null"),
+				new[] { "click QuickSlot(Clone)" }, Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 20).SelectMany(c => c), Save));
+
+			Assert.StartsWith("raw_fish:", Items(saves[0], "ItemsInSlots"));
+		}
+	}
+}
