@@ -115,6 +115,19 @@ namespace Game.Tests
 			Assert.InRange((float) saves[1]["Stats"]["health"], 1f, (float) saves[0]["Stats"]["health"]);
 		}
 		[Fact]
+		public void QuickSlotsEquipTheHammerEmptyHandsAndAMiningHatchetThatHitsWhatIsInFront()
+		{
+			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("building_hammer") + ",null," + Slot("stone_hatchet") + ",null,null"),
+				new[] { "click QuickSlot(Clone)", "look", "click QuickSlot(Clone)#2", "look", "key Space", "wait 1.5" }, LookDown,
+				new[] { "click QuickSlot(Clone)#3", "click AttackButton", "wait 1" }, Save);
+
+			var looks = output.Split("scene: ").Skip(1).ToArray();
+			Assert.Contains("button UI Root/MainHud(Clone)/ConstructionButtons/ShowConstructionTypeSelectPanelButton", looks[0]);
+			Assert.DoesNotContain("ConstructionButtons", looks[1]);
+			Assert.Equal(new[] { 90f, 100f, 100f, 100f }, Hp(output));
+		}
+
+		[Fact]
 		public void KeyEUsesTheBoatInFront()
 		{
 			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, "null,null,null,null,null"), new[] { "key Space", "wait 1.5", "key E", "wait 0.5", "look" });
@@ -138,6 +151,15 @@ namespace Game.Tests
 				new[] { "click QuickSlot(Clone)" }, Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 20).SelectMany(c => c), Save));
 
 			Assert.StartsWith("raw_fish:", Items(saves[0], "ItemsInSlots"));
+		}
+
+		[Fact]
+		public void TheRaftHatchetHitsThePieceInFront()
+		{
+			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("hatchet") + ",null,null,null,null"),
+				new[] { "key Space", "wait 1.5" }, LookDown, new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }, Save);
+
+			Assert.Equal(new[] { 50f, 100f, 100f, 100f }, Hp(output));
 		}
 	}
 }

@@ -19,6 +19,7 @@ namespace Models.PlayerItems
         public BaseHandsController RaftBuildingHammerHands;
         public BaseHandsController RaftModernBuildingHammerHands;
         public BaseHandsController RaftGlassHands;
+        public BaseHandsController MeleeHands;
 
         GameObject _itemControllersCarrier;
         private BaseItemController _emptyItemController;
@@ -29,6 +30,7 @@ namespace Models.PlayerItems
         private BaseItemController _constructionItemController;
         private BaseItemController _modernConstructionItemController;
         private BaseItemController _glassItemController;
+        private BaseItemController _meleeItemController;
 
         private BaseItemController _currentItemController;
         private BaseItemController _previousItemController;
@@ -61,6 +63,8 @@ namespace Models.PlayerItems
             RaftFishingRodHands.Initialize();
             RaftBuildingHammerHands.Initialize();
             RaftModernBuildingHammerHands.Initialize();
+            RaftGlassHands.Initialize();
+            MeleeHands.Initialize();
 
             _emptyItemController = _itemControllersCarrier.AddComponent<EmptyItemController>();
             _emptyItemController.Initialize(_gameManager, NoHands);
@@ -85,6 +89,9 @@ namespace Models.PlayerItems
 
             _glassItemController = _itemControllersCarrier.AddComponent<RaftGlassItemController>();
             _glassItemController.Initialize(_gameManager, RaftGlassHands);            
+
+            _meleeItemController = _itemControllersCarrier.AddComponent<MeleeItemController>();
+            _meleeItemController.Initialize(_gameManager, MeleeHands);
         }
 
         public bool CanSelectItem(ItemHolder itemHolder)
@@ -214,6 +221,11 @@ namespace Models.PlayerItems
                                 SetCurrentItemController(_hookItemController);
                                 _currentItemController.ItemWasSelected(itemHolder);
                             }
+                        }
+                        else if (item is ItemTool)
+                        {
+                            SetCurrentItemController(_meleeItemController);
+                            _currentItemController.ItemWasSelected(itemHolder);
                         }
 
                         return true;
