@@ -161,5 +161,16 @@ namespace Game.Tests
 
 			Assert.Equal(new[] { 50f, 100f, 100f, 100f }, Hp(output));
 		}
+
+		[Fact]
+		public void ATinCanFromAStackIsFilledFromTheSeaAndCleanWaterIsDrunk()
+		{
+			var saves = Saves(Continue(Saved(new[] { -0.5f, 0.5f, 1.5f }, Slot("tincan", 2) + "," + Slot("tincan_water") + ",null,null,null"),
+				new[] { "key Space", "wait 1.5", "key W 1.2" }, LookDown,
+				new[] { "click QuickSlot(Clone)", "click AttackButton", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
+
+			Assert.Equal("tincan:1 - tincan_raw_water:1 tincan:1 -", Items(saves[0], "ItemsInQuickSlots"));
+			Assert.InRange((float) saves[0]["Stats"]["thirst"], 1700f, 1800f);
+		}
 	}
 }
