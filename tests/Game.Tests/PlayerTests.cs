@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Extensions;
+using Models;
+using Models.PlayerStats;
+using UnityEngine;
 using WorkWithFiles;
 using Xunit;
 
@@ -171,6 +174,67 @@ namespace Game.Tests
 
 			Assert.Equal("tincan:1 - tincan_raw_water:1 tincan:1 -", Items(saves[0], "ItemsInQuickSlots"));
 			Assert.InRange((float) saves[0]["Stats"]["thirst"], 1700f, 1800f);
+		}
+
+		[Fact]
+		public void MedicineRaisesTheMedicalSkillWhichTheNextGameContinues()
+		{
+			var first = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("bandage", 2) + ",null,null,null,null", health: 20),
+				new[] { "click QuickSlot(Clone)", "click QuickSlot(Clone)" }, Save);
+			var second = Continue(SaveLines(first).Last(), Save);
+
+			Assert.Equal(8f, (float) Saves(first)[0]["Skills"]["Medical"]);
+			Assert.Equal(8f, (float) Saves(second)[0]["Skills"]["Medical"]);
+		}
+		private class Swimmer : Character
+		{
+			public int Deaths;
+
+			public override void ProcessDeath()
+			{
+				Deaths++;
+				base.ProcessDeath();
+			}
+		}
+
+		[Fact]
+		public void UnderWaterTheOxygenRunsOutThenTheHealthUntilDeathAndItReturnsAboveWater()
+		{
+			var swimmer = new GameObject("Swimmer").AddComponent<Swimmer>();
+			var stats = new PlayerStatsManager();
+			stats.Initialize(swimmer);
+			swimmer.IsUnderWater = true;
+			for (int frame = 0; frame < 30 * 30; frame++)
+			{
+				stats.UpdateMainPlayerStats(1f / 30);
+			}
+
+			Assert.Equal(0f, stats.O2Level.CurrentValue);
+			Assert.InRange(stats.Health.CurrentValue, 60f, 70f);
+			for (int frame = 0; frame < 15 * 30 && swimmer.Deaths == 0; frame++)
+			{
+				stats.UpdateMainPlayerStats(1f / 30);
+			}
+
+			Assert.Equal(1, swimmer.Deaths);
+			swimmer.IsUnderWater = false;
+			stats.UpdateMainPlayerStats(1f);
+			Assert.Equal(8f, stats.O2Level.CurrentValue);
+			Assert.All(stats.UpgradableStats, skill => Assert.Equal(skill.Key, skill.Value.StatName));
+		}
+
+		[Fact]
+		public void ASkillsLevelFollowsItsPointsSoARestoredValueHasItsLevel()
+		{
+			var skill = new PlayerStatUpgradable();
+			skill.AddLevels(new List<float> { 100f, 250f, 450f, 750f, 1200f });
+			skill.CurrentValue = 300f;
+			Assert.Equal(2, skill.CurrentLevel);
+
+			skill.AddPoints(500f);
+			Assert.Equal(4, skill.CurrentLevel);
+			skill.AddPoints(1000f);
+			Assert.Equal(1200f, skill.CurrentValue);
 		}
 	}
 }

@@ -103,19 +103,19 @@ namespace Models.PlayerStats
 
             UpgradableStats.Add("Electronics", new PlayerStatUpgradable());
             Electronics = UpgradableStats["Electronics"];
-            Electronics.Initialize("Craft", "stat-electronics", 0, 100);
+            Electronics.Initialize("Electronics", "stat-electronics", 0, 100);
             Electronics.AddLevels(new List<float> { 100f, 250f, 450f, 750f, 1200f });
             Electronics.StatIcon = "stat-electronics";
 
             UpgradableStats.Add("Mechanics", new PlayerStatUpgradable());
             Mechanics = UpgradableStats["Mechanics"];
-            Mechanics.Initialize("Craft", "stat-mechanics", 0, 100);
+            Mechanics.Initialize("Mechanics", "stat-mechanics", 0, 100);
             Mechanics.AddLevels(new List<float> { 100f, 250f, 450f, 750f, 1200f });
             Mechanics.StatIcon = "stat-mechanics";
 
             UpgradableStats.Add("Farming", new PlayerStatUpgradable());
             Farming = UpgradableStats["Farming"];
-            Farming.Initialize("Craft", "stat-farming", 0, 100);
+            Farming.Initialize("Farming", "stat-farming", 0, 100);
             Farming.AddLevels(new List<float> { 100f, 250f, 450f, 750f, 1200f });
             Farming.StatIcon = "stat-farming";
         }
