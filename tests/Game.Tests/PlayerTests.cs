@@ -90,6 +90,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FallsRunsJumpsWalksTurnsAndWadesSlowerFromKeysAndMouse()
+		{
+			var saves = Saves(Continue(Saved(new[] { 1.5f, 30f, -1.2f }, "null,null,null,null,null"),
+				new[] { "press SprintButton", "wait 0.3", "click OptionsButton", "release SprintButton", "click SaveButton", "click YesButton" },
+				new[] { "key Space", "wait 0.2" }, Save, new[] { "wait 1.5" }, Save, new[] { "key S 0.5" }, Save,
+				new[] { "mouse 1500 500 0", "mouse 1820 500 0", "mouse 1820 500", "key W 2" }, Save, new[] { "key S 1" }, Save));
+
+			Assert.InRange((float) saves[0]["Stats"]["health"], 60f, 70f);
+			Assert.Equal(0.5f, At(saves[0], 1));
+			Assert.Equal(8f / 3, At(saves[0], 2) + 1.2f, 2);
+			Assert.True(At(saves[1], 1) > 1f);
+			Assert.Equal(-2f, At(saves[3], 2) - At(saves[2], 2), 2);
+			Assert.Equal(90f, (float) saves[4]["Rotation"][1], 2);
+			Assert.True(At(saves[4], 0) > 5f && At(saves[4], 1) == 0f);
+			Assert.Equal(-1.2f, At(saves[5], 0) - At(saves[4], 0), 2);
+		}
+		[Fact]
 		public void HungerAndThirstFallAndEatingAndDrinkingFromQuickSlotsRestoreThem()
 		{
 			var saves = Saves(Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("raw_fish", 2) + "," + Slot("tincan_water") + ",null,null,null"),
