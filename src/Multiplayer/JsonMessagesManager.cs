@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Text.Json;
 using Controllers;
+using Models;
+using Multiplayer.JsonMessages;
 using UnityEngine;
 
 namespace Multiplayer
@@ -14,6 +18,29 @@ namespace Multiplayer
 
         public void JsonMessageReceived(string receivedJson)
         {
+            var parsedJson = JsonSerializer.Deserialize<Dictionary<string, object>>(receivedJson);
+            var worldObjectsCreator = _gameManager.LevelManager.WorldObjectsCreator;
+            switch (FactoryManager.JsonMessageFactory.BuildMessageFromJson(parsedJson))
+            {
+                case JM_CreateWorldItem message:
+                    worldObjectsCreator.CreateWorldItemIncoming(message);
+                    break;
+                case JM_RemoveWorldItem message:
+                    worldObjectsCreator.RemoveWorldItemIncoming(message);
+                    break;
+                case JM_CreateInteractiveItem message:
+                    worldObjectsCreator.CreateGroundPlacementObjectIncoming(message);
+                    break;
+                case JM_RemoveInteractiveItem message:
+                    worldObjectsCreator.RemoveGroundPlacementObjectIncoming(message);
+                    break;
+                case JM_CreateResourceSpawner message:
+                    worldObjectsCreator.CreateResourceSpawnersIncoming(message);
+                    break;
+                case JM_RemoveResourceSpawner message:
+                    worldObjectsCreator.RemoveResourceSpawnerIncoming(message);
+                    break;
+            }
         }
     }
 }
