@@ -4,13 +4,19 @@
  * address. World JSON messages travel AES-encrypted in the Play Games controller's 'J' frame
  * (version, 'J', Int32 length, UTF-16 chars). The sockets are polled in Update, so received
  * messages reach JsonMessagesManager on the main thread. A connected client may not save.
+ * The host sends a joining player its world items and placed objects, then each creation and removal.
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading.Tasks;
+using Controllers.World.Base;
+using Models;
+using Models.MultiplayerWorld;
 using UnityEngine;
 using WorkWithFiles;
 
@@ -86,18 +92,45 @@ namespace Controllers.Multiplayer
 
 		public void SendJsonMessage(string json)
 		{
+			foreach (var peer in _peers.Keys)
+			{
+				if (peer.Connected)
+				{
+					Write(peer, json);
+				}
+			}
+		}
+
+		// What the world objects creator calls for each creation and removal; only the host sends.
+		public void SendWorldMessage(string messageType, object data, object additionalData = null)
+		{
+			if (MpState == MultiplayerControllerState.Host)
+			{
+				SendJsonMessage(ToJson(messageType, data, additionalData));
+			}
+		}
+
+		private static string ToJson(string messageType, object data, object additionalData)
+		{
+			return JsonSerializer.Serialize(FactoryManager.JsonMessageFactory.BuildMessage(messageType, data, additionalData), new JsonSerializerOptions { IncludeFields = true });
+		}
+
+		private static void Write(TcpClient peer, string json)
+		{
 			var text = AES.Encrypt(json, MessageKey);
 			var frame = new List<byte> { ProtocolVersion, (byte)'J' };
 			frame.AddRange(BitConverter.GetBytes(text.Length));
 			frame.AddRange(Encoding.Unicode.GetBytes(text));
 			var data = frame.ToArray();
-			foreach (var peer in _peers.Keys)
-			{
-				if (peer.Connected)
-				{
-					peer.GetStream().Write(data, 0, data.Length);
-				}
-			}
+			peer.GetStream().Write(data, 0, data.Length);
+		}
+
+		private void SendWorld(TcpClient peer)
+		{
+			var worldItems = WorldObjectsPool.WorldItemsPool ?? new Dictionary<int, WorldItem>();
+			Write(peer, ToJson("JM_CreateWorldItem", worldItems.Values.Where(item => item != null).ToList(), WorldObjectsPool.FreeId));
+			var placedItems = _gameManager.LevelManager.GroundPlacedItemsController.PlacedItems;
+			Write(peer, ToJson("JM_CreateInteractiveItem", placedItems.Where(placed => placed.Key != null).ToList(), WorldObjectsPool.FreeInteractiveObjId));
 		}
 
 		private static int Port
@@ -127,8 +160,10 @@ namespace Controllers.Multiplayer
 
 			if (_listener != null && _listener.Pending())
 			{
-				_peers[_listener.AcceptTcpClient()] = new List<byte>();
+				var peer = _listener.AcceptTcpClient();
+				_peers[peer] = new List<byte>();
 				Debug.Log("Multiplayer: a player has joined");
+				SendWorld(peer);
 			}
 
 			foreach (var peer in new List<TcpClient>(_peers.Keys))

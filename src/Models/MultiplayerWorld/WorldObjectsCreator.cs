@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Controllers;
+using Controllers.Multiplayer;
 using Controllers.World;
 using Controllers.World.Base;
 using Models.Items;
@@ -23,6 +24,11 @@ namespace Models.MultiplayerWorld
             _groundPlacedRoot = new GameObject("GroundObjects");
         }
 
+        private MainMultiplayerController MultiplayerController
+        {
+            get { return _gameManager.MultiplayerManager.MainMultiplayerController; }
+        }
+
         public void CreateWorldItem(ItemHolder itemHolder, Vector3 position, Vector3 rotation, int itemId = -1)
         {
             GameObject go = null;
@@ -40,6 +46,7 @@ namespace Models.MultiplayerWorld
             go.transform.position = position;
 
             WorldObjectsPool.AddWorldItem(itemComponent, itemId);
+            MultiplayerController.SendWorldMessage("JM_CreateWorldItem", new[] { itemComponent }, WorldObjectsPool.FreeId);
         }
 
         public void CreateWorldItemIncoming(JM_CreateWorldItem message)
@@ -80,6 +87,7 @@ namespace Models.MultiplayerWorld
         public void RemoveWorldItem(WorldItem item)
         {
             WorldObjectsPool.RemoveWorldItem(item.GlobalId);
+            MultiplayerController.SendWorldMessage("JM_RemoveWorldItem", new[] { item.GlobalId });
         }
 
         public void CreateGroundPlacementObject(ItemGroundPlaced item, Vector3 position, Vector3 rotation, int globalId = -1)
@@ -89,6 +97,7 @@ namespace Models.MultiplayerWorld
             go.transform.rotation = Quaternion.Euler(rotation);
             
             _gameManager.LevelManager.GroundPlacedItemsController.ItemPlaced(item, go);
+            MultiplayerController.SendWorldMessage("JM_CreateInteractiveItem", new Dictionary<GameObject, string> { { go, item.Names[0] } }, WorldObjectsPool.FreeInteractiveObjId);
         }
 
         public void CreateFarmingObject(Models.Items.ItemGroundPlaced item, Vector3 position, Vector3 rotation, int globalId = -1)
@@ -111,6 +120,29 @@ namespace Models.MultiplayerWorld
 
         public void CreateGroundPlacementObjectIncoming(JM_CreateInteractiveItem message)
         {
+            int maxId = 0;
+            foreach (var serverItem in message.Items)
+            {
+                // the placed object takes the pool's free id: make it the host's id
+                WorldObjectsPool.FreeInteractiveObjId = serverItem.GlobalItemId;
+                CreateGroundPlacementObject(FactoryManager.ItemBasePool.GetItem(serverItem.ItemId) as ItemGroundPlaced,
+                    new Vector3(serverItem.PosX, serverItem.PosY, serverItem.PosZ), new Vector3(serverItem.RotX, serverItem.RotY, serverItem.RotZ), serverItem.GlobalItemId);
+
+                if (serverItem.GlobalItemId > maxId)
+                {
+                    maxId = serverItem.GlobalItemId;
+                }
+                ConsoleLogger.Instance.ShowLogText("CreateInteractiveItem");
+            }
+
+            if (message.CurrentFreeId != -1)
+            {
+                WorldObjectsPool.FreeInteractiveObjId = message.CurrentFreeId;
+            }
+            else
+            {
+                WorldObjectsPool.FreeInteractiveObjId = maxId + 1;
+            }
         }
 
         public void RemoveGroundPlacementObjectIncoming(JM_RemoveInteractiveItem message)
@@ -124,10 +156,17 @@ namespace Models.MultiplayerWorld
         public void RemoveGroundPlacementObject(Interactive.IBaseInteractive item)
         {
             WorldObjectsPool.RemoveGroundPlacedItem(item.GlobalId);
+            MultiplayerController.SendWorldMessage("JM_RemoveInteractiveItem", new[] { item.GlobalId });
         }
 
         public void RemoveResourceSpawner(ResourceProducer item)
         {
+            // only spawners that came from the host are pooled; the producer destroys itself
+            if (WorldObjectsPool.ResourceSpawnersPool != null && WorldObjectsPool.ResourceSpawnersPool.ContainsValue(item))
+            {
+                WorldObjectsPool.ResourceSpawnersPool.Remove(item.GlobalId);
+                MultiplayerController.SendWorldMessage("JM_RemoveResourceSpawner", new[] { item.GlobalId });
+            }
         }
 
         public void CreateResourceSpawnersIncoming(JM_CreateResourceSpawner message)
