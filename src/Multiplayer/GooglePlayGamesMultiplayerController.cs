@@ -163,6 +163,7 @@ namespace Multiplayer
             if (success) {
 			ShowMpStatus("We are connected to the room!");
                 LocalMpGameWasStarted = true;
+                SetupMultiplayerGame();
                 if (UpdateListener != null)
                 {
                     UpdateListener.SetupMultiplayerGame();
@@ -284,7 +285,7 @@ namespace Multiplayer
                     encryptedMessage += System.BitConverter.ToChar(data, 6 + i * 2);
                 
 
-                var receivedJson = AES.Decrypt(encryptedMessage, "");
+                var receivedJson = AES.Decrypt(encryptedMessage, "<encryption-key>");
                 
                 _gameManager.DataManager.JsonMessagesManager.JsonMessageReceived(receivedJson);
             }
@@ -396,10 +397,11 @@ namespace Multiplayer
         {
             MyParticipantId = GetMyParticipantId();
             List<Participant> participants = GetAllPlayers();
-            for (int i = 0; i < participants.Count - 1; i++)
+            for (int i = 0; i < participants.Count; i++)
             {
                 string participantId = participants[i].ParticipantId;
                 if (participantId == MyParticipantId) continue;
+                GPlayNameToCommon[participantId] = participantId;
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games plug-in (IRealTimeMultiplayerClient, RealTimeMultiplayerListener, Participant, OurUtils.PlayGamesHelperObject): one real-time room on this machine, a folder (PLAYGAMES_ROOM, or playgames-room in the temp folder) with one inbox folder per participant, so two game processes can meet; CreateWithInvitationScreen opens a new room, AcceptFromInbox joins the waiting one; a message goes to every other participant's inbox, never back to the sender; a hidden helper object polls the room each frame and calls the listener on the main thread.
+// Stand-in for the Google Play Games plug-in (IRealTimeMultiplayerClient, RealTimeMultiplayerListener, Participant, OurUtils.PlayGamesHelperObject): one real-time room on this machine, a folder (PLAYGAMES_ROOM, or playgames-room in the temp folder) with one inbox folder per participant, so two games on this machine can meet (each participant has its own random id); CreateWithInvitationScreen opens a new room, AcceptFromInbox joins the waiting one; a message goes to every other participant's inbox, never back to the sender; a hidden helper object polls the room each frame and calls the listener on the main thread.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +60,7 @@ namespace GooglePlayGames
 {
 	internal class LocalRealTimeClient : IRealTimeMultiplayerClient
 	{
-		private readonly string _selfId = "p_" + Environment.ProcessId;
+		private readonly string _selfId = "p_" + Guid.NewGuid().ToString("N");
 		private readonly List<string> _peers = new List<string>();
 		private RealTimeMultiplayerListener _listener;
 		private PlayGamesHelperObject _helper;
