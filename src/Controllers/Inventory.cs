@@ -133,7 +133,7 @@ namespace Controllers
                 var amount = dictEl.Value;
 
                 if (dictEl.Key.IsStackable) {
-                    amount = AmountCanBePlacedInExistingItemHolders(dictEl.Key, dictEl.Value);
+                    amount -= AmountCanBePlacedInExistingItemHolders(dictEl.Key, dictEl.Value);
                     if (amount <= 0)
                         continue;
 

@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using Controllers;
+using Extensions;
+using Models.Items;
+using ThirdParty.JSON;
+using WorkWithFiles;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ItemsTests
+	{
+		private static readonly string[] Continue = { "wait 3", "click ContinueGameButton", "wait 3" };
+
+		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
+
+		private static readonly string[] Use = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
+
+		// The craft screen: the HUD's mode button, a category, an item of it, then Craft.
+		private static string[] Craft(string category, int slot)
+		{
+			return new[] { "click InteractivePanelButton", "wait 1", "click " + category, "click InteractiveHudSlot(Clone)#" + slot,
+				"click SubPanel/ItemInfoPanel/BottomPartClickable" };
+		}
+
+		private static string[] Drag(string from, string to)
+		{
+			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
+		}
+
+		private static string[] Play(params IEnumerable<string>[] parts)
+		{
+			return parts.SelectMany(p => p).ToArray();
+		}
+
+		// Stacks as "name:amount,,name:amount" (an empty entry is an empty slot).
+		private static JsonArray Holders(string stacks, int count)
+		{
+			var holders = new JsonArray();
+			foreach (var stack in (stacks + new string(',', count)).Split(',').Take(count))
+			{
+				holders.Add(stack == "" ? null : new JsonObject { ["ItemName"] = stack.Split(':')[0], ["Amount"] = int.Parse(stack.Split(':')[1]) });
+			}
+
+			return holders;
+		}
+
+		// A data folder whose account holds the money and a save on MainIsland with these stacks and ground items.
+		private static string SavedGame(int money, string slots, string quickSlots = "", JsonArray groundItems = null)
+		{
+			var player = new JsonObject
+			{
+				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(1.5, 0.5, 1.5), ["Rotation"] = new JsonArray(0, 0, 0),
+				["Stats"] = new JsonObject { ["health"] = 100, ["hunger"] = 3000, ["thirst"] = 3000, ["comfort"] = 0 },
+				["PlayerInventory"] = new JsonObject
+				{
+					["ItemsInSlots"] = Holders(slots, 15), ["ItemsInQuickSlots"] = Holders(quickSlots, 5), ["ItemsInEquipSlots"] = Holders("", 4)
+				}
+			};
+			var scene = new JsonObject { ["ConstructionObjects"] = new JsonArray(), ["GroundItems"] = groundItems ?? new JsonArray(), ["GardenBeds"] = new JsonArray() };
+			var save = new JsonObject
+			{
+				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
+			};
+			var user = new JsonObject
+			{
+				["username"] = "player_items", ["password"] = "secret", ["Money"] = AES.Encrypt(money.ToString(), "YOUR_AES_KEY_16B"),
+				["SaveData"] = StringCompression.Compress(AES.Encrypt(save.ToJsonString(), "SAVE_ENCRYPTION_KEY_PLACEHOLDER"))
+			};
+			string dataPath = GameProcess.NewFolder();
+			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
+			return dataPath;
+		}
+
+		private static string Run(string dataPath, params string[] commands)
+		{
+			using (var game = new GameProcess(dataPath))
+			{
+				return game.RunToEnd(commands);
+			}
+		}
+
+		// The last save the game printed.
+		private static JsonNode LastSave(string output)
+		{
+			const string marker = "SaveLocalProgress from GameWorldModel: ";
+			return JsonNode.Parse(output.Split('\n').Last(l => l.StartsWith(marker)).Substring(marker.Length));
+		}
+
+		private static string Stacks(JsonNode holders)
+		{
+			return string.Join(",", holders.AsArray().Select(h => h == null ? "" : h["ItemName"] + ":" + h["Amount"]));
+		}
+
+		private static string Inventory(JsonNode save, string list = "ItemsInSlots")
+		{
+			return Stacks(save["PlayerSaveModel"]["PlayerInventory"][list]);
+		}
+
+		private static ItemBase Resource(string id, int maxInSlot)
+		{
+			return ItemResource.GetModel(new JSONObject("{\"names\":[\"" + id + "\"],\"is_stackable\":true,\"max_in_slot\":" + maxInSlot + "}"));
+		}
+
+		[Fact]
+		public void StacksFillUpToTheirLimitBeforeNewSlotsOpen()
+		{
+			var wood = Resource("wood", 30);
+			var inventory = new Inventory();
+			inventory.Init();
+
+			Assert.Equal(0, inventory.AddItemsPack(wood, 45));
+			Assert.Equal(0, inventory.AddItemsPack(wood, 20));
+
+			Assert.Equal(new[] { 30, 30, 5 }, inventory.Slots.Where(s => s != null).Select(s => s.Amount));
+		}
+
+		[Fact]
+		public void RoomCheckCountsFreeStackSpaceAndNeverAnExtraSlot()
+		{
+			var wood = Resource("wood", 30);
+			var rope = Resource("rope", 20);
+			var inventory = new Inventory();
+			inventory.Init();
+			inventory.AddItemsPack(wood, 25);
+			for (int i = 0; i < 19; i++)
+			{
+				inventory.AddItemsPack(Resource("stone", 1), 1);
+			}
+
+			Assert.True(inventory.IsEnoughPlaceForItems(new Dictionary<ItemBase, int> { { wood, 5 } }));
+			Assert.False(inventory.IsEnoughPlaceForItems(new Dictionary<ItemBase, int> { { wood, 6 } }));
+			Assert.False(inventory.IsEnoughPlaceForItems(new Dictionary<ItemBase, int> { { rope, 1 } }));
+		}
+	}
+}
