@@ -107,6 +107,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CatalogueGivesEachSavedItemItsKindAndReportsAnUnknownId()
+		{
+			var output = Run(SavedGame(0, "wood:5,no_such_item:2,grilled_fish:3,hat:1,palm_seed:4"), Play(Continue,
+				new[] { "click InteractivePanelButton", "wait 1", "look" }, Save));
+
+			Assert.DoesNotContain("Unknown item type", output);
+			Assert.Contains("Error: Item not found : no_such_item", output);
+			Assert.Contains("Root/Slots/Slot_2/ItemAmountLabel: 3", output);
+			Assert.Contains("Root/Slots/Slot_3/ItemIcon: hat", output);
+			Assert.DoesNotContain("Root/Slots/Slot_3/ItemAmountLabel: 1", output);
+			Assert.Equal("wood:5,,grilled_fish:3,hat:1,palm_seed:4,,,,,,,,,,", Inventory(LastSave(output)));
+		}
+
+		[Fact]
+		public void InventoryMergesWearsMovesToQuickSlotsAndDropsByDrag()
+		{
+			var output = Run(SavedGame(0, "hook:1,wood:30,wood:10,hat:1,rope:5", "nail:3"), Play(Continue, new[] { "click InteractivePanelButton", "wait 1" },
+				Drag("Root/Slots/Slot_2", "Root/Slots/Slot_1"), Drag("Root/Slots/Slot_3", "HatSlot"), Drag("Root/Slots/Slot_4", "QuickSlot(Clone)#2"),
+				Drag("QuickSlot(Clone)", "DropPlace"), new[] { "wait 1", "look" }, Save));
+
+			Assert.DoesNotContain("InventoryDraggableItem", output);
+			var save = LastSave(output);
+			Assert.Equal("hook:1,wood:40,,,,,,,,,,,,,", Inventory(save));
+			Assert.Equal(",rope:5,,,", Inventory(save, "ItemsInQuickSlots"));
+			Assert.Equal("hat:1,,,", Inventory(save, "ItemsInEquipSlots"));
+		}
+
+		[Fact]
 		public void StacksFillUpToTheirLimitBeforeNewSlotsOpen()
 		{
 			var wood = Resource("wood", 30);

@@ -1,6 +1,6 @@
 // Stand-in for NGUI (UICamera): the UI event camera. Notify sends an input event message (OnClick, OnPress...) to an
 // object; a press is remembered, so that moving the mouse drags it (OnDragStart, OnDrag) and the release goes back to it
-// (OnPress(false)), dropping it (OnDrop, OnDragEnd) on the object it is released over.
+// (OnPress(false)), ending the drag (OnDragEnd) and then dropping it (OnDrop) on the object it is released over, as NGUI does.
 using UnityEngine;
 
 namespace NGUI.Scripts.UI
@@ -20,12 +20,11 @@ namespace NGUI.Scripts.UI
 				Send(pressed, "OnPress", false);
 				if (_dragging)
 				{
+					Send(pressed, "OnDragEnd", null);
 					if (go != pressed)
 					{
 						Send(go, "OnDrop", pressed);
 					}
-
-					Send(pressed, "OnDragEnd", null);
 				}
 
 				return;
