@@ -135,6 +135,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CraftTakesTheRecipeAndAddsTheItemAfterItsTimeFasterAtTheWorkbench()
+		{
+			var output = Run(SavedGame(0, "hook:1,wood:5,rope:2"), Play(Continue, Craft("ToolsButton", 3), new[] { "wait 1.5", "look", "wait 2", "look" },
+				new[] { "click Background", "wait 0.5" }, Use, new[] { "click HarborIsland", "wait 3" }, Craft("ToolsButton", 3), new[] { "wait 1.5" }, Save));
+
+			var looks = output.Split("scene: ").Skip(1).ToArray();
+			Assert.Contains("Root/Slots/Slot_1/ItemAmountLabel: 3", looks[0]);
+			Assert.Contains("Root/Slots/Slot_2/ItemAmountLabel: 1", looks[0]);
+			Assert.DoesNotContain("Root/Slots/Slot_3/ItemIcon", looks[0]);
+			Assert.Contains("Root/Slots/Slot_3/ItemIcon: hook", looks[1]);
+			Assert.Contains("AddedResourceInfo(Clone)/AmountLabel: +1 ", looks[1]);
+			Assert.Equal("hook:1,wood:1,hook:1,hook:1,,,,,,,,,,,", Inventory(LastSave(output)));
+		}
+
+		[Fact]
+		public void CraftWithoutRoomOrResourcesIsRefusedAndTakesNothing()
+		{
+			string hooks = string.Join(",", Enumerable.Repeat("hook:1", 14));
+			var output = Run(SavedGame(0, hooks + ",seaweed:6", "hook:1,hook:1,hook:1,hook:1,hook:1"), Play(Continue, Craft("CraftResourcesButton", 1),
+				new[] { "wait 3" }, Drag("QuickSlot(Clone)", "DropPlace"), new[] { "click InteractiveHudSlot(Clone)#2", "click SubPanel/ItemInfoPanel/BottomPartClickable" },
+				new[] { "click ResourceCategory", "click CraftSlot(Clone)", "click CraftDescriptionView/BottomPartClickable", "wait 3", "look" },
+				new[] { "click InteractiveHudSlot(Clone)", "click SubPanel/ItemInfoPanel/BottomPartClickable", "wait 3" }, Save));
+
+			Assert.Contains("SubPanel/ItemInfoPanel/RecipeViewsGrid/View1/CountLabel: 0/1", output);
+			Assert.Contains("CraftDescriptionView/RecipeViewsGrid/View1/CountLabel: 0/2", output);
+			Assert.Equal(4, output.Split('\n').Count(l => l.Contains("CraftController--StartNew")));
+			Assert.Equal(hooks + ",seaweed:3", Inventory(LastSave(output)));
+			Assert.Equal("rope:1,hook:1,hook:1,hook:1,hook:1", Inventory(LastSave(output), "ItemsInQuickSlots"));
+		}
+
+		[Fact]
 		public void StacksFillUpToTheirLimitBeforeNewSlotsOpen()
 		{
 			var wood = Resource("wood", 30);
