@@ -125,6 +125,7 @@ namespace UI.Menu
                 }
 
                 player.Interface.InventoryPanel.Refresh();
+                GameManager.NetworkService.WriteItemsPurchases(item.Names[0]);
 
                 GameManager.DataManager.Analytics.LogEvent("Buy", item.Names[0], item.Names[0], 1);
             }
