@@ -185,6 +185,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StorageBoxKeepsWhatIsPutInThroughSaveAndBreaksIntoItsContents()
+		{
+			var box = new JsonArray(new JsonObject
+			{
+				["BaseItemName"] = "item_box", ["Hp"] = 50, ["Position"] = new JsonArray(1.5, 1, 3.5), ["Rotation"] = new JsonArray(0, 0, 0),
+				["InventoryList"] = new JsonArray(new JsonObject { ["SlotAmount"] = 8, ["Items"] = Holders("nail:7", 8) })
+			});
+			var output = Run(SavedGame(0, "hook:1,wood:5", "hatchet:1", box), Play(Continue, Use, Drag("InventoryBox/Slots/Slot_0", "Root/Slots/Slot_2"),
+				Drag("Root/Slots/Slot_1", "InventoryBox/Slots/Slot_3"), new[] { "click Background", "wait 0.5" }, Save,
+				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }, Use, Save));
+
+			var saves = output.Split('\n').Where(l => l.StartsWith("SaveLocalProgress from GameWorldModel: ")).Select(LastSave).ToArray();
+			var boxes = saves[0]["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["GroundItems"].AsArray();
+			Assert.Equal("hook:1,,nail:7,,,,,,,,,,,,", Inventory(saves[0]));
+			Assert.Equal(",,,wood:5,,,,", Stacks(boxes.Single()["InventoryList"][0]["Items"]));
+			Assert.Empty(saves[1]["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["GroundItems"].AsArray());
+			Assert.Equal("hook:1,wood:5,nail:7,,,,,,,,,,,,", Inventory(saves[1]));
+		}
+
+		[Fact]
 		public void StacksFillUpToTheirLimitBeforeNewSlotsOpen()
 		{
 			var wood = Resource("wood", 30);
