@@ -27,6 +27,10 @@ namespace Controllers
                     if (success)
                     {
                         _gameManager.NetworkService.SaveUserId(Social.localUser.id);
+                        foreach (var rating in RatingsController.DeserializeRatingsToDict())
+                        {
+                            RatingsController.UpdateRating(rating.Key, rating.Value);
+                        }
                         IsInitialized = true;
                     }
                 });

@@ -83,7 +83,7 @@ namespace Models
 		    if (PlayerPrefs.HasKey(NOT_UPLOADED_RATINGS) && _gameManager.NetworkService.User.IsLoggedIn)
 		    {
                 var encyptedRatings = PlayerPrefs.GetString(NOT_UPLOADED_RATINGS);
-		        CurrentRatingsString = AES.Decrypt(encyptedRatings, "");
+		        CurrentRatingsString = AES.Decrypt(encyptedRatings, "<ratings-encryption-key>");
 
 				Debug.Log("RATINGS FROM LOCAL" + CurrentRatingsString);
 
@@ -93,6 +93,10 @@ namespace Models
                 SendParsePlayerRatings(nycRatings);
                 SendSocialPlayerRatings(nycRatings);
 
+            }
+            else
+            {
+                _gameManager.NetworkService.GetAllRatings();
             }
 		}
 			

@@ -58,7 +58,7 @@ namespace UI.SocialService
 		public void Increment(AchievementType type, int steps)
 		{
 			Achievement achievement;
-			if (!Achievements.TryGetValue(type, out achievement) || steps <= 0)
+			if (!Achievements.TryGetValue(type, out achievement))
 			{
 				return;
 			}
