@@ -205,6 +205,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LootBoxOnTheLootIslandHoldsTheFirstDaysTier()
+		{
+			var output = GameProcess.Play(Play(new[] { "wait 3", "click NewGameButton", "click YesButton", "wait 3" }, Use,
+				new[] { "click LootIsland", "wait 3", "key Space", "wait 1", "key W 25", "wait 1" }, Use, new[] { "look" }));
+
+			var loot = output.Split('\n').Where(l => l.Contains("InventoryBox/Slots/Slot_") && l.Contains("/ItemIcon: ")).Select(l => l.Split(": ")[1]).ToArray();
+			Assert.Equal(new[] { "water_bottle", "canned_food_fish" }, loot.Take(2));
+			Assert.Subset(new HashSet<string> { "water_bottle", "canned_food_fish", "stone_hatchet", "ammo_colt" }, new HashSet<string>(loot));
+		}
+
+		[Fact]
 		public void StacksFillUpToTheirLimitBeforeNewSlotsOpen()
 		{
 			var wood = Resource("wood", 30);
