@@ -94,6 +94,10 @@ namespace Models
                 SendSocialPlayerRatings(nycRatings);
 
             }
+            else
+            {
+                _gameManager.NetworkService.GetAllRatings();
+            }
 		}
 			
 		/// <summary>
