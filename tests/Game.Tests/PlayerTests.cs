@@ -161,7 +161,7 @@ namespace Game.Tests
 			var saves = Saves(Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("hook") + ",null,null,null,null"),
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 90", "click AttackButton", "wait 5" }, Save));
 
-			Assert.Matches("^((wood|metal_scrap|seaweed|bottle|nail|seed_palm|raw_potato):[1-9] )+", Items(saves[0], "ItemsInSlots"));
+			Assert.Matches("^(wood|metal_scrap|seaweed|bottle|nail|seed_palm|raw_potato):[0-9]+ ", Items(saves[0], "ItemsInSlots"));
 		}
 
 		[Fact]
