@@ -15,36 +15,40 @@ namespace Game.Tests
 	{
 		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
 
-		// A saved game on MainIsland: the raft of four foundations, the player at the position with the stats, the quick slots.
-		private static string Saved(float[] position, string quickSlots, float health = 100, float hunger = 1000, float thirst = 1000)
+		// A saved game on MainIsland: the raft of four foundations, the player at the position with the stats, stacks given as "name:amount,,name:amount"
+		// in the quick slots and the inventory, and the ground items.
+		private static string Saved(float x, float z, string quickSlots, string slots = "", string groundItems = "", float y = 0.5f, float health = 100,
+			float hunger = 1000, float thirst = 1000)
 		{
-			var foundations = new JsonArray();
-			foreach (var corner in new[] { new[] { 0, 0 }, new[] { 3, 0 }, new[] { 0, 3 }, new[] { 3, 3 } })
-			{
-				foundations.Add(new JsonObject { ["BaseItemName"] = "wood_foundation", ["Id"] = "f" + corner[0] + corner[1], ["ParentId"] = "", ["ParentPlacerId"] = 0, ["Hp"] = 100,
-					["Position"] = new JsonArray(corner[0], 0, corner[1]), ["Rotation"] = new JsonArray(0, 0, 0), ["CustomObjects"] = new JsonArray() });
-			}
-
+			var foundations = new[] { "0,0,0", "3,0,0", "0,0,3", "3,0,3" }.Select(p => "{\"BaseItemName\":\"wood_foundation\",\"Id\":\"" + p + "\",\"ParentId\":\"\","
+				+ "\"ParentPlacerId\":0,\"Hp\":100,\"Position\":[" + p + "],\"Rotation\":[0,0,0],\"CustomObjects\":[]}");
 			var player = new JsonObject
 			{
-				["SaveVersion"] = 1, ["CurrentCycleTime"] = 450, ["CurrentGameDay"] = 118, ["LogoutTs"] = "12/18/2026 13:45:01", ["CurrentScene"] = "MainIsland",
-				["Position"] = new JsonArray(position.Select(p => (JsonNode) p).ToArray()), ["Rotation"] = new JsonArray(0, 0, 0),
+				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(x, y, z), ["Rotation"] = new JsonArray(0, 0, 0),
 				["Stats"] = new JsonObject { ["health"] = health, ["hunger"] = hunger, ["thirst"] = thirst, ["comfort"] = 0 },
 				["Skills"] = new JsonObject { ["Medical"] = 5 },
-				["PlayerInventory"] = JsonNode.Parse("{\"ItemsInSlots\":[" + string.Join(",", Enumerable.Repeat("null", 15)) + "],\"ItemsInQuickSlots\":[" + quickSlots
-					+ "],\"ItemsInEquipSlots\":[null,null,null,null]}")
+				["PlayerInventory"] = new JsonObject
+				{
+					["ItemsInSlots"] = Holders(slots, 15), ["ItemsInQuickSlots"] = Holders(quickSlots, 5), ["ItemsInEquipSlots"] = Holders("", 4)
+				}
 			};
-			var scene = new JsonObject { ["ConstructionObjects"] = foundations, ["GroundItems"] = new JsonArray(), ["GardenBeds"] = new JsonArray() };
+			var scene = JsonNode.Parse("{\"ConstructionObjects\":[" + string.Join(",", foundations) + "],\"GroundItems\":[" + groundItems + "],\"GardenBeds\":[]}");
 			return new JsonObject { ["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } } }
 				.ToJsonString();
 		}
 
-		private static readonly string[] LookDown = { "mouse 1500 500 0", "mouse 1500 100 0", "mouse 1500 100" };
-
-		private static string Slot(string item, int amount = 1)
+		private static JsonArray Holders(string stacks, int count)
 		{
-			return "{\"ItemName\":\"" + item + "\",\"Amount\":" + amount + "}";
+			return new JsonArray((stacks + new string(',', count)).Split(',').Take(count).Select(stack => stack == "" ? null
+				: (JsonNode) new JsonObject { ["ItemName"] = stack.Split(':')[0], ["Amount"] = int.Parse(stack.Split(':')[1]) }).ToArray());
 		}
+
+		private static string[] Drag(string from, string to)
+		{
+			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
+		}
+
+		private static readonly string[] LookDown = { "mouse 1500 500 0", "mouse 1500 100 0", "mouse 1500 100" };
 
 		// Continues the saved game through the menu, then runs the commands.
 		private static string Continue(string save, params IEnumerable<string>[] commands)
@@ -71,6 +75,12 @@ namespace Game.Tests
 			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => l.Substring(marker.Length)).ToArray();
 		}
 
+		// The x position of the first ground item in the save of that number.
+		private static float BoxAt(string output, int save)
+		{
+			return (float) JsonNode.Parse(SaveLines(output)[save])["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["GroundItems"][0]["Position"][0];
+		}
+
 		// The hit points of the raft's pieces in the last save.
 		private static float[] Hp(string output)
 		{
@@ -92,7 +102,7 @@ namespace Game.Tests
 		[Fact]
 		public void FallsRunsJumpsWalksTurnsAndWadesSlowerFromKeysAndMouse()
 		{
-			var saves = Saves(Continue(Saved(new[] { 1.5f, 30f, -1.2f }, "null,null,null,null,null"),
+			var saves = Saves(Continue(Saved(1.5f, -1.2f, "", y: 30),
 				new[] { "press SprintButton", "wait 0.3", "click OptionsButton", "release SprintButton", "click SaveButton", "click YesButton" },
 				new[] { "key Space", "wait 0.2" }, Save, new[] { "wait 1.5" }, Save, new[] { "key S 0.5" }, Save,
 				new[] { "mouse 1500 500 0", "mouse 1820 500 0", "mouse 1820 500", "key W 2" }, Save, new[] { "key S 1" }, Save));
@@ -106,10 +116,11 @@ namespace Game.Tests
 			Assert.True(At(saves[4], 0) > 5f && At(saves[4], 1) == 0f);
 			Assert.Equal(-1.2f, At(saves[5], 0) - At(saves[4], 0), 2);
 		}
+
 		[Fact]
 		public void HungerAndThirstFallAndEatingAndDrinkingFromQuickSlotsRestoreThem()
 		{
-			var saves = Saves(Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("raw_fish", 2) + "," + Slot("tincan_water") + ",null,null,null"),
+			var saves = Saves(Continue(Saved(1.5f, 1.5f, "raw_fish:2,tincan_water:1"),
 				new[] { "wait 10" }, Save, new[] { "click QuickSlot(Clone)", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
 
 			Assert.InRange((float) saves[0]["Stats"]["hunger"], 980f, 991f);
@@ -123,7 +134,7 @@ namespace Game.Tests
 		[Fact]
 		public void StarvingEndsInTheAfterDeathPanelWhoseLoadLastSaveRestoresTheSavedGame()
 		{
-			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, "null,null,null,null,null", health: 8, hunger: 1, thirst: 1),
+			var output = Continue(Saved(1.5f, 1.5f, "", health: 8, hunger: 1, thirst: 1),
 				Save, new[] { "key Space", "wait 1", "key W 0.5", "wait 12", "look", "click LoadLastSaveButton", "wait 3", "look" }, Save);
 
 			var looks = output.Split("scene: ").Skip(1).ToArray();
@@ -134,31 +145,40 @@ namespace Game.Tests
 			Assert.Equal(saves[0]["Position"].ToJsonString(), saves[1]["Position"].ToJsonString());
 			Assert.InRange((float) saves[1]["Stats"]["health"], 1f, (float) saves[0]["Stats"]["health"]);
 		}
+
 		[Fact]
 		public void QuickSlotsEquipTheHammerEmptyHandsAndAMiningHatchetThatHitsWhatIsInFront()
 		{
-			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("building_hammer") + ",null," + Slot("stone_hatchet") + ",null,null"),
-				new[] { "click QuickSlot(Clone)", "look", "click QuickSlot(Clone)#2", "look", "key Space", "wait 1.5" }, LookDown,
-				new[] { "click QuickSlot(Clone)#3", "click AttackButton", "wait 1" }, Save);
+			var output = Continue(Saved(1.5f, 1.5f, "building_hammer:1,,stone_hatchet:1", "hat:1"),
+				new[] { "click QuickSlot(Clone)", "look", "click QuickSlot(Clone)#2", "look", "click InteractivePanelButton", "wait 1" },
+				Drag("Root/Slots/Slot_0", "BootsSlot"), Drag("Root/Slots/Slot_0", "HatSlot"), new[] { "mouse 0 0", "click Background", "key Space", "wait 1.5" },
+				LookDown, new[] { "click QuickSlot(Clone)#3", "click AttackButton", "wait 1" }, Save);
 
 			var looks = output.Split("scene: ").Skip(1).ToArray();
 			Assert.Contains("button UI Root/MainHud(Clone)/ConstructionButtons/ShowConstructionTypeSelectPanelButton", looks[0]);
 			Assert.DoesNotContain("ConstructionButtons", looks[1]);
+			Assert.Equal("hat:1 - - -", Items(Saves(output)[0], "ItemsInEquipSlots"));
 			Assert.Equal(new[] { 90f, 100f, 100f, 100f }, Hp(output));
 		}
 
 		[Fact]
-		public void KeyEUsesTheBoatInFront()
+		public void KeyEPicksUpADroppedItemAndHoldingUseCarriesABoxThatUsePlacesWhereThePlayerWent()
 		{
-			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, "null,null,null,null,null"), new[] { "key Space", "wait 1.5", "key E", "wait 0.5", "look" });
+			const string box = "{\"BaseItemName\":\"item_box\",\"Hp\":50,\"Position\":[1.5,0.5,4.5],\"Rotation\":[0,0,0],\"InventoryList\":[]}";
+			var output = Continue(Saved(1.5f, 1.5f, "rope:5", groundItems: box), new[] { "click InteractivePanelButton", "wait 1" },
+				Drag("QuickSlot(Clone)", "DropPlace"), new[] { "mouse 0 0", "click Background", "key Space", "wait 1.5" },
+				new[] { "mouse 1500 500 0", "mouse 1500 362 0", "mouse 1500 362", "key E", "wait 0.5" }, Save,
+				new[] { "press UseButton", "wait 1.5", "release UseButton", "key A 0.5", "key E", "wait 0.5" }, Save);
 
-			Assert.Contains("view: UI Root/Camera/WorldMapPanel(Clone)", output);
+			Assert.StartsWith("rope:5 - ", Items(Saves(output)[0], "ItemsInSlots"));
+			Assert.Equal(1.5f, BoxAt(output, 0));
+			Assert.Equal(-0.5f, BoxAt(output, 1), 2);
 		}
 
 		[Fact]
 		public void TheHookThrownOnTheWaterBringsBackTheDebrisThatFloatedIntoIt()
 		{
-			var saves = Saves(Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("hook") + ",null,null,null,null"),
+			var saves = Saves(Continue(Saved(1.5f, 1.5f, "hook:1"),
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 90", "click AttackButton", "wait 5" }, Save));
 
 			Assert.Matches("^(wood|metal_scrap|seaweed|bottle|nail|seed_palm|raw_potato):[0-9]+ ", Items(saves[0], "ItemsInSlots"));
@@ -167,7 +187,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheRodOverTheWaterCatchesARawFish()
 		{
-			var saves = Saves(Continue(Saved(new[] { -0.5f, 0.5f, 4.3f }, Slot("fishing_rod") + ",null,null,null,null"),
+			var saves = Saves(Continue(Saved(-0.5f, 4.3f, "fishing_rod:1"),
 				new[] { "click QuickSlot(Clone)" }, Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 20).SelectMany(c => c), Save));
 
 			Assert.StartsWith("raw_fish:", Items(saves[0], "ItemsInSlots"));
@@ -176,7 +196,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheRaftHatchetHitsThePieceInFront()
 		{
-			var output = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("hatchet") + ",null,null,null,null"),
+			var output = Continue(Saved(1.5f, 1.5f, "hatchet:1"),
 				new[] { "key Space", "wait 1.5" }, LookDown, new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }, Save);
 
 			Assert.Equal(new[] { 50f, 100f, 100f, 100f }, Hp(output));
@@ -185,7 +205,7 @@ namespace Game.Tests
 		[Fact]
 		public void ATinCanFromAStackIsFilledFromTheSeaAndCleanWaterIsDrunk()
 		{
-			var saves = Saves(Continue(Saved(new[] { -0.5f, 0.5f, 1.5f }, Slot("tincan", 2) + "," + Slot("tincan_water") + ",null,null,null"),
+			var saves = Saves(Continue(Saved(-0.5f, 1.5f, "tincan:2,tincan_water:1"),
 				new[] { "key Space", "wait 1.5", "key W 1.2" }, LookDown,
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
 
@@ -196,13 +216,14 @@ namespace Game.Tests
 		[Fact]
 		public void MedicineRaisesTheMedicalSkillWhichTheNextGameContinues()
 		{
-			var first = Continue(Saved(new[] { 1.5f, 0.5f, 1.5f }, Slot("bandage", 2) + ",null,null,null,null", health: 20),
+			var first = Continue(Saved(1.5f, 1.5f, "bandage:2", health: 20),
 				new[] { "click QuickSlot(Clone)", "click QuickSlot(Clone)" }, Save);
 			var second = Continue(SaveLines(first).Last(), Save);
 
 			Assert.Equal(8f, (float) Saves(first)[0]["Skills"]["Medical"]);
 			Assert.Equal(8f, (float) Saves(second)[0]["Skills"]["Medical"]);
 		}
+
 		private class Swimmer : Character
 		{
 			public int Deaths;
