@@ -176,9 +176,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHookThrownOnTheWaterBringsBackTheDebrisThatFloatedIntoIt()
+		public void TheHookThrownWestOnTheWaterBringsBackTheDebrisThatDriftedIntoIt()
 		{
 			var saves = Saves(Continue(Saved(1.5f, 1.5f, "hook:1"),
+				new[] { "key Space", "wait 1.5", "mouse 1500 500 0", "mouse 1180 500 0", "mouse 1180 500" },
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 90", "click AttackButton", "wait 5" }, Save));
 
 			Assert.Matches("^(wood|metal_scrap|seaweed|bottle|nail|seed_palm|raw_potato):[0-9]+ ", Items(saves[0], "ItemsInSlots"));
