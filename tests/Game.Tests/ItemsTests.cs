@@ -180,6 +180,7 @@ namespace Game.Tests
 				Assert.Contains("MoneyBalanceLabel: 20", output);
 				Assert.Contains("WarningDialogPanel(Clone)/WarningText: No video available now.", output);
 				Assert.Equal("hook:1,wood:10,rope:5,nail:10,,,,,,,,,,,", Inventory(LastSave(output)));
+				Assert.Contains("Purchase failed: ", output);
 				Assert.DoesNotContain("ProcessPurchase", output);
 			}
 		}

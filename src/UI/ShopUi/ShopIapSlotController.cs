@@ -6,6 +6,7 @@ using UnityEngine;
 using Controllers;
 using Controllers.Shop;
 using UnityEngine.Purchasing;
+using InApps = Controllers.InApps;
 
 namespace UI.ShopUi
 {
