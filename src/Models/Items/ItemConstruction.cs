@@ -113,6 +113,10 @@ namespace Models.Items
             {
 	            itemConstruction.ConstructionType = ConstructionObjectType.FoundationFenceRounded;
             }
+            else if (type == "pillar")
+            {
+	            itemConstruction.ConstructionType = ConstructionObjectType.Pillar;
+            }
             
             if (jsonObj.HasField("positions"))
             {

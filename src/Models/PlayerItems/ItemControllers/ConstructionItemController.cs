@@ -147,7 +147,8 @@ namespace Models.PlayerItems.ItemControllers
         void RotateConstructionItem()
         {
             _constructionAngle += 90f;
-            UpdateConstructionRotation(HandsController.InstantiatedWeapon.transform);
+            if (HandsController.InstantiatedWeapon != null)
+                UpdateConstructionRotation(HandsController.InstantiatedWeapon.transform);
         }
         
         public override void ManualUpdate(float deltaTime)

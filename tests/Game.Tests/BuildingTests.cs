@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Extensions;
+using Models.Items;
+using ThirdParty.JSON;
+using WorkWithFiles;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class BuildingTests
+	{
+		private static readonly string[] Continue = { "wait 3", "click ContinueGameButton", "wait 3", "key Space", "wait 1" };
+
+		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
+
+		private static readonly string[] Use = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
+
+		private static readonly string[] Attack = { "click AttackButton", "wait 1" };
+
+		// A drag on the right half of the screen: up turns the view down, right turns it right (320 pixels make a quarter turn).
+		private static string[] Drag(int dx, int dy)
+		{
+			return new[] { "mouse 1000 500 0", "mouse " + (1000 + dx) + " " + (500 + dy) + " 0", "mouse " + (1000 + dx) + " " + (500 + dy) };
+		}
+
+		private static string[] Piece(string button)
+		{
+			return new[] { "click ShowConstructionTypeSelectPanelButton", "click " + button, "click CloseWindowButton" };
+		}
+
+		// A save where the player stands on a foundation (id 1000) at the origin, facing north, with these quick-slot and
+		// inventory items ("name:amount") and these ground items and garden beds (JSON objects); returns its data folder.
+		private static string PreparedGame(string[] quickSlots, string[] slots, string groundItems = "", string gardenBeds = "")
+		{
+			string save = "{\"PlayerSaveModel\":{\"CurrentScene\":\"MainIsland\",\"Position\":[0,0.5,0],\"Rotation\":[0,0,0],"
+				+ "\"Stats\":{\"health\":100,\"hunger\":3000,\"thirst\":1000,\"comfort\":0},\"Skills\":{\"Strength\":12,\"Agility\":8,\"Luck\":14,"
+				+ "\"Medical\":5,\"Craft\":11,\"Electronics\":3,\"Mechanics\":7,\"Farming\":10},\"PlayerInventory\":{\"ItemsInSlots\":" + Holders(slots, 15)
+				+ ",\"ItemsInQuickSlots\":" + Holders(quickSlots, 5) + ",\"ItemsInEquipSlots\":[null,null,null,null]}},"
+				+ "\"AllScenesSaveModel\":{\"ScenesData\":{\"MainIsland\":{\"ConstructionObjects\":[{\"BaseItemName\":\"wood_foundation\",\"Id\":\"1000\","
+				+ "\"ParentId\":\"\",\"ParentPlacerId\":0,\"Hp\":100,\"Position\":[0,0,0],\"Rotation\":[0,0,0]}],\"GroundItems\":[" + groundItems + "],"
+				+ "\"GardenBeds\":[" + gardenBeds + "]}}}}";
+			var user = new JsonObject { ["username"] = "builder", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
+				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
+			string dataPath = GameProcess.NewFolder();
+			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
+			return dataPath;
+		}
+
+		private static string Holders(string[] items, int count)
+		{
+			return "[" + string.Join(",", Enumerable.Range(0, count).Select(i => i < items.Length && items[i] != null
+				? "{\"ItemName\":\"" + items[i].Split(':')[0] + "\",\"Amount\":" + items[i].Split(':')[1] + "}" : "null")) + "]";
+		}
+
+		private static string GroundItem(string name, string x, string z, string progress, string processing = "")
+		{
+			return "{\"BaseItemName\":\"" + name + "\",\"Hp\":0,\"ProgressAmount\":" + progress + ",\"ProcessingItemName\":\"" + processing
+				+ "\",\"Position\":[" + x + ",0," + z + "],\"Rotation\":[0,0,0]}";
+		}
+
+		private static string Play(string dataPath, params string[][] parts)
+		{
+			using (var game = new GameProcess(dataPath))
+			{
+				return game.RunToEnd(Continue.Concat(parts.SelectMany(p => p)).ToArray());
+			}
+		}
+
+		private static JsonNode[] Saves(string output)
+		{
+			const string marker = "SaveLocalProgress from GameWorldModel: ";
+			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => JsonNode.Parse(l.Substring(marker.Length))).ToArray();
+		}
+
+		private static JsonNode Scene(JsonNode save, string list)
+		{
+			return save["AllScenesSaveModel"]["ScenesData"]["MainIsland"][list];
+		}
+
+		// How many of the item the player has, in the inventory and the quick slots.
+		private static int Amount(JsonNode save, string item)
+		{
+			var inventory = save["PlayerSaveModel"]["PlayerInventory"];
+			return inventory["ItemsInSlots"].AsArray().Concat(inventory["ItemsInQuickSlots"].AsArray())
+				.Where(h => h != null && (string) h["ItemName"] == item).Sum(h => (int) h["Amount"]);
+		}
+
+		private static string Pieces(JsonNode save)
+		{
+			var pieces = Scene(save, "ConstructionObjects").AsArray();
+			return string.Join(" ", pieces.Select(p => (string) p["BaseItemName"] + "<"
+				+ (pieces.Select(q => (string) q["Id"]).ToList().IndexOf((string) p["ParentId"]) + 1) + ":" + p["ParentPlacerId"]));
+		}
+
+		[Fact]
+		public void HammerBuildsFoundationWallAndFloorFromResourcesAndTheyStandAfterLoad()
+		{
+			string dataPath = PreparedGame(new[] { "building_hammer:1", "crowbar:1" }, new[] { "wood:20", "rope:10", "wood_plank:20", "nail:20" });
+			string first = Play(dataPath, new[] { "click QuickSlot(Clone)", "click RotateItemButton" }, Piece("FoundationModeButton"), Drag(0, -150), Attack,
+				Drag(0, 150), Piece("WallModeButton"), new[] { "click RotateItemButton", "click RotateItemButton", "click RotateItemButton" }, Attack,
+				Drag(0, 400), Piece("FloorModeButton"), Attack, Save);
+			string second = Play(dataPath, Save);
+
+			var built = Saves(first).Last();
+			Assert.Equal("wood_foundation<0:0 wood_foundation<1:0 wood_wall<1:4 wood_ceiling<3:0", Pieces(built));
+			Assert.Equal(90, (float) Scene(built, "ConstructionObjects")[1]["Rotation"][1], 3);
+			Assert.Equal(new[] { 16, 8, 12, 16 }, new[] { "wood", "rope", "wood_plank", "nail" }.Select(i => Amount(built, i)));
+			var loaded = Saves(second).Last();
+			Assert.Equal(Pieces(built), Pieces(loaded));
+			Assert.Equal(Scene(built, "ConstructionObjects").AsArray().Select(p => (string) p["Id"] + p["Position"]), Scene(loaded, "ConstructionObjects").AsArray().Select(p => (string) p["Id"] + p["Position"]));
+			Assert.DoesNotContain("Exception", first + second);
+		}
+
+		[Fact]
+		public void PillarPiecesLoadAsPillars()
+		{
+			var item = ItemConstruction.GetModel(new JSONObject("{\"names\":[\"metal_pillar\"],\"construction_type\":\"pillar\"}"));
+
+			Assert.Equal(ConstructionObjectType.Pillar, item.ConstructionType);
+		}
+	}
+}
