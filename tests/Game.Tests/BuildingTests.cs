@@ -33,14 +33,14 @@ namespace Game.Tests
 
 		// A save where the player stands on a foundation (id 1000) at the origin, facing north, with these quick-slot and
 		// inventory items ("name:amount") and these ground items and garden beds (JSON objects); returns its data folder.
-		private static string PreparedGame(string[] quickSlots, string[] slots, string groundItems = "", string gardenBeds = "")
+		private static string PreparedGame(string[] quickSlots, string[] slots, string groundItems = "", string gardenBeds = "", string pieces = "")
 		{
 			string save = "{\"PlayerSaveModel\":{\"CurrentScene\":\"MainIsland\",\"Position\":[0,0.5,0],\"Rotation\":[0,0,0],"
 				+ "\"Stats\":{\"health\":100,\"hunger\":3000,\"thirst\":1000,\"comfort\":0},\"Skills\":{\"Strength\":12,\"Agility\":8,\"Luck\":14,"
 				+ "\"Medical\":5,\"Craft\":11,\"Electronics\":3,\"Mechanics\":7,\"Farming\":10},\"PlayerInventory\":{\"ItemsInSlots\":" + Holders(slots, 15)
 				+ ",\"ItemsInQuickSlots\":" + Holders(quickSlots, 5) + ",\"ItemsInEquipSlots\":[null,null,null,null]}},"
 				+ "\"AllScenesSaveModel\":{\"ScenesData\":{\"MainIsland\":{\"ConstructionObjects\":[{\"BaseItemName\":\"wood_foundation\",\"Id\":\"1000\","
-				+ "\"ParentId\":\"\",\"ParentPlacerId\":0,\"Hp\":100,\"Position\":[0,0,0],\"Rotation\":[0,0,0]}],\"GroundItems\":[" + groundItems + "],"
+				+ "\"ParentId\":\"\",\"ParentPlacerId\":0,\"Hp\":100,\"Position\":[0,0,0],\"Rotation\":[0,0,0]}" + pieces + "],\"GroundItems\":[" + groundItems + "],"
 				+ "\"GardenBeds\":[" + gardenBeds + "]}}}}";
 			var user = new JsonObject { ["username"] = "builder", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
 				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
@@ -120,6 +120,21 @@ namespace Game.Tests
 			var item = ItemConstruction.GetModel(new JSONObject("{\"names\":[\"metal_pillar\"],\"construction_type\":\"pillar\"}"));
 
 			Assert.Equal(ConstructionObjectType.Pillar, item.ConstructionType);
+		}
+
+		[Fact]
+		public void WindowFitsTheCustomPlacerOfAWindowWallAndStaysAfterLoad()
+		{
+			string wall = ",{\"BaseItemName\":\"wood_wall_window\",\"Id\":\"1001\",\"ParentId\":\"1000\",\"ParentPlacerId\":4,\"Hp\":100,\"Position\":[0,0.5,1.4],\"Rotation\":[0,0,0]}";
+			string dataPath = PreparedGame(new[] { "wood_window:1" }, new string[0], pieces: wall);
+			string first = Play(dataPath, new[] { "click QuickSlot(Clone)" }, Attack, Save);
+			string second = Play(dataPath, Save);
+
+			var window = Scene(Saves(first).Last(), "ConstructionObjects")[1]["CustomObjects"][0];
+			Assert.Equal("wood_window", (string) window["BaseItemName"]);
+			Assert.Equal("1001", (string) window["ParentId"]);
+			Assert.Equal(0, Amount(Saves(first).Last(), "wood_window"));
+			Assert.Equal((string) window["Id"], (string) Scene(Saves(second).Last(), "ConstructionObjects")[1]["CustomObjects"][0]["Id"]);
 		}
 	}
 }

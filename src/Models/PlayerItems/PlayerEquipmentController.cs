@@ -26,6 +26,7 @@ namespace Models.PlayerItems
         private BaseItemController _rodItemController;
         private BaseItemController _hatchetItemController;
         private BaseItemController _groundplacedItemController;
+        private BaseItemController _customConstructionItemController;
         private BaseItemController _constructionItemController;
         private BaseItemController _modernConstructionItemController;
         private BaseItemController _glassItemController;
@@ -73,6 +74,9 @@ namespace Models.PlayerItems
 
             _groundplacedItemController = _itemControllersCarrier.AddComponent<GroundplacedItemController>();
             _groundplacedItemController.Initialize(_gameManager, NoHands);
+
+            _customConstructionItemController = _itemControllersCarrier.AddComponent<ConstructionCustomItemController>();
+            _customConstructionItemController.Initialize(_gameManager, NoHands);
 
             _constructionItemController = _itemControllersCarrier.AddComponent<ConstructionItemController>();
             _constructionItemController.Initialize(_gameManager, RaftBuildingHammerHands);
@@ -225,6 +229,12 @@ namespace Models.PlayerItems
                     _currentItemController.ItemWasSelected(itemHolder);
                 }
                 
+                else if (itemHolder.Item is ItemConstructionCustom)
+                {
+                    SetCurrentItemController(_customConstructionItemController);
+                    _currentItemController.ItemWasSelected(itemHolder);
+                    return true;
+                }
                 else if (itemHolder.Item is ItemGroundPlaced)
                 {
                     SetCurrentItemController(_groundplacedItemController);
