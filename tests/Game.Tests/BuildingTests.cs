@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Extensions;
 using Models.Items;
+using Models.Items.SpecialItems;
 using ThirdParty.JSON;
 using WorkWithFiles;
 using Xunit;
@@ -123,6 +124,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WorkbenchIsPlacedOnTheGroundAndDescribed()
+		{
+			var item = ItemWorkbench.GetModel(new JSONObject("{\"names\":[\"workbench\"],\"localized_description\":\"item_desc-workbench\",\"template_prefab\":\"workbench_template\"}"));
+
+			Assert.Equal("workbench_template", ((ItemGroundPlaced) item).TemplatePrefab);
+			Assert.Equal("item_desc-workbench", item.LocalizedDescription);
+		}
+
+		[Fact]
 		public void WindowFitsTheCustomPlacerOfAWindowWallAndStaysAfterLoad()
 		{
 			string wall = ",{\"BaseItemName\":\"wood_wall_window\",\"Id\":\"1001\",\"ParentId\":\"1000\",\"ParentPlacerId\":4,\"Hp\":100,\"Position\":[0,0.5,1.4],\"Rotation\":[0,0,0]}";
@@ -135,6 +145,46 @@ namespace Game.Tests
 			Assert.Equal("1001", (string) window["ParentId"]);
 			Assert.Equal(0, Amount(Saves(first).Last(), "wood_window"));
 			Assert.Equal((string) window["Id"], (string) Scene(Saves(second).Last(), "ConstructionObjects")[1]["CustomObjects"][0]["Id"]);
+		}
+
+		[Fact]
+		public void RaftDevicesFinishAfterLoadHandOverTheirProductsStartAgainAndKeepTheirProgress()
+		{
+			string devices = string.Join(",", GroundItem("grill", "0", "1.2", "0.9", "shark_raw_meat"), GroundItem("water_purifier", "1.2", "0", "0.9"),
+				GroundItem("garden_bed_small", "0", "-1.2", "0.95"), GroundItem("garden_bed_tree", "-1.2", "0", "0.99"), GroundItem("standing_light", "5", "5", "1"));
+			string dataPath = PreparedGame(new[] { "hatchet:1" }, new[] { "raw_fish:1", "tincan_raw_water:1", "raw_potato:1" }, devices);
+			string[] turn = Drag(320, 0);
+			string first = Play(dataPath, Drag(0, -400), new[] { "wait 7" }, Save, Use, Use, turn, Use, Use, turn, Use, Use, turn,
+				new[] { "click QuickSlot(Clone)" }, Attack, Save);
+			string second = Play(dataPath, Save);
+
+			var finished = Scene(Saves(first)[0], "GroundItems");
+			Assert.Equal("1 shark_raw_meat, 1 , 1 , 1 , 1 ", string.Join(", ", finished.AsArray().Select(d => d["ProgressAmount"] + " " + d["ProcessingItemName"])));
+			var used = Saves(first)[1];
+			Assert.Equal(new[] { 1, 0, 1, 0, 3, 1 }, new[] { "shark_grilled_meat", "raw_fish", "tincan_water", "tincan_raw_water", "raw_potato", "coconut" }
+				.Select(i => Amount(used, i)));
+			var working = Scene(used, "GroundItems").AsArray().Select(d => (float) d["ProgressAmount"]).ToArray();
+			Assert.True(working.Take(3).All(p => p > 0 && p < 1), string.Join(" ", working));
+			Assert.Equal("raw_fish", (string) Scene(used, "GroundItems")[0]["ProcessingItemName"]);
+			var loaded = Scene(Saves(second).Last(), "GroundItems").AsArray().Select(d => (float) d["ProgressAmount"]).ToArray();
+			Assert.True(loaded[0] >= working[0] && loaded[0] < 1 && loaded[4] == 1, string.Join(" ", loaded));
+		}
+
+		[Fact]
+		public void GroundItemsArePlacedWhereTheViewFallsAndStayAfterLoad()
+		{
+			string dataPath = PreparedGame(new[] { "grill:1", "wood_table:1" }, new string[0]);
+			string first = Play(dataPath, Drag(0, -400), new[] { "click QuickSlot(Clone)", "wait 0.5" }, Attack, Drag(320, 0),
+				new[] { "click QuickSlot(Clone)#2", "wait 0.5" }, Attack, Save);
+			string second = Play(dataPath, Save);
+
+			var placed = Scene(Saves(first).Last(), "GroundItems").AsArray();
+			Assert.Equal("grill wood_table", string.Join(" ", placed.Select(i => (string) i["BaseItemName"])));
+			Assert.True(Math.Abs((float) placed[0]["Position"][0]) < 0.1 && (float) placed[0]["Position"][2] > 1, placed[0].ToJsonString());
+			Assert.True((float) placed[1]["Position"][0] > 1 && Math.Abs((float) placed[1]["Position"][2]) < 0.3, placed[1].ToJsonString());
+			Assert.Equal(0, Amount(Saves(first).Last(), "grill") + Amount(Saves(first).Last(), "wood_table"));
+			var loaded = Scene(Saves(second).Last(), "GroundItems").AsArray();
+			Assert.Equal(placed.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()), loaded.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()));
 		}
 	}
 }

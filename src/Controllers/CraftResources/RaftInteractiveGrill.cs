@@ -89,7 +89,7 @@ namespace Controllers.CraftResources
 
         public override string GetProcessingItemName()
         {
-            if (_currentItem != null && ItemState == InteractiveItemState.Working)
+            if (_currentItem != null && ItemState != InteractiveItemState.ReadyToStart)
                 return _currentItem.Names[0];
             return string.Empty;
         }

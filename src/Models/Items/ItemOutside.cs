@@ -43,10 +43,8 @@ namespace Models.Items
 
 namespace Models.Items.SpecialItems
 {
-    public class ItemWorkbench : ItemBase
+    public class ItemWorkbench : ItemGroundPlaced
     {
-        public string Prefab;
-        public string TemplatePrefab;
         public bool HaveInventory;
         public int InventorySlots;
 
@@ -63,6 +61,7 @@ namespace Models.Items.SpecialItems
                 Names = MyJsonHelper.GetListStringField(jsonObj, "names"),
                 LocalizedName = MyJsonHelper.GetStringField(jsonObj, "localized_name", string.Empty),
                 Icon = MyJsonHelper.GetStringField(jsonObj, "icon", string.Empty),
+                LocalizedDescription = MyJsonHelper.GetStringField(jsonObj, "localized_description", null),
                 Prefab = MyJsonHelper.GetStringField(jsonObj, "prefab", string.Empty),
                 TemplatePrefab = MyJsonHelper.GetStringField(jsonObj, "template_prefab", string.Empty),
                 ShopPrice = new LockedInt() { Value = MyJsonHelper.GetIntField(jsonObj, "shop_price", 0) },
