@@ -133,18 +133,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WindowFitsTheCustomPlacerOfAWindowWallAndStaysAfterLoad()
+		public void WindowFitsAWindowWallAndTheModernHammerBuildsACatcherAndBothStayAfterLoad()
 		{
 			string wall = ",{\"BaseItemName\":\"wood_wall_window\",\"Id\":\"1001\",\"ParentId\":\"1000\",\"ParentPlacerId\":4,\"Hp\":100,\"Position\":[0,0.5,1.4],\"Rotation\":[0,0,0]}";
-			string dataPath = PreparedGame(new[] { "wood_window:1" }, new string[0], pieces: wall);
-			string first = Play(dataPath, new[] { "click QuickSlot(Clone)" }, Attack, Save);
+			string dataPath = PreparedGame(new[] { "wood_window:1", "modern_hammer:1" }, new[] { "metal_fragment:3", "rope:2", "nail:2" }, pieces: wall);
+			string first = Play(dataPath, new[] { "click QuickSlot(Clone)" }, Attack, Drag(320, 0), Drag(320, 0), new[] { "click QuickSlot(Clone)#2" },
+				Piece("ItemCatcherModeButton"), Attack, Attack, new[] { "look" }, Save);
 			string second = Play(dataPath, Save);
 
-			var window = Scene(Saves(first).Last(), "ConstructionObjects")[1]["CustomObjects"][0];
+			var built = Saves(first).Last();
+			var window = Scene(built, "ConstructionObjects")[1]["CustomObjects"][0];
 			Assert.Equal("wood_window", (string) window["BaseItemName"]);
 			Assert.Equal("1001", (string) window["ParentId"]);
-			Assert.Equal(0, Amount(Saves(first).Last(), "wood_window"));
-			Assert.Equal((string) window["Id"], (string) Scene(Saves(second).Last(), "ConstructionObjects")[1]["CustomObjects"][0]["Id"]);
+			Assert.Equal("wood_foundation<0:0 wood_wall_window<1:4 catcher_modern<1:5", Pieces(built));
+			Assert.Equal(0, new[] { "wood_window", "metal_fragment", "rope", "nail" }.Sum(i => Amount(built, i)));
+			Assert.Contains("ScreenCenter/InfoLog/TextLabel: Not enough resources.", first);
+			var loaded = Saves(second).Last();
+			Assert.Equal(Pieces(built), Pieces(loaded));
+			Assert.Equal((string) window["Id"], (string) Scene(loaded, "ConstructionObjects")[1]["CustomObjects"][0]["Id"]);
 		}
 
 		[Fact]
