@@ -89,7 +89,7 @@ namespace UI
 		/// </summary>
 		public static string GetLocalizedTimeSpan(TimeSpan timeSpan)
 		{
-			return "h: " + timeSpan.Hours + " m: " + timeSpan.Minutes + " s: " + timeSpan.Seconds;
+			return "h: " + (int) timeSpan.TotalHours + " m: " + timeSpan.Minutes + " s: " + timeSpan.Seconds;
 		}
 
 		/// <summary>

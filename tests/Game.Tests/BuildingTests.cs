@@ -6,6 +6,7 @@ using Extensions;
 using Models.Items;
 using Models.Items.SpecialItems;
 using ThirdParty.JSON;
+using UI;
 using WorkWithFiles;
 using Xunit;
 
@@ -25,6 +26,11 @@ namespace Game.Tests
 		private static string[] Drag(int dx, int dy)
 		{
 			return new[] { "mouse 1000 500 0", "mouse " + (1000 + dx) + " " + (500 + dy) + " 0", "mouse " + (1000 + dx) + " " + (500 + dy) };
+		}
+
+		private static string[] Move(string from, string to)
+		{
+			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
 		}
 
 		private static string[] Piece(string button)
@@ -56,10 +62,10 @@ namespace Game.Tests
 				? "{\"ItemName\":\"" + items[i].Split(':')[0] + "\",\"Amount\":" + items[i].Split(':')[1] + "}" : "null")) + "]";
 		}
 
-		private static string GroundItem(string name, string x, string z, string progress, string processing = "")
+		private static string GroundItem(string name, string x, string z, string progress, string processing = "", string inventories = "null")
 		{
 			return "{\"BaseItemName\":\"" + name + "\",\"Hp\":0,\"ProgressAmount\":" + progress + ",\"ProcessingItemName\":\"" + processing
-				+ "\",\"Position\":[" + x + ",0," + z + "],\"Rotation\":[0,0,0]}";
+				+ "\",\"Position\":[" + x + ",0," + z + "],\"Rotation\":[0,0,0],\"InventoryList\":" + inventories + "}";
 		}
 
 		private static string Play(string dataPath, params string[][] parts)
@@ -121,6 +127,12 @@ namespace Game.Tests
 			var item = ItemConstruction.GetModel(new JSONObject("{\"names\":[\"metal_pillar\"],\"construction_type\":\"pillar\"}"));
 
 			Assert.Equal(ConstructionObjectType.Pillar, item.ConstructionType);
+		}
+
+		[Fact]
+		public void TimeLeftCountsTheDaysInItsHours()
+		{
+			Assert.Equal("h: 49 m: 30 s: 5", GameHelper.GetLocalizedTimeSpan(new TimeSpan(2, 1, 30, 5)));
 		}
 
 		[Fact]
@@ -191,6 +203,60 @@ namespace Game.Tests
 			Assert.Equal(0, Amount(Saves(first).Last(), "grill") + Amount(Saves(first).Last(), "wood_table"));
 			var loaded = Scene(Saves(second).Last(), "GroundItems").AsArray();
 			Assert.Equal(placed.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()), loaded.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()));
+		}
+
+		// Uses a converter standing north of the player, looking down at it, then runs the commands, looks and saves.
+		private static string UseConverter(string converter, string[] slots, string inventories, params string[][] commands)
+		{
+			string dataPath = PreparedGame(new string[0], slots, GroundItem(converter, "0", "1.4", "-1", "", inventories));
+			return Play(dataPath, new[] { Drag(0, -400), Use }.Concat(commands).Concat(new[] { new[] { "look" }, Save }).ToArray());
+		}
+
+		private static JsonNode ConverterSlot(string output, int inventory)
+		{
+			return Scene(Saves(output).Last(), "GroundItems")[0]["InventoryList"][inventory]["Items"][0];
+		}
+
+		[Fact]
+		public void FurnaceCampfireAndWellOpenTheirPanelsBurnFuelConvertCookAndGiveADrink()
+		{
+			string furnace = UseConverter("furnace", new[] { "wood:3", "metal_scrap:2" }, "null", Move("Root/Slots/Slot_0", "FurnacePanel/SlotsGrid/Slot_0"),
+				Move("Root/Slots/Slot_1", "FurnacePanel/SlotsGrid/Slot_1"), new[] { "click FurnacePanel/StartConvertButton", "wait 21" });
+			string campfire = UseConverter("campfire", new[] { "raw_fish:1", "wood:2" }, "null", Move("Root/Slots/Slot_0", "CampfirePanel/SlotsGrid/Slot_0"),
+				Move("Root/Slots/Slot_1", "CampfirePanel/SlotsGrid/Slot_1"), new[] { "click CampfirePanel/StartConvertButton", "wait 21" });
+			// The well's saved inventories hold the can of sea water.
+			string well = UseConverter("well", new string[0], "[{\"SlotAmount\":1,\"Items\":[{\"ItemName\":\"tincan_raw_water\",\"Amount\":1}]},{\"SlotAmount\":1,\"Items\":[null]}]",
+				new[] { "click WellPanel/StartConvertButton", "click WellPanel/StopConvertButton" });
+
+			Assert.Contains("FurnacePanel/SecondInventorySlotsGrid/Slot_0/ItemIcon: metal_fragment", furnace);
+			Assert.Equal("metal_fragment 2", ConverterSlot(furnace, 1)["ItemName"] + " " + ConverterSlot(furnace, 1)["Amount"]);
+			Assert.Null(ConverterSlot(furnace, 0));
+			Assert.Equal(0, Amount(Saves(furnace).Last(), "wood"));
+			Assert.Contains("CampfirePanel/SecondInventorySlotsGrid/Slot_0/ItemIcon: grilled_fish", campfire);
+			Assert.Equal("grilled_fish", (string) ConverterSlot(campfire, 1)["ItemName"]);
+			Assert.Contains("WellPanel/SecondInventorySlotsGrid/Slot_0/ItemIcon: tincan_water", well);
+			Assert.True((float) Saves(well).Last()["PlayerSaveModel"]["Stats"]["thirst"] > 1900);
+			Assert.DoesNotContain("Exception", furnace + campfire + well);
+		}
+
+		[Fact]
+		public void GardenBedTakesASeedShowsItsPlantAndIsHarvestedKeepingTheSeedsLeft()
+		{
+			string planted = Play(PreparedGame(new[] { "garden_bed:1" }, new[] { "seed_lettuce:3" }), Drag(0, -400), new[] { "click QuickSlot(Clone)", "wait 0.5" },
+				Attack, Use, Move("Root/Slots/Slot_0", "GardenBedPanel/Slots/Slot_0"), new[] { "click PlantButton", "wait 1", "look" }, Save);
+			string bed = "{\"BaseItemName\":\"garden_bed\",\"CurrentPlant\":\"plant_lettuce\",\"StartTime\":\"" + DateTime.Now.AddMinutes(-1)
+				+ "\",\"Position\":[0,0.4,1.2],\"Rotation\":[0,0,0],\"InventoryList\":[{\"SlotAmount\":1,\"Items\":[{\"ItemName\":\"seed_lettuce\",\"Amount\":2}]}]}";
+			string grown = Play(PreparedGame(new string[0], new string[0], gardenBeds: bed), Drag(0, -400), Use, new[] { "look" },
+				Move("GardenBedPanel/Slots/Slot_0", "Root/Slots/Slot_1"), Save);
+
+			Assert.Contains("GardenBedPanel/PlantView/PlantTitle: Lettuce", planted);
+			Assert.Matches("GardenBedPanel/PlantView/TimeProgressLabel: h: 0 m: 0 s: 1[5-7]", planted);
+			var saved = Scene(Saves(planted).Last(), "GardenBeds")[0];
+			Assert.Equal("plant_lettuce", (string) saved["CurrentPlant"]);
+			Assert.Equal(2, (int) saved["InventoryList"][0]["Items"][0]["Amount"]);
+			Assert.Contains("GardenBedPanel/Slots/Slot_0/ItemIcon: lettuce", grown);
+			Assert.Equal(new[] { 3, 2 }, new[] { "lettuce", "seed_lettuce" }.Select(i => Amount(Saves(grown).Last(), i)));
+			Assert.Equal("", (string) Scene(Saves(grown).Last(), "GardenBeds")[0]["CurrentPlant"]);
 		}
 	}
 }

@@ -26,6 +26,7 @@ namespace Models.PlayerItems
         private BaseItemController _rodItemController;
         private BaseItemController _hatchetItemController;
         private BaseItemController _groundplacedItemController;
+        private BaseItemController _farmingItemController;
         private BaseItemController _customConstructionItemController;
         private BaseItemController _constructionItemController;
         private BaseItemController _modernConstructionItemController;
@@ -74,6 +75,9 @@ namespace Models.PlayerItems
 
             _groundplacedItemController = _itemControllersCarrier.AddComponent<GroundplacedItemController>();
             _groundplacedItemController.Initialize(_gameManager, NoHands);
+
+            _farmingItemController = _itemControllersCarrier.AddComponent<FarmingItemController>();
+            _farmingItemController.Initialize(_gameManager, NoHands);
 
             _customConstructionItemController = _itemControllersCarrier.AddComponent<ConstructionCustomItemController>();
             _customConstructionItemController.Initialize(_gameManager, NoHands);
@@ -232,6 +236,12 @@ namespace Models.PlayerItems
                 else if (itemHolder.Item is ItemConstructionCustom)
                 {
                     SetCurrentItemController(_customConstructionItemController);
+                    _currentItemController.ItemWasSelected(itemHolder);
+                    return true;
+                }
+                else if (itemHolder.Item is ItemFarming)
+                {
+                    SetCurrentItemController(_farmingItemController);
                     _currentItemController.ItemWasSelected(itemHolder);
                     return true;
                 }

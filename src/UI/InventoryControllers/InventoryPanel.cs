@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using Controllers;
 using Controllers.World.Base;
+using Controllers.World.Farming;
 using Models;
+using Models.Interactive;
 using Models.Items;
 using NGUI.Scripts;
 using NGUI.Scripts.Internal;
@@ -75,6 +77,7 @@ namespace UI.InventoryControllers
                 CraftPanel.Init(gameManager);
                 InventoryBoxPanel.Init(gameManager);
                 GardenBedPanel.Init(gameManager);
+                ConvertPanels.ForEach(panel => panel.Init(gameManager));
             }
         }
 
@@ -125,6 +128,17 @@ namespace UI.InventoryControllers
             else
             {
                 InventoryBoxPanel.gameObject.SetActive(false);
+            }
+
+            GardenBedPanel.gameObject.SetActive(ShowParams.ContainsKey("garden_bed_panel"));
+            if (ShowParams.ContainsKey("garden_bed_panel"))
+                GardenBedPanel.SetGardenBed(ShowParams["garden_bed_panel"] as GardenBedController);
+
+            foreach (var panel in ConvertPanels)
+            {
+                panel.gameObject.SetActive(ShowParams.ContainsKey("item_convert_panel") && (string) ShowParams["item_convert_panel"] == panel.PanelName);
+                if (panel.gameObject.activeSelf)
+                    panel.SetConverterObject(ShowParams["startable_object"] as IStartable);
             }
 
             return true;

@@ -19,7 +19,7 @@ namespace UI.InventoryControllers
         public InventoryBase OutputInventory;
         public GameObject StartConvertButton;
         public GameObject StopConvertButton;
-        public string PanelName { get; set; }
+        public string PanelName;
 
         private IStartable _currentObject;
 
