@@ -103,21 +103,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HammerBuildsFoundationWallAndFloorFromResourcesAndTheyStandAfterLoad()
+		public void HammerBuildsFoundationWallAndFloorFromResourcesTheyStandAfterLoadAndACrowbarTearsOneDownForItsResources()
 		{
 			string dataPath = PreparedGame(new[] { "building_hammer:1", "crowbar:1" }, new[] { "wood:20", "rope:10", "wood_plank:20", "nail:20" });
 			string first = Play(dataPath, new[] { "click QuickSlot(Clone)", "click RotateItemButton" }, Piece("FoundationModeButton"), Drag(0, -150), Attack,
 				Drag(0, 150), Piece("WallModeButton"), new[] { "click RotateItemButton", "click RotateItemButton", "click RotateItemButton" }, Attack,
 				Drag(0, 400), Piece("FloorModeButton"), Attack, Save);
-			string second = Play(dataPath, Save);
+			string second = Play(dataPath, Save, new[] { "click QuickSlot(Clone)#2" }, Attack, Drag(0, -100), new[] { "wait 1.5" }, Use, Use, Save);
 
 			var built = Saves(first).Last();
 			Assert.Equal("wood_foundation<0:0 wood_foundation<1:0 wood_wall<1:4 wood_ceiling<3:0", Pieces(built));
 			Assert.Equal(90, (float) Scene(built, "ConstructionObjects")[1]["Rotation"][1], 3);
 			Assert.Equal(new[] { 16, 8, 12, 16 }, new[] { "wood", "rope", "wood_plank", "nail" }.Select(i => Amount(built, i)));
-			var loaded = Saves(second).Last();
+			var loaded = Saves(second).First();
 			Assert.Equal(Pieces(built), Pieces(loaded));
 			Assert.Equal(Scene(built, "ConstructionObjects").AsArray().Select(p => (string) p["Id"] + p["Position"]), Scene(loaded, "ConstructionObjects").AsArray().Select(p => (string) p["Id"] + p["Position"]));
+			var torn = Saves(second).Last();
+			Assert.Equal("wood_foundation<0:0 wood_foundation<1:0 wood_ceiling<0:0", Pieces(torn));
+			Assert.Equal(new[] { 16, 18 }, new[] { "wood_plank", "nail" }.Select(i => Amount(torn, i)));
 			Assert.DoesNotContain("Exception", first + second);
 		}
 

@@ -140,7 +140,7 @@ namespace Models.MapConstructions
                 {
                     if (placer.Value == child)
                     {
-                        placer.Key.gameObject.SetActive(true);
+                        placer.Key.gameObject.SetActive(false);
                     }
                 }
             }
@@ -207,6 +207,7 @@ namespace Models.MapConstructions
             }
 
             DestroyCustomObjects();
+            _manager.GameManager.LevelManager.Player.CreateWorldObjectFromRecipe(_item);
 
             _manager.EraseObject(this);
             Destroy(gameObject);
