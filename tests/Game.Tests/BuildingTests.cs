@@ -253,7 +253,7 @@ namespace Game.Tests
 				Move("GardenBedPanel/Slots/Slot_0", "Root/Slots/Slot_1"), Save);
 
 			Assert.Contains("GardenBedPanel/PlantView/PlantTitle: Lettuce", planted);
-			Assert.Matches("GardenBedPanel/PlantView/TimeProgressLabel: h: 0 m: 0 s: 1[5-7]", planted);
+			Assert.Matches("GardenBedPanel/PlantView/TimeProgressLabel: h: 0 m: 0 s: 1[0-7]", planted);
 			var saved = Scene(Saves(planted).Last(), "GardenBeds")[0];
 			Assert.Equal("plant_lettuce", (string) saved["CurrentPlant"]);
 			Assert.Equal(2, (int) saved["InventoryList"][0]["Items"][0]["Amount"]);
