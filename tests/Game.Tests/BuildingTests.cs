@@ -260,6 +260,7 @@ namespace Game.Tests
 			Assert.Contains("GardenBedPanel/Slots/Slot_0/ItemIcon: lettuce", grown);
 			Assert.Equal(new[] { 3, 2 }, new[] { "lettuce", "seed_lettuce" }.Select(i => Amount(Saves(grown).Last(), i)));
 			Assert.Equal("", (string) Scene(Saves(grown).Last(), "GardenBeds")[0]["CurrentPlant"]);
+			Assert.Equal(1, (int) System.Text.Json.Nodes.JsonNode.Parse(OnlineTests.Printed(grown, "SaveLocalRatings : "))["BestFarmer"]);
 		}
 	}
 }
