@@ -43,6 +43,11 @@ namespace Game.Tests
 				: (JsonNode) new JsonObject { ["ItemName"] = stack.Split(':')[0], ["Amount"] = int.Parse(stack.Split(':')[1]) }).ToArray());
 		}
 
+		private static string Device(string name, float x, float z, float progress)
+		{
+			return "{\"BaseItemName\":\"" + name + "\",\"Hp\":50,\"ProgressAmount\":" + progress + ",\"Position\":[" + x + ",0.5," + z + "],\"Rotation\":[0,0,0]}";
+		}
+
 		private static string[] Drag(string from, string to)
 		{
 			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
@@ -195,23 +200,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRaftHatchetHitsThePieceInFront()
+		public void TheRaftHatchetHarvestsTheGrownPalmBedAndHitsThePieceInFront()
 		{
-			var output = Continue(Saved(1.5f, 1.5f, "hatchet:1"),
-				new[] { "key Space", "wait 1.5" }, LookDown, new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }, Save);
+			var output = Continue(Saved(1.5f, 1.5f, "hatchet:1", groundItems: Device("garden_bed_tree", 1.5f, 3f, 0.99f)), new[] { "key Space", "wait 5" }, LookDown,
+				new[] { "click QuickSlot(Clone)" }, Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 4).SelectMany(c => c),
+				new[] { "key A 0.5", "click AttackButton", "wait 1" }, Save);
 
-			Assert.Equal(new[] { 50f, 100f, 100f, 100f }, Hp(output));
+			Assert.StartsWith("coconut:3 wood:3 -", Items(Saves(output)[0], "ItemsInSlots"));
+			Assert.Equal(new[] { 75f, 100f, 100f, 100f }, Hp(output));
 		}
 
 		[Fact]
-		public void ATinCanFromAStackIsFilledFromTheSeaAndCleanWaterIsDrunk()
+		public void ATinCanFromAStackIsFilledFromTheSeaPurifiedOnTheRaftAndDrunk()
 		{
-			var saves = Saves(Continue(Saved(-0.5f, 1.5f, "tincan:2,tincan_water:1"),
-				new[] { "key Space", "wait 1.5", "key W 1.2" }, LookDown,
-				new[] { "click QuickSlot(Clone)", "click AttackButton", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
+			var saves = Saves(Continue(Saved(-0.5f, 1.5f, "tincan:2", groundItems: Device("water_purifier", -0.5f, 3.9f, 0f)),
+				new[] { "key Space", "wait 1.5", "key W 1.2" }, LookDown, new[] { "click QuickSlot(Clone)", "click AttackButton" }, Save,
+				new[] { "key S 0.5", "key Space", "wait 1.5", "key S 0.5", "key E", "wait 31", "key E", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
 
-			Assert.Equal("tincan:1 - tincan_raw_water:1 tincan:1 -", Items(saves[0], "ItemsInQuickSlots"));
-			Assert.InRange((float) saves[0]["Stats"]["thirst"], 1700f, 1800f);
+			Assert.Equal("tincan:1 tincan_raw_water:1 - - -", Items(saves[0], "ItemsInQuickSlots"));
+			Assert.Equal("tincan:1 - tincan:1 - -", Items(saves[1], "ItemsInQuickSlots"));
+			Assert.InRange((float) saves[1]["Stats"]["thirst"] - (float) saves[0]["Stats"]["thirst"], 700f, 800f);
 		}
 
 		[Fact]
