@@ -39,14 +39,12 @@ namespace Controllers.CraftResources
             {
                 var nextPos = _cachedTransform.position;
                 var nextSwimDirection = _swimDirection * _swimSpeed * Time.deltaTime;
-                // The path adds squared step lengths, not distances, so the 10000 limit depends on
-                // frame rate: at 30 frames a second a unit direction adds about 0.0044 per frame.
-                _totalPath += nextSwimDirection.sqrMagnitude;
+                _totalPath += nextSwimDirection.magnitude;
                 nextPos += nextSwimDirection;
                 _cachedTransform.position = nextPos;
             }
             
-            if (_totalPath > 10000)
+            if (_totalPath > 100)
             {
                 DestroyItem();
             }

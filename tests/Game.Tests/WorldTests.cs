@@ -1,0 +1,95 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Extensions;
+using WorkWithFiles;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class WorldTests
+	{
+		private static readonly string[] NewGame = { "wait 3", "click NewGameButton", "click YesButton", "wait 3" };
+
+		private static readonly string[] Continue = { "wait 3", "click ContinueGameButton", "wait 3" };
+
+		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
+
+		private static string[] Play(params string[][] parts)
+		{
+			return parts.SelectMany(p => p).ToArray();
+		}
+
+		private static JsonNode Printed(string output, string marker)
+		{
+			return JsonNode.Parse(output.Split('\n').Last(l => l.StartsWith(marker)).Substring(marker.Length));
+		}
+
+		private static JsonNode LastSave(string output)
+		{
+			return Printed(output, "SaveLocalProgress from GameWorldModel: ");
+		}
+
+		private static string[] Items(JsonNode save, string list = "ItemsInSlots")
+		{
+			return save["PlayerSaveModel"]["PlayerInventory"][list].AsArray().Where(h => h != null).Select(h => (string) h["ItemName"]).ToArray();
+		}
+
+		private static JsonArray Slots(int count, params string[] items)
+		{
+			var slots = new JsonArray();
+			for (int i = 0; i < count; i++)
+			{
+				slots.Add(i < items.Length ? new JsonObject { ["ItemName"] = items[i], ["Amount"] = 1 } : null);
+			}
+
+			return slots;
+		}
+
+		// A data folder whose account holds a save on MainIsland: the player at x y z, these items in the quick slots.
+		private static string SavedGame(float x, float y, float z, params string[] quickSlots)
+		{
+			var player = new JsonObject
+			{
+				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(x, y, z), ["Rotation"] = new JsonArray(0, 0, 0),
+				["Stats"] = new JsonObject { ["health"] = 100, ["hunger"] = 3000, ["thirst"] = 3000, ["comfort"] = 0 },
+				["PlayerInventory"] = new JsonObject
+				{
+					["ItemsInSlots"] = Slots(15, "hook"), ["ItemsInQuickSlots"] = Slots(5, quickSlots), ["ItemsInEquipSlots"] = Slots(4)
+				}
+			};
+			var scene = new JsonObject { ["ConstructionObjects"] = new JsonArray(), ["GroundItems"] = new JsonArray(), ["GardenBeds"] = new JsonArray() };
+			var save = new JsonObject
+			{
+				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
+			};
+			var user = new JsonObject
+			{
+				["username"] = "player_world", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
+				["SaveData"] = StringCompression.Compress(AES.Encrypt(save.ToJsonString(), "SAVE_ENCRYPTION_KEY_PLACEHOLDER"))
+			};
+			string dataPath = GameProcess.NewFolder();
+			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
+			return dataPath;
+		}
+
+		private static string Run(string dataPath, params string[] commands)
+		{
+			using (var game = new GameProcess(dataPath))
+			{
+				return game.RunToEnd(commands);
+			}
+		}
+
+		[Fact]
+		public void DebrisDriftsIntoTheCatcherAndATapPicksItUp()
+		{
+			// Space turns on the PC controls, where a mouse press is a tap; (1428, 142) is the debris held in front of the raft.
+			var output = GameProcess.Play(Play(NewGame, new[] { "wait 60", "key Space", "wait 2", "mouse 1428 142 0", "mouse 1428 142" }, Save));
+
+			var picked = Items(LastSave(output)).Skip(1).ToArray();
+			Assert.NotEmpty(picked);
+			Assert.Subset(new[] { "wood", "seaweed", "metal_scrap", "bottle", "nail", "seed_palm", "raw_potato" }.ToHashSet(), picked.ToHashSet());
+		}
+	}
+}
