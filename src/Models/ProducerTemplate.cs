@@ -13,6 +13,7 @@ namespace Models
 	        Resources = MyJsonHelper.GetDictStringRange(json["resources"]);
             ProductSize = MyJsonHelper.GetRange(json["product_size"], 0);
 		    SelfDestroyWhenEmpty = MyJsonHelper.GetBoolField(json, "destroy_when_empty", false);
+		    DefaultPrefab = MyJsonHelper.GetStringField(json, "prefab", string.Empty);
 	    }
 
         public Dictionary<string, Range> Resources { get; private set; }

@@ -98,6 +98,23 @@ namespace Controllers.MainManagers
       {
         ItemsSpawnManager.Initialize(_gameManager);
       }
+
+      foreach (var spawnZone in FindObjectsOfType<SpawnZone>())
+      {
+        spawnZone.Init(_gameManager);
+      }
+      foreach (var producersZone in FindObjectsOfType<ResourceProducersSpawnZone>())
+      {
+        foreach (var placer in producersZone.ResourceProducerPlacers)
+        {
+          SpawnPoolController.EnableProducerPlacer(placer);
+        }
+      }
+      foreach (var animalsZone in FindObjectsOfType<AnimalsSpawnZone>())
+      {
+        animalsZone.InitializeZoneApi();
+        animalsZone.ActivateZone();
+      }
     }
 
     private void CreateCarrierGo()
