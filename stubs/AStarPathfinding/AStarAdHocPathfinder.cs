@@ -1,4 +1,5 @@
-// Stand-in for the A* ad-hoc pathfinder (Pathfinding: AStarAdHocPathfinder, PathNode): finds a straight path from Start to Target at once.
+// Stand-in for the A* ad-hoc pathfinder (Pathfinding: AStarAdHocPathfinder, PathNode): finds a straight path from Start to
+// Target on the next frame, as the real search ends frames after it is asked for.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -19,8 +20,21 @@ namespace Pathfinding
 		public PathNode FirstNode;
 		public bool FinishedPathfinding;
 
+		private bool _searching;
+
 		public void FindPathToTarget()
 		{
+			_searching = true;
+		}
+
+		private void Update()
+		{
+			if (!_searching)
+			{
+				return;
+			}
+
+			_searching = false;
 			FirstNode = new PathNode { Position = Start, Next = new PathNode { Position = Target } };
 			FinishedPathfinding = true;
 			if (OnPathFound != null)

@@ -91,5 +91,15 @@ namespace Game.Tests
 			Assert.NotEmpty(picked);
 			Assert.Subset(new[] { "wood", "seaweed", "metal_scrap", "bottle", "nail", "seed_palm", "raw_potato" }.ToHashSet(), picked.ToHashSet());
 		}
+
+		[Fact]
+		public void BearChasesBitesAndDiesOfHatchetHits()
+		{
+			var attack = new[] { "click AttackButton", "wait 1" };
+			var output = Run(SavedGame(1.5f, 0, 28, "hatchet"), Play(Continue, new[] { "wait 5", "click QuickSlot(Clone)" }, attack, attack, attack, attack, Save));
+
+			Assert.InRange((float) LastSave(output)["PlayerSaveModel"]["Stats"]["health"], 1, 90);
+			Assert.Equal(1, (int) Printed(output, "SaveLocalRatings : ")["BestHunter"]);
+		}
 	}
 }

@@ -200,7 +200,7 @@ namespace Controllers.Characters.Behaviours
             {
                 // Keeps an existing route, so a walk interrupted by idle resumes toward the same
                 // waypoint target.
-                if (StateParams.NavigationAgent.CurrentPath == null) StateParams.NavigationAgent.UpdatePath(PathTarget.Waypoint);
+                if (StateParams.NavigationAgent.CurrentPath == null) StateParams.NavigationAgent.UpdatePath(PathTarget.Player);
                 _behavior = (PredatorBehaviour)Fsm;
                 StateParams.NavigationAgent.MoveSpeed = StateParams.WalkSpeed;
                 StateParams.SetAnimationState("Walk");
@@ -226,7 +226,7 @@ namespace Controllers.Characters.Behaviours
                 {
                     GoTo<PredatorRunState>(); 
                 }
-                _behavior.Move(PathTarget.Waypoint);
+                _behavior.Move(PathTarget.Player);
             }
         }
 
@@ -239,7 +239,7 @@ namespace Controllers.Characters.Behaviours
                 _behavior = ((PredatorBehaviour)Fsm);
                 // The old path is dropped so that UpdatePath plans a fresh route to the player.
                 StateParams.NavigationAgent.CurrentPath = null;
-                StateParams.NavigationAgent.UpdatePath(PathTarget.Player);
+                StateParams.NavigationAgent.UpdatePath(PathTarget.Waypoint);
                 StateParams.NavigationAgent.MoveSpeed = StateParams.RunSpeed;
                 StateParams.SetAnimationState("Run");
             }
@@ -264,7 +264,7 @@ namespace Controllers.Characters.Behaviours
                 }
                 else
                 {
-                    _behavior.Move(PathTarget.Player);
+                    _behavior.Move(PathTarget.Waypoint);
                 }
             }
         }

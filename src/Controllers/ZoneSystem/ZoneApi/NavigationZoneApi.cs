@@ -184,9 +184,16 @@ namespace Controllers.ZoneSystem.ZoneApi
 				}
 			}
 
+			yield return new WaitUntil(() => _searchPathInProgress == false);
 			foreach (var waypoint in Waypoints)
 			{
 				waypoint.RefreshLinks();
+			}
+
+			_initialized = true;
+			if (Initialized != null)
+			{
+				Initialized();
 			}
 		}
 
