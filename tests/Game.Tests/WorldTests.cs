@@ -1,9 +1,18 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Controllers;
+using Controllers.Characters;
+using Controllers.World;
+using Controllers.World.Underwater;
 using Extensions;
+using Models;
+using Models.MultiplayerWorld;
+using UnityEngine;
 using WorkWithFiles;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -93,6 +102,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ProducerZonePlacesATreeInFrontOfThePlayer()
+		{
+			var output = Run(SavedGame(-6, 0, 9.5f), Play(Continue, new[] { "wait 2", "look" }));
+
+			Assert.Contains("ScreenCenter/CentralInfoLabel: Tree", output);
+		}
+
+		[Fact]
 		public void BearChasesBitesAndDiesOfHatchetHits()
 		{
 			var attack = new[] { "click AttackButton", "wait 1" };
@@ -100,6 +117,63 @@ namespace Game.Tests
 
 			Assert.InRange((float) LastSave(output)["PlayerSaveModel"]["Stats"]["health"], 1, 90);
 			Assert.Equal(1, (int) Printed(output, "SaveLocalRatings : ")["BestHunter"]);
+		}
+	}
+
+	// A new game played in this process, for the rules the world jobs rest on.
+	public sealed class WorldGame
+	{
+		public WorldGame()
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", GameProcess.NewFolder());
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + GameProcess.FreePort() + "/parse");
+			Engine.Reset();
+			Application.Output = new StringWriter();
+			Host.Program.Boot();
+			Play("wait 3", "click NewGameButton", "click YesButton", "wait 3");
+		}
+
+		public PlayerViewController Player
+		{
+			get { return GameManager.Instance.LevelManager.Player; }
+		}
+
+		public void Play(params string[] commands)
+		{
+			Array.ForEach(commands, Host.Program.Execute);
+		}
+	}
+
+	[Collection("Game in this process")]
+	public class WorldRuleTests : IClassFixture<WorldGame>
+	{
+		private readonly WorldGame _game;
+
+		public WorldRuleTests(WorldGame game)
+		{
+			_game = game;
+		}
+
+		[Fact]
+		public void OnlyAMiningToolTakesWoodUntilTheTreeIsSpentAndLeavesTheWorldPool()
+		{
+			var tree = Object.FindObjectsOfType<ResourceProducer>().Single(p => p.ProducerType == ResourceProducerType.Tree);
+			WorldObjectsPool.AddResourceSpawner(tree);
+			int wood = tree.Products[0].Value;
+			var inventory = _game.Player.Inventory;
+			int before = inventory.GetAmountResourceByName("wood");
+
+			tree.Hit(FactoryManager.ItemBasePool.GetItem("hatchet"), 1);
+			Assert.Equal(wood, tree.Products[0].Value);
+			while (tree.Products[0].Value > 0)
+			{
+				tree.Hit(FactoryManager.ItemBasePool.GetItem("stone_hatchet"), 1);
+			}
+
+			Assert.Equal(wood, inventory.GetAmountResourceByName("wood") - before);
+			Assert.False(WorldObjectsPool.ResourceSpawnersPool.ContainsValue(tree));
+			_game.Play("wait 1.1");
+			Assert.True(tree == null);
 		}
 	}
 }

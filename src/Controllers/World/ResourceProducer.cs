@@ -97,7 +97,7 @@ namespace Controllers.World
 				if (left <= 0 && SelfDestroyWhenEmpty)
 				{
 					StartCoroutine(SelfDestroy());
-					return null;
+					return new ItemHolder(item.Key, item.Value);
 				}
 				return new ItemHolder(item.Key, count);
 			}
