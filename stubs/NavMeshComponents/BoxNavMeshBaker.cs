@@ -1,4 +1,5 @@
-// Stand-in for the box navmesh baker (ThirdParty.NavMeshComponents.BoxNavMeshBaker): records the box and agent type of the last bake.
+// Stand-in for the box navmesh baker (ThirdParty.NavMeshComponents.BoxNavMeshBaker): records the box and agent type of the last
+// bake; the navmesh stand-in ends at that box while the baker lives.
 using UnityEngine;
 
 namespace ThirdParty.NavMeshComponents
@@ -18,6 +19,12 @@ namespace ThirdParty.NavMeshComponents
 		{
 			BakedBounds = bounds;
 			AgentTypeId = agentTypeId;
+			UnityEngine.AI.NavMesh.BakedBounds = bounds;
+		}
+
+		private void OnDestroy()
+		{
+			UnityEngine.AI.NavMesh.BakedBounds = null;
 		}
 	}
 }

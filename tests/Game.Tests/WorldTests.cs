@@ -175,5 +175,23 @@ namespace Game.Tests
 			_game.Play("wait 1.1");
 			Assert.True(tree == null);
 		}
+
+		[Fact]
+		public void SharkBitesAPlayerInTheWaterAndFishSwimNearIt()
+		{
+			var shark = Object.FindObjectOfType<SharkController>();
+			var player = _game.Player;
+			float health = player.PlayerStatsManager.Health.CurrentValue;
+			player.transform.position = shark.transform.position + new Vector3(1, 0, 0);
+			player.MoveController.InWaterMode = true;
+			_game.Play("wait 5.5");
+			player.MoveController.InWaterMode = false;
+
+			Assert.InRange(player.PlayerStatsManager.Health.CurrentValue, 1, health - 7);
+			var fish = Object.FindObjectsOfType<FishController>().Where(f => !f.IsFarFromPlayer()).Select(f => f.transform.position).ToArray();
+			_game.Play("wait 1");
+			Assert.NotEmpty(fish);
+			Assert.NotEqual(fish[0], Object.FindObjectsOfType<FishController>().First(f => !f.IsFarFromPlayer()).transform.position);
+		}
 	}
 }

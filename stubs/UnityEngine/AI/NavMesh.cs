@@ -1,5 +1,6 @@
-// Stand-in for Unity's NavMeshAgent, NavMesh and NavMeshHit (UnityEngine.AI): the navmesh is the plane at height 0,
-// all of it the "Walkable" area; an agent walks straight to its destination at its speed, baseOffset above it.
+// Stand-in for Unity's NavMeshAgent, NavMesh and NavMeshHit (UnityEngine.AI): the navmesh is the plane at height 0 (within
+// the last baked box, once one is baked), all of it the "Walkable" area; an agent walks straight to its destination at its
+// speed, baseOffset above it.
 using System;
 
 namespace UnityEngine.AI
@@ -71,10 +72,12 @@ namespace UnityEngine.AI
 			return Array.IndexOf(_areas, areaName);
 		}
 
+		internal static Bounds? BakedBounds;
+
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0f, sourcePosition.z) };
-			return true;
+			return BakedBounds == null || BakedBounds.Value.Contains(new Vector3(sourcePosition.x, BakedBounds.Value.center.y, sourcePosition.z));
 		}
 	}
 
