@@ -118,6 +118,17 @@ namespace Game.Tests
 			Assert.InRange((float) LastSave(output)["PlayerSaveModel"]["Stats"]["health"], 1, 90);
 			Assert.Equal(1, (int) Printed(output, "SaveLocalRatings : ")["BestHunter"]);
 		}
+
+		[Fact]
+		public void DroneFliesOverAndTheAirplaneStartsItsFlightOnceADay()
+		{
+			var output = Run(SavedGame(1.5f, 0.5f, 1.5f), Play(Continue, new[] { "wait 250" }, Save));
+
+			Assert.Contains("START FLYING", output);
+			Assert.Contains("STOP FLYING", output);
+			var player = LastSave(output)["PlayerSaveModel"];
+			Assert.Equal((int) player["CurrentGameDay"], (int) player["LastAirDropDay"]);
+		}
 	}
 
 	// A new game played in this process, for the rules the world jobs rest on.
@@ -152,6 +163,18 @@ namespace Game.Tests
 		public WorldRuleTests(WorldGame game)
 		{
 			_game = game;
+		}
+
+		[Fact]
+		public void AirplanePassingOnTheFirstDayDropsWaterFoodASeedAndAmmo()
+		{
+			_game.Play("wait 16");
+
+			var drop = Object.FindObjectsOfType<InventoryBox>().Single(b => b.Name == "Air Drop");
+			var items = drop.GetInventory().Slots.Where(h => h != null).Select(h => h.Item.Names[0]).ToArray();
+			Assert.Equal(new[] { "water_bottle", "canned_food_fish" }, items.Take(2));
+			Assert.StartsWith("seed_", items[2]);
+			Assert.Equal("ammo_colt", items[3]);
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using Controllers.ModelsManager;
+using Controllers.World.Airplanes;
 using Controllers.World.Wheather;
 using Models.GameWorldData;
 using UnityEngine;
@@ -78,6 +79,15 @@ namespace Controllers.World
                         _gameManager.LevelManager.WorldController.WeatherManager.AddWeatherEvent(normalRainWeatherEvent);
                     }
                 }
+            }
+
+            var player = _gameManager.LevelManager.Player;
+            var airplane = FindObjectOfType<PassingAirplane>();
+            if (airplane != null && !airplane.InFlight && player.LastAirDropDay != _currentDay)
+            {
+                player.LastAirDropDay = _currentDay;
+                airplane.Init(_gameManager, _gameManager.LevelManager.WorldController.WeatherManager.SkyController.IsNight);
+                airplane.StartFlight();
             }
         }
 
