@@ -129,6 +129,16 @@ namespace Game.Tests
 			var player = LastSave(output)["PlayerSaveModel"];
 			Assert.Equal((int) player["CurrentGameDay"], (int) player["LastAirDropDay"]);
 		}
+
+		[Fact]
+		public void LootZoneFarFromTheLandingComesAliveAndTheNearOneStaysEmpty()
+		{
+			var output = GameProcess.Play(Play(NewGame, new[] { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5", "click LootIsland", "wait 3",
+				"look", "key Space", "wait 1", "key W 25", "wait 1.5", "look" }));
+
+			var centre = output.Split('\n').Where(l => l.Contains("ScreenCenter/CentralInfoLabel:")).Select(l => l.Split(": ")[1]).ToArray();
+			Assert.Equal(new[] { "", "Loot" }, centre.Skip(centre.Length - 2));
+		}
 	}
 
 	// A new game played in this process, for the rules the world jobs rest on.
