@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Controllers;
 using Controllers.Characters;
+using Controllers.CraftResources;
 using Controllers.World;
 using Controllers.World.Underwater;
 using Extensions;
@@ -173,6 +174,39 @@ namespace Game.Tests
 		public WorldRuleTests(WorldGame game)
 		{
 			_game = game;
+		}
+
+		private static SwimmingItemController Debris(Vector3 position)
+		{
+			var go = new GameObject("Debris");
+			go.transform.position = position;
+			go.AddComponent<BoxCollider>();
+			var debris = go.AddComponent<SwimmingItemController>();
+			debris.Initialize(new Vector3(0, 1, 1));
+			return debris;
+		}
+
+		[Fact]
+		public void DebrisDriftsAHundredUnitsUnlessCaughtAndTheSpawnerKeepsItsCaps()
+		{
+			var loose = Debris(new Vector3(500, 0, 500));
+			var caught = Debris(new Vector3(600, 0, 500));
+			var catcher = new GameObject("Catcher");
+			catcher.transform.position = new Vector3(600, 0, 510);
+			catcher.AddComponent<BoxCollider>().isTrigger = true;
+			catcher.AddComponent<SwimmingItemCatcher>();
+
+			_game.Play("wait 49");
+			Assert.InRange(loose.transform.position.z, 597.9f, 598.1f);
+			Assert.True(caught.IsLocked);
+			Assert.InRange(caught.transform.position.z, 509f, 509.1f);
+			_game.Play("wait 2");
+			Assert.True(loose == null);
+			Assert.False(caught == null);
+
+			var spawned = Object.FindObjectsOfType<SwimmingItemController>().Where(d => d != caught).ToArray();
+			var caps = new[] { (SwimmingItemType.Wood, 10), (SwimmingItemType.Seaweed, 10), (SwimmingItemType.ScrapMetal, 7), (SwimmingItemType.Loot, 2), (SwimmingItemType.Bottle, 2) };
+			Assert.All(caps, c => Assert.InRange(spawned.Count(d => d.ItemType == c.Item1), 0, c.Item2));
 		}
 
 		[Fact]
