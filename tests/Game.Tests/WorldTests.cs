@@ -56,22 +56,31 @@ namespace Game.Tests
 			return slots;
 		}
 
-		// A data folder whose account holds a save on MainIsland: the player at x y z, these items in the quick slots.
-		private static string SavedGame(float x, float y, float z, params string[] quickSlots)
+		// A data folder whose account holds a save on the island: the player at x y z (on a raft's foundation when raft), these
+		// items in the quick slots.
+		private static string SavedGame(string island, float x, float y, float z, bool raft, params string[] quickSlots)
 		{
 			var player = new JsonObject
 			{
-				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(x, y, z), ["Rotation"] = new JsonArray(0, 0, 0),
+				["CurrentScene"] = island, ["Position"] = new JsonArray(x, y, z), ["Rotation"] = new JsonArray(0, 0, 0),
 				["Stats"] = new JsonObject { ["health"] = 100, ["hunger"] = 3000, ["thirst"] = 3000, ["comfort"] = 0 },
 				["PlayerInventory"] = new JsonObject
 				{
 					["ItemsInSlots"] = Slots(15, "hook"), ["ItemsInQuickSlots"] = Slots(5, quickSlots), ["ItemsInEquipSlots"] = Slots(4)
 				}
 			};
-			var scene = new JsonObject { ["ConstructionObjects"] = new JsonArray(), ["GroundItems"] = new JsonArray(), ["GardenBeds"] = new JsonArray() };
+			var foundation = new JsonObject
+			{
+				["BaseItemName"] = "wood_foundation", ["Id"] = "1", ["ParentId"] = "", ["ParentPlacerId"] = 0, ["Hp"] = 100, ["Position"] = new JsonArray(x, 0, z),
+				["Rotation"] = new JsonArray(0, 0, 0), ["CustomObjects"] = new JsonArray()
+			};
+			var scene = new JsonObject
+			{
+				["ConstructionObjects"] = raft ? new JsonArray(foundation) : new JsonArray(), ["GroundItems"] = new JsonArray(), ["GardenBeds"] = new JsonArray()
+			};
 			var save = new JsonObject
 			{
-				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
+				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { [island] = scene } }
 			};
 			var user = new JsonObject
 			{
@@ -105,7 +114,7 @@ namespace Game.Tests
 		[Fact]
 		public void ProducerZonePlacesATreeInFrontOfThePlayer()
 		{
-			var output = Run(SavedGame(-6, 0, 9.5f), Play(Continue, new[] { "wait 2", "look" }));
+			var output = Run(SavedGame("MainIsland", -6, 0, 9.5f, false), Play(Continue, new[] { "wait 2", "look" }));
 
 			Assert.Contains("ScreenCenter/CentralInfoLabel: Tree", output);
 		}
@@ -114,7 +123,7 @@ namespace Game.Tests
 		public void BearChasesBitesAndDiesOfHatchetHits()
 		{
 			var attack = new[] { "click AttackButton", "wait 1" };
-			var output = Run(SavedGame(1.5f, 0, 28, "hatchet"), Play(Continue, new[] { "wait 5", "click QuickSlot(Clone)" }, attack, attack, attack, attack, Save));
+			var output = Run(SavedGame("HarborIsland", 40, 0, 32, false, "hatchet"), Play(Continue, new[] { "wait 5", "click QuickSlot(Clone)" }, attack, attack, attack, attack, Save));
 
 			Assert.InRange((float) LastSave(output)["PlayerSaveModel"]["Stats"]["health"], 1, 90);
 			Assert.Equal(1, (int) Printed(output, "SaveLocalRatings : ")["BestHunter"]);
@@ -123,7 +132,7 @@ namespace Game.Tests
 		[Fact]
 		public void DroneFliesOverAndTheAirplaneStartsItsFlightOnceADay()
 		{
-			var output = Run(SavedGame(1.5f, 0.5f, 1.5f), Play(Continue, new[] { "wait 250" }, Save));
+			var output = Run(SavedGame("MainIsland", 1.5f, 0.5f, 1.5f, true), Play(Continue, new[] { "wait 250" }, Save));
 
 			Assert.Contains("START FLYING", output);
 			Assert.Contains("STOP FLYING", output);
