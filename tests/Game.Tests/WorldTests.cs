@@ -6,6 +6,7 @@ using Controllers;
 using Controllers.Characters;
 using Controllers.CraftResources;
 using Controllers.World;
+using Controllers.World.Spawn;
 using Controllers.World.Underwater;
 using Extensions;
 using Models;
@@ -114,7 +115,7 @@ namespace Game.Tests
 		[Fact]
 		public void ProducerZonePlacesATreeInFrontOfThePlayer()
 		{
-			var output = Run(SavedGame("MainIsland", -6, 0, 9.5f, false), Play(Continue, new[] { "wait 2", "look" }));
+			var output = Run(SavedGame("HarborIsland", -6, 0, 9.5f, false), Play(Continue, new[] { "wait 2", "look" }));
 
 			Assert.Contains("ScreenCenter/CentralInfoLabel: Tree", output);
 		}
@@ -231,9 +232,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OnlyAMiningToolTakesWoodUntilTheTreeIsSpentAndLeavesTheWorldPool()
+		public void PooledTreeGivesWoodOnlyToAMiningToolUntilItIsSpentAndLeavesTheWorldPool()
 		{
-			var tree = Object.FindObjectsOfType<ResourceProducer>().Single(p => p.ProducerType == ResourceProducerType.Tree);
+			var placer = new ResourceProducerWorldPlacer { Position = new Vector3(300, 0.6f, 300), ProducerType = ResourceProducerType.Tree };
+			GameManager.Instance.LevelManager.SpawnPoolController.EnableProducerPlacer(placer);
+			var tree = Object.FindObjectsOfType<ResourceProducer>().Single(p => p.transform.position == placer.Position);
 			WorldObjectsPool.AddResourceSpawner(tree);
 			int wood = tree.Products[0].Value;
 			var inventory = _game.Player.Inventory;
