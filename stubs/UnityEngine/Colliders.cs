@@ -1,6 +1,6 @@
 // Stand-in for Unity's Collider, BoxCollider, SphereCollider, CharacterController and Rigidbody (UnityEngine):
 // colliders give world bounds (boxes or spheres); CharacterController.Move moves and stands on the ground (height 0)
-// or on the top of a solid collider below; Rigidbody.AddForce gives a plain push.
+// or on the top of a solid collider below; a free Rigidbody falls there too, and AddForce gives it a plain push.
 using System;
 
 namespace UnityEngine
@@ -89,23 +89,7 @@ namespace UnityEngine
 			{
 				var box = bounds;
 				float feet = box.min.y;
-				float floor = Terrain.activeTerrain.SampleHeight(target);
-				Vector3 lo = box.min + motion, hi = box.max + motion;
-				foreach (var other in Physics.LiveColliders())
-				{
-					if (other.isTrigger || other.transform.IsChildOf(transform))
-					{
-						continue;
-					}
-
-					var b = other.bounds;
-					float top = b.max.y;
-					if (top > floor && top <= feet + StepOffset && b.min.x < hi.x && b.max.x > lo.x && b.min.z < hi.z && b.max.z > lo.z)
-					{
-						floor = top;
-					}
-				}
-
+				float floor = Physics.FloorUnder(new Bounds(box.center + motion, box.size), transform, feet + StepOffset);
 				if (feet + motion.y <= floor)
 				{
 					target.y = start.y + floor - feet;
@@ -120,7 +104,24 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
+		private float _fallSpeed;
+
 		public bool isKinematic { get; set; }
+
+		// A free body falls until it rests on the ground or a solid collider's top below it.
+		internal void Fall(float step)
+		{
+			var box = GetComponent<Collider>() != null ? GetComponent<Collider>().bounds : new Bounds(transform.position, Vector3.zero);
+			float drop = box.min.y - Physics.FloorUnder(box, transform, box.min.y + 0.01f);
+			if (isKinematic || drop <= 0f)
+			{
+				_fallSpeed = 0f;
+				return;
+			}
+
+			_fallSpeed -= Physics.gravity.y * step;
+			transform.position -= new Vector3(0f, MathF.Min(drop, _fallSpeed * step), 0f);
+		}
 
 		// A plain push: a free body moves by one step of the velocity change (unit mass).
 		public void AddForce(Vector3 force, ForceMode mode)

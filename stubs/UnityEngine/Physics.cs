@@ -1,6 +1,6 @@
 // Stand-in for Unity's Physics, RaycastHit, Collision and ContactPoint (UnityEngine): raycasts against collider
 // bounds, and each frame OnTriggerEnter/Exit for overlapping pairs with a trigger and OnCollisionEnter for solid pairs
-// with a Rigidbody. No rigid-body simulation.
+// with a Rigidbody; a free Rigidbody falls onto the floor below it (nothing more of rigid-body simulation).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -71,8 +71,30 @@ namespace UnityEngine
 			return colliders;
 		}
 
+		// The highest floor under a box: the ground, or the top of a solid collider that is no higher than the given height.
+		internal static float FloorUnder(Bounds box, Transform self, float highest)
+		{
+			float floor = Terrain.activeTerrain.SampleHeight(box.center);
+			foreach (var other in LiveColliders())
+			{
+				var b = other.bounds;
+				if (!other.isTrigger && !other.transform.IsChildOf(self) && b.max.y > floor && b.max.y <= highest
+					&& b.min.x < box.max.x && b.max.x > box.min.x && b.min.z < box.max.z && b.max.z > box.min.z)
+				{
+					floor = b.max.y;
+				}
+			}
+
+			return floor;
+		}
+
 		public static void Simulate(float step)
 		{
+			foreach (var body in Object.FindObjectsOfType<Rigidbody>())
+			{
+				body.Fall(step);
+			}
+
 			var colliders = LiveColliders();
 			var bounds = colliders.ConvertAll(c => c.bounds);
 			var bodies = colliders.ConvertAll(c => c.GetComponentInParent<Rigidbody>() != null);

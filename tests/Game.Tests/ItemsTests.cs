@@ -20,6 +20,8 @@ namespace Game.Tests
 
 		private static readonly string[] Use = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
 
+		private static readonly string[] LookDown = { "key Space", "wait 1", "mouse 1000 500 0", "mouse 1000 350 0", "mouse 1000 350" };
+
 		// The craft screen: the HUD's mode button, a category, an item of it, then Craft.
 		private static string[] Craft(string category, int slot)
 		{
@@ -193,7 +195,7 @@ namespace Game.Tests
 				["BaseItemName"] = "item_box", ["Hp"] = 50, ["Position"] = new JsonArray(1.5, 1, 3.5), ["Rotation"] = new JsonArray(0, 0, 0),
 				["InventoryList"] = new JsonArray(new JsonObject { ["SlotAmount"] = 8, ["Items"] = Holders("nail:7", 8) })
 			});
-			var output = Run(SavedGame(0, "hook:1,wood:5", "hatchet:1", box), Play(Continue, Use, Drag("InventoryBox/Slots/Slot_0", "Root/Slots/Slot_2"),
+			var output = Run(SavedGame(0, "hook:1,wood:5", "hatchet:1", box), Play(Continue, LookDown, Use, Drag("InventoryBox/Slots/Slot_0", "Root/Slots/Slot_2"),
 				Drag("Root/Slots/Slot_1", "InventoryBox/Slots/Slot_3"), new[] { "click Background", "wait 0.5" }, Save,
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }, Use, Save));
 
@@ -209,7 +211,7 @@ namespace Game.Tests
 		public void LootBoxOnTheLootIslandHoldsTheFirstDaysTier()
 		{
 			var output = GameProcess.Play(Play(new[] { "wait 3", "click NewGameButton", "click YesButton", "wait 3" }, Use,
-				new[] { "click LootIsland", "wait 3", "key Space", "wait 1", "key W 25", "wait 1" }, Use, new[] { "look" }));
+				new[] { "click LootIsland", "wait 3", "key Space", "wait 1", "key W 25", "wait 1" }, LookDown, Use, new[] { "look" }));
 
 			var loot = output.Split('\n').Where(l => l.Contains("InventoryBox/Slots/Slot_") && l.Contains("/ItemIcon: ")).Select(l => l.Split(": ")[1]).ToArray();
 			Assert.Equal(new[] { "water_bottle", "canned_food_fish" }, loot.Take(2));

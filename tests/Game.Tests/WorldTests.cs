@@ -145,7 +145,7 @@ namespace Game.Tests
 		public void LootZoneFarFromTheLandingComesAliveAndTheNearOneStaysEmpty()
 		{
 			var output = GameProcess.Play(Play(NewGame, new[] { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5", "click LootIsland", "wait 3",
-				"look", "key Space", "wait 1", "key W 25", "wait 1.5", "look" }));
+				"look", "key Space", "wait 1", "key W 25", "wait 1.5", "mouse 1000 500 0", "mouse 1000 450 0", "mouse 1000 450", "wait 0.5", "mouse 1000 500 0", "mouse 1000 450 0", "mouse 1000 450", "wait 0.5", "look" }));
 
 			var centre = output.Split('\n').Where(l => l.Contains("ScreenCenter/CentralInfoLabel:")).Select(l => l.Split(": ")[1]).ToArray();
 			Assert.Equal(new[] { "", "Loot" }, centre.Skip(centre.Length - 2));
@@ -220,7 +220,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AirplanePassingOnTheFirstDayDropsWaterFoodASeedAndAmmo()
+		public void AirplanePassingOnTheFirstDayDropsWaterFoodASeedAndAmmoThatLands()
 		{
 			_game.Play("wait 16");
 
@@ -229,6 +229,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { "water_bottle", "canned_food_fish" }, items.Take(2));
 			Assert.StartsWith("seed_", items[2]);
 			Assert.Equal("ammo_colt", items[3]);
+			_game.Play("wait 8");
+			Assert.InRange(drop.transform.position.y, 0f, 1f);
 		}
 
 		[Fact]
