@@ -15,16 +15,16 @@ namespace Game.Tests
 	{
 		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
 
-		// A saved game on MainIsland: the raft of four foundations, the player at the position with the stats, stacks given as "name:amount,,name:amount"
-		// in the quick slots and the inventory, and the ground items.
+		// A saved game: MainIsland's raft of four foundations with the ground items, the player on the island at the position with the stats, and
+		// stacks given as "name:amount,,name:amount" in the quick slots and the inventory.
 		private static string Saved(float x, float z, string quickSlots, string slots = "", string groundItems = "", float y = 0.5f, float health = 100,
-			float hunger = 1000, float thirst = 1000)
+			float hunger = 1000, float thirst = 1000, string island = "MainIsland")
 		{
 			var foundations = new[] { "0,0,0", "3,0,0", "0,0,3", "3,0,3" }.Select(p => "{\"BaseItemName\":\"wood_foundation\",\"Id\":\"" + p + "\",\"ParentId\":\"\","
 				+ "\"ParentPlacerId\":0,\"Hp\":100,\"Position\":[" + p + "],\"Rotation\":[0,0,0],\"CustomObjects\":[]}");
 			var player = new JsonObject
 			{
-				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(x, y, z), ["Rotation"] = new JsonArray(0, 0, 0),
+				["CurrentScene"] = island, ["Position"] = new JsonArray(x, y, z), ["Rotation"] = new JsonArray(0, 0, 0),
 				["Stats"] = new JsonObject { ["health"] = health, ["hunger"] = hunger, ["thirst"] = thirst, ["comfort"] = 0 },
 				["Skills"] = new JsonObject { ["Medical"] = 5 },
 				["PlayerInventory"] = new JsonObject
@@ -32,8 +32,8 @@ namespace Game.Tests
 					["ItemsInSlots"] = Holders(slots, 15), ["ItemsInQuickSlots"] = Holders(quickSlots, 5), ["ItemsInEquipSlots"] = Holders("", 4)
 				}
 			};
-			var scene = JsonNode.Parse("{\"ConstructionObjects\":[" + string.Join(",", foundations) + "],\"GroundItems\":[" + groundItems + "],\"GardenBeds\":[]}");
-			return new JsonObject { ["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } } }
+			var raft = JsonNode.Parse("{\"ConstructionObjects\":[" + string.Join(",", foundations) + "],\"GroundItems\":[" + groundItems + "],\"GardenBeds\":[]}");
+			return new JsonObject { ["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = raft } } }
 				.ToJsonString();
 		}
 
@@ -208,6 +208,16 @@ namespace Game.Tests
 
 			Assert.StartsWith("coconut:3 wood:3 -", Items(Saves(output)[0], "ItemsInSlots"));
 			Assert.Equal(new[] { 75f, 100f, 100f, 100f }, Hp(output));
+		}
+
+		[Fact]
+		public void AMiningHatchetTakesWoodFromATreeAndMiningTrainsStrength()
+		{
+			var saves = Saves(Continue(Saved(-6f, 9.5f, "stone_hatchet:1", y: 0f, island: "HarborIsland"), new[] { "wait 2", "click QuickSlot(Clone)" },
+				Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 3).SelectMany(c => c), Save));
+
+			Assert.Matches("^wood:[6-9] -", Items(saves[0], "ItemsInSlots"));
+			Assert.Equal(12.15f, (float) saves[0]["Skills"]["Strength"], 3);
 		}
 
 		[Fact]
