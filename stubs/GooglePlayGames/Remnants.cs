@@ -17,12 +17,10 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
 	public class Invitation
 	{
-		public string InvitationId { get; set; }
 	}
 
 	public class TurnBasedMatch
 	{
-		public string MatchId { get; set; }
 	}
 }
 
@@ -39,7 +37,6 @@ namespace GooglePlayGames.BasicApi.Nearby
 {
 	public struct EndpointDetails
 	{
-		public string EndpointId { get; set; }
 		public string Name { get; set; }
 	}
 }

@@ -22,12 +22,6 @@ namespace UnityEngine
 		{
 			_parameters[name] = value;
 		}
-
-		public bool GetBool(string name)
-		{
-			bool value;
-			return _parameters.TryGetValue(name, out value) && value;
-		}
 	}
 
 	public class Animation : Behaviour
@@ -38,11 +32,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return _playing != null; }
-		}
-
-		public bool IsPlaying(string name)
-		{
-			return _playing == name;
 		}
 
 		public bool Play()

@@ -106,11 +106,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled
-		{
-			get { return _enabled && gameObject.activeInHierarchy; }
-		}
-
 		internal virtual void OnEnabledChanged()
 		{
 		}

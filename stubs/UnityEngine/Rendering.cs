@@ -52,11 +52,6 @@ namespace UnityEngine
 			_positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index)
-		{
-			return _positions[index];
-		}
-
 		public void SetColors(Color start, Color end)
 		{
 			startColor = start;
@@ -130,11 +125,6 @@ namespace UnityEngine
 		public static readonly string[] names = { "Low", "Medium", "High", "Ultra" };
 
 		private static int _level = 1;
-
-		public static int GetQualityLevel()
-		{
-			return _level;
-		}
 
 		public static void SetQualityLevel(int index)
 		{

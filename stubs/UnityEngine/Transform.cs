@@ -125,11 +125,6 @@ namespace UnityEngine
 			return Children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return _parent == null ? 0 : _parent.Children.IndexOf(this);
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return Children.ToArray().GetEnumerator();
@@ -228,11 +223,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public void Rotate(Vector3 eulers)
 		{
 			localRotation = localRotation * Quaternion.Euler(eulers);
@@ -246,11 +236,6 @@ namespace UnityEngine
 		public void Rotate(Vector3 axis, float angle)
 		{
 			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
 		}
 
 		public void LookAt(Transform target)

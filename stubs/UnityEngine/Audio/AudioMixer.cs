@@ -16,11 +16,6 @@ namespace UnityEngine.Audio
 			return true;
 		}
 
-		public bool GetFloat(string name, out float value)
-		{
-			return _parameters.TryGetValue(name, out value);
-		}
-
 		public AudioMixerGroup[] FindMatchingGroups(string subPath)
 		{
 			AudioMixerGroup group;

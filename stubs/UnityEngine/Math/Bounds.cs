@@ -52,11 +52,6 @@ namespace UnityEngine
 			Encapsulate(bounds.max);
 		}
 
-		public Vector3 ClosestPoint(Vector3 point)
-		{
-			return Vector3.Min(Vector3.Max(point, min), max);
-		}
-
 		public bool IntersectRay(Ray ray)
 		{
 			float distance;

@@ -186,10 +186,6 @@ namespace UnityEngine.Purchasing
 		{
 			get { return true; }
 		}
-		public bool hasReceipt
-		{
-			get { return receipt != null; }
-		}
 		public string receipt { get; internal set; }
 		public string transactionID { get; internal set; }
 	}
