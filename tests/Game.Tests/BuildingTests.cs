@@ -1,14 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using Extensions;
 using Models.Items;
 using Models.Items.SpecialItems;
 using ThirdParty.JSON;
 using UI;
-using WorkWithFiles;
 using Xunit;
+
+using static Game.Tests.GameProcess;
 
 namespace Game.Tests
 {
@@ -49,11 +48,7 @@ namespace Game.Tests
 				+ "\"AllScenesSaveModel\":{\"ScenesData\":{\"MainIsland\":{\"ConstructionObjects\":[{\"BaseItemName\":\"wood_foundation\",\"Id\":\"1000\","
 				+ "\"ParentId\":\"\",\"ParentPlacerId\":0,\"Hp\":100,\"Position\":[0,0,0],\"Rotation\":[0,0,0]}" + pieces + "],\"GroundItems\":[" + groundItems + "],"
 				+ "\"GardenBeds\":[" + gardenBeds + "]}}}}";
-			var user = new JsonObject { ["username"] = "builder", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
-				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
-			string dataPath = GameProcess.NewFolder();
-			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
-			return dataPath;
+			return WithSave(save);
 		}
 
 		private static string Holders(string[] items, int count)
@@ -74,12 +69,6 @@ namespace Game.Tests
 			{
 				return game.RunToEnd(Continue.Concat(parts.SelectMany(p => p)).ToArray());
 			}
-		}
-
-		private static JsonNode[] Saves(string output)
-		{
-			const string marker = "SaveLocalProgress from GameWorldModel: ";
-			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => JsonNode.Parse(l.Substring(marker.Length))).ToArray();
 		}
 
 		private static JsonNode Scene(JsonNode save, string list)

@@ -5,7 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using System.Threading;
+using Extensions;
+using WorkWithFiles;
 
 namespace Game.Tests
 {
@@ -81,6 +84,42 @@ namespace Game.Tests
 			{
 				return game.RunToEnd(commands);
 			}
+		}
+
+		// Runs the commands on a game started with this data folder; returns everything printed.
+		public static string PlayOn(string dataPath, params string[] commands)
+		{
+			using (var game = new GameProcess(dataPath))
+			{
+				return game.RunToEnd(commands);
+			}
+		}
+
+		// A data folder whose local account holds the money and this save, kept as the game keeps them.
+		public static string WithSave(string save, int money = 0)
+		{
+			var user = new JsonObject
+			{
+				["username"] = "player_test", ["password"] = "secret", ["Money"] = AES.Encrypt(money.ToString(), "YOUR_AES_KEY_16B"),
+				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER"))
+			};
+			string dataPath = NewFolder();
+			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
+			return dataPath;
+		}
+
+		// Stacks as "name:amount,,name:amount" (an empty entry is an empty slot), as the save keeps them.
+		public static JsonArray Holders(string stacks, int count)
+		{
+			return new JsonArray((stacks + new string(',', count)).Split(',').Take(count).Select(stack => stack == "" ? null
+				: (JsonNode) new JsonObject { ["ItemName"] = stack.Split(':')[0], ["Amount"] = int.Parse(stack.Split(':')[1]) }).ToArray());
+		}
+
+		// Every save the game printed, in order.
+		public static JsonNode[] Saves(string output)
+		{
+			const string marker = "SaveLocalProgress from GameWorldModel: ";
+			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => JsonNode.Parse(l.Substring(marker.Length))).ToArray();
 		}
 
 		public string RunToEnd(params string[] commands)

@@ -1,13 +1,12 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using Extensions;
 using Models.SaveModels;
 using ThirdParty.JSON;
-using WorkWithFiles;
 using Xunit;
+
+using static Game.Tests.GameProcess;
 
 namespace Game.Tests
 {
@@ -27,9 +26,7 @@ namespace Game.Tests
 		// The last save the game printed, as JSON.
 		private static JsonNode LastSave(string output)
 		{
-			const string marker = "SaveLocalProgress from GameWorldModel: ";
-			var line = output.Split('\n').Last(l => l.StartsWith(marker));
-			return JsonNode.Parse(line.Substring(marker.Length));
+			return Saves(output).Last();
 		}
 
 		private static string[] Ids(JsonNode save, string scene)
@@ -138,15 +135,7 @@ namespace Game.Tests
 			// A save from before the inventory was kept: restoring it fails while the level loads.
 			string save = "{\"PlayerSaveModel\":{\"CurrentScene\":\"MainIsland\",\"Position\":[1,1,1],\"Rotation\":[0,0,0],\"Stats\":{\"health\":50,\"hunger\":100,\"thirst\":100,\"comfort\":0}},"
 				+ "\"AllScenesSaveModel\":{\"ScenesData\":{}}}";
-			var user = new JsonObject { ["username"] = "old_player", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
-				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
-			string dataPath = GameProcess.NewFolder();
-			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
-			string output;
-			using (var game = new GameProcess(dataPath))
-			{
-				output = game.RunToEnd("wait 3", "click ContinueGameButton", "wait 3", "click OptionsButton", "click ErrorLogButton", "look");
-			}
+			string output = PlayOn(WithSave(save), "wait 3", "click ContinueGameButton", "wait 3", "click OptionsButton", "click ErrorLogButton", "look");
 
 			Assert.Contains("Exception: ArgumentOutOfRangeException", output);
 			Assert.Contains(output.Split('\n'), l => l.StartsWith("label UI Root/Camera/ErrorsLogPanel(Clone)/ErrorsCount: ") && l.EndsWith(": 1"));

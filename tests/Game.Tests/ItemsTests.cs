@@ -1,14 +1,13 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using Controllers;
-using Extensions;
 using Models.Items;
 using ThirdParty.JSON;
-using WorkWithFiles;
 using Xunit;
+
+using static Game.Tests.GameProcess;
 
 namespace Game.Tests
 {
@@ -39,18 +38,6 @@ namespace Game.Tests
 			return parts.SelectMany(p => p).ToArray();
 		}
 
-		// Stacks as "name:amount,,name:amount" (an empty entry is an empty slot).
-		private static JsonArray Holders(string stacks, int count)
-		{
-			var holders = new JsonArray();
-			foreach (var stack in (stacks + new string(',', count)).Split(',').Take(count))
-			{
-				holders.Add(stack == "" ? null : new JsonObject { ["ItemName"] = stack.Split(':')[0], ["Amount"] = int.Parse(stack.Split(':')[1]) });
-			}
-
-			return holders;
-		}
-
 		// A data folder whose account holds the money and a save on MainIsland with these stacks and ground items.
 		private static string SavedGame(int money, string slots, string quickSlots = "", JsonArray groundItems = null)
 		{
@@ -68,29 +55,13 @@ namespace Game.Tests
 			{
 				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
 			};
-			var user = new JsonObject
-			{
-				["username"] = "player_items", ["password"] = "secret", ["Money"] = AES.Encrypt(money.ToString(), "YOUR_AES_KEY_16B"),
-				["SaveData"] = StringCompression.Compress(AES.Encrypt(save.ToJsonString(), "SAVE_ENCRYPTION_KEY_PLACEHOLDER"))
-			};
-			string dataPath = GameProcess.NewFolder();
-			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
-			return dataPath;
-		}
-
-		private static string Run(string dataPath, params string[] commands)
-		{
-			using (var game = new GameProcess(dataPath))
-			{
-				return game.RunToEnd(commands);
-			}
+			return WithSave(save.ToJsonString(), money);
 		}
 
 		// The last save the game printed.
 		private static JsonNode LastSave(string output)
 		{
-			const string marker = "SaveLocalProgress from GameWorldModel: ";
-			return JsonNode.Parse(output.Split('\n').Last(l => l.StartsWith(marker)).Substring(marker.Length));
+			return Saves(output).Last();
 		}
 
 		private static string Stacks(JsonNode holders)
@@ -111,7 +82,7 @@ namespace Game.Tests
 		[Fact]
 		public void CatalogueGivesEachSavedItemItsKindAndReportsAnUnknownId()
 		{
-			var output = Run(SavedGame(0, "wood:5,no_such_item:2,grilled_fish:3,hat:1,palm_seed:4"), Play(Continue,
+			var output = PlayOn(SavedGame(0, "wood:5,no_such_item:2,grilled_fish:3,hat:1,palm_seed:4"), Play(Continue,
 				new[] { "click InteractivePanelButton", "wait 1", "look" }, Save));
 
 			Assert.DoesNotContain("Unknown item type", output);
@@ -125,7 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void InventoryMergesWearsMovesToQuickSlotsAndDropsByDrag()
 		{
-			var output = Run(SavedGame(0, "hook:1,wood:30,wood:10,hat:1,rope:5", "nail:3"), Play(Continue, new[] { "click InteractivePanelButton", "wait 1" },
+			var output = PlayOn(SavedGame(0, "hook:1,wood:30,wood:10,hat:1,rope:5", "nail:3"), Play(Continue, new[] { "click InteractivePanelButton", "wait 1" },
 				Drag("Root/Slots/Slot_2", "Root/Slots/Slot_1"), Drag("Root/Slots/Slot_3", "HatSlot"), Drag("Root/Slots/Slot_4", "QuickSlot(Clone)#2"),
 				Drag("QuickSlot(Clone)", "DropPlace"), new[] { "wait 1", "look" }, Save));
 
@@ -139,7 +110,7 @@ namespace Game.Tests
 		[Fact]
 		public void CraftTakesTheRecipeAndAddsTheItemAfterItsTimeFasterAtTheWorkbench()
 		{
-			var output = Run(SavedGame(0, "hook:1,wood:5,rope:2"), Play(Continue, Craft("ToolsButton", 3), new[] { "wait 1.5", "look", "wait 2", "look" },
+			var output = PlayOn(SavedGame(0, "hook:1,wood:5,rope:2"), Play(Continue, Craft("ToolsButton", 3), new[] { "wait 1.5", "look", "wait 2", "look" },
 				new[] { "click Background", "wait 0.5" }, Use, new[] { "click HarborIsland", "wait 3" }, Craft("ToolsButton", 3), new[] { "wait 1.5" }, Save));
 
 			var looks = output.Split("scene: ").Skip(1).ToArray();
@@ -155,7 +126,7 @@ namespace Game.Tests
 		public void CraftWithoutRoomOrResourcesIsRefusedAndTakesNothing()
 		{
 			string hooks = string.Join(",", Enumerable.Repeat("hook:1", 14));
-			var output = Run(SavedGame(0, hooks + ",seaweed:6", "hook:1,hook:1,hook:1,hook:1,hook:1"), Play(Continue, Craft("CraftResourcesButton", 1),
+			var output = PlayOn(SavedGame(0, hooks + ",seaweed:6", "hook:1,hook:1,hook:1,hook:1,hook:1"), Play(Continue, Craft("CraftResourcesButton", 1),
 				new[] { "wait 3" }, Drag("QuickSlot(Clone)", "DropPlace"), new[] { "click InteractiveHudSlot(Clone)#2", "click SubPanel/ItemInfoPanel/BottomPartClickable" },
 				new[] { "click ResourceCategory", "click CraftSlot(Clone)", "click CraftDescriptionView/BottomPartClickable", "wait 3", "look" },
 				new[] { "click InteractiveHudSlot(Clone)", "click SubPanel/ItemInfoPanel/BottomPartClickable", "wait 3" }, Save));
@@ -195,11 +166,11 @@ namespace Game.Tests
 				["BaseItemName"] = "item_box", ["Hp"] = 50, ["Position"] = new JsonArray(1.5, 1, 3.5), ["Rotation"] = new JsonArray(0, 0, 0),
 				["InventoryList"] = new JsonArray(new JsonObject { ["SlotAmount"] = 8, ["Items"] = Holders("nail:7", 8) })
 			});
-			var output = Run(SavedGame(0, "hook:1,wood:5", "hatchet:1", box), Play(Continue, LookDown, Use, Drag("InventoryBox/Slots/Slot_0", "Root/Slots/Slot_2"),
+			var output = PlayOn(SavedGame(0, "hook:1,wood:5", "hatchet:1", box), Play(Continue, LookDown, Use, Drag("InventoryBox/Slots/Slot_0", "Root/Slots/Slot_2"),
 				Drag("Root/Slots/Slot_1", "InventoryBox/Slots/Slot_3"), new[] { "click Background", "wait 0.5" }, Save,
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }, Use, Save));
 
-			var saves = output.Split('\n').Where(l => l.StartsWith("SaveLocalProgress from GameWorldModel: ")).Select(LastSave).ToArray();
+			var saves = Saves(output);
 			var boxes = saves[0]["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["GroundItems"].AsArray();
 			Assert.Equal("hook:1,,nail:7,,,,,,,,,,,,", Inventory(saves[0]));
 			Assert.Equal(",,,wood:5,,,,", Stacks(boxes.Single()["InventoryList"][0]["Items"]));

@@ -1,13 +1,12 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using Extensions;
 using Models;
 using Models.PlayerStats;
 using UnityEngine;
-using WorkWithFiles;
 using Xunit;
+
+using static Game.Tests.GameProcess;
 
 namespace Game.Tests
 {
@@ -37,12 +36,6 @@ namespace Game.Tests
 				.ToJsonString();
 		}
 
-		private static JsonArray Holders(string stacks, int count)
-		{
-			return new JsonArray((stacks + new string(',', count)).Split(',').Take(count).Select(stack => stack == "" ? null
-				: (JsonNode) new JsonObject { ["ItemName"] = stack.Split(':')[0], ["Amount"] = int.Parse(stack.Split(':')[1]) }).ToArray());
-		}
-
 		private static string Device(string name, float x, float z, float progress)
 		{
 			return "{\"BaseItemName\":\"" + name + "\",\"Hp\":50,\"ProgressAmount\":" + progress + ",\"Position\":[" + x + ",0.5," + z + "],\"Rotation\":[0,0,0]}";
@@ -58,38 +51,25 @@ namespace Game.Tests
 		// Continues the saved game through the menu, then runs the commands.
 		private static string Continue(string save, params IEnumerable<string>[] commands)
 		{
-			var user = new JsonObject { ["username"] = "raft_player", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
-				["SaveData"] = StringCompression.Compress(AES.Encrypt(save, "SAVE_ENCRYPTION_KEY_PLACEHOLDER")) };
-			string dataPath = GameProcess.NewFolder();
-			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
-			using (var game = new GameProcess(dataPath))
-			{
-				return game.RunToEnd(new[] { "wait 3", "click ContinueGameButton", "wait 3" }.Concat(commands.SelectMany(c => c)).ToArray());
-			}
+			return PlayOn(WithSave(save), new[] { "wait 3", "click ContinueGameButton", "wait 3" }.Concat(commands.SelectMany(c => c)).ToArray());
 		}
 
 		// The player part of every save the game printed.
-		private static JsonNode[] Saves(string output)
+		private static JsonNode[] Players(string output)
 		{
-			return SaveLines(output).Select(l => JsonNode.Parse(l)["PlayerSaveModel"]).ToArray();
-		}
-
-		private static string[] SaveLines(string output)
-		{
-			const string marker = "SaveLocalProgress from GameWorldModel: ";
-			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => l.Substring(marker.Length)).ToArray();
+			return Saves(output).Select(save => save["PlayerSaveModel"]).ToArray();
 		}
 
 		// The x position of the first ground item in the save of that number.
 		private static float BoxAt(string output, int save)
 		{
-			return (float) JsonNode.Parse(SaveLines(output)[save])["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["GroundItems"][0]["Position"][0];
+			return (float) Saves(output)[save]["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["GroundItems"][0]["Position"][0];
 		}
 
 		// The hit points of the raft's pieces in the last save.
 		private static float[] Hp(string output)
 		{
-			return JsonNode.Parse(SaveLines(output).Last())["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["ConstructionObjects"].AsArray()
+			return Saves(output).Last()["AllScenesSaveModel"]["ScenesData"]["MainIsland"]["ConstructionObjects"].AsArray()
 				.Select(c => (float) c["Hp"]).OrderBy(hp => hp).ToArray();
 		}
 
@@ -107,7 +87,7 @@ namespace Game.Tests
 		[Fact]
 		public void FallsRunsJumpsWalksTurnsAndWadesSlowerFromKeysAndMouse()
 		{
-			var saves = Saves(Continue(Saved(1.5f, -1.2f, "", y: 30),
+			var saves = Players(Continue(Saved(1.5f, -1.2f, "", y: 30),
 				new[] { "press SprintButton", "wait 0.3", "click OptionsButton", "release SprintButton", "click SaveButton", "click YesButton" },
 				new[] { "key Space", "wait 0.2" }, Save, new[] { "wait 1.5" }, Save, new[] { "key S 0.5" }, Save,
 				new[] { "mouse 1500 500 0", "mouse 1820 500 0", "mouse 1820 500", "key W 2" }, Save, new[] { "key S 1" }, Save));
@@ -125,7 +105,7 @@ namespace Game.Tests
 		[Fact]
 		public void HungerAndThirstFallAndEatingAndDrinkingFromQuickSlotsRestoreThem()
 		{
-			var saves = Saves(Continue(Saved(1.5f, 1.5f, "raw_fish:2,tincan_water:1"),
+			var saves = Players(Continue(Saved(1.5f, 1.5f, "raw_fish:2,tincan_water:1"),
 				new[] { "wait 10" }, Save, new[] { "click QuickSlot(Clone)", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
 
 			Assert.InRange((float) saves[0]["Stats"]["hunger"], 980f, 991f);
@@ -146,7 +126,7 @@ namespace Game.Tests
 			Assert.Contains("view: UI Root/Camera/AfterDeathPanel(Clone)", looks[0]);
 			Assert.DoesNotContain("AfterDeathPanel", looks[1]);
 			Assert.Contains("view: UI Root/MainHud(Clone)/QuickSlots", looks[1]);
-			var saves = Saves(output);
+			var saves = Players(output);
 			Assert.Equal(saves[0]["Position"].ToJsonString(), saves[1]["Position"].ToJsonString());
 			Assert.InRange((float) saves[1]["Stats"]["health"], 1f, (float) saves[0]["Stats"]["health"]);
 		}
@@ -162,7 +142,7 @@ namespace Game.Tests
 			var looks = output.Split("scene: ").Skip(1).ToArray();
 			Assert.Contains("button UI Root/MainHud(Clone)/ConstructionButtons/ShowConstructionTypeSelectPanelButton", looks[0]);
 			Assert.DoesNotContain("ConstructionButtons", looks[1]);
-			Assert.Equal("hat:1 - - -", Items(Saves(output)[0], "ItemsInEquipSlots"));
+			Assert.Equal("hat:1 - - -", Items(Players(output)[0], "ItemsInEquipSlots"));
 			Assert.Equal(new[] { 90f, 100f, 100f, 100f }, Hp(output));
 		}
 
@@ -175,7 +155,7 @@ namespace Game.Tests
 				new[] { "mouse 1500 500 0", "mouse 1500 362 0", "mouse 1500 362", "key E", "wait 0.5" }, Save,
 				new[] { "press UseButton", "wait 1.5", "release UseButton", "key A 0.5", "key E", "wait 0.5" }, Save);
 
-			Assert.StartsWith("rope:5 - ", Items(Saves(output)[0], "ItemsInSlots"));
+			Assert.StartsWith("rope:5 - ", Items(Players(output)[0], "ItemsInSlots"));
 			Assert.Equal(1.5f, BoxAt(output, 0));
 			Assert.Equal(-0.5f, BoxAt(output, 1), 2);
 		}
@@ -183,7 +163,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheHookThrownWestOnTheWaterBringsBackTheDebrisThatDriftedIntoIt()
 		{
-			var saves = Saves(Continue(Saved(1.5f, 1.5f, "hook:1"),
+			var saves = Players(Continue(Saved(1.5f, 1.5f, "hook:1"),
 				new[] { "key Space", "wait 1.5", "mouse 1500 500 0", "mouse 1180 500 0", "mouse 1180 500" },
 				new[] { "click QuickSlot(Clone)", "click AttackButton", "wait 90", "click AttackButton", "wait 5" }, Save));
 
@@ -193,7 +173,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheRodOverTheWaterCatchesARawFish()
 		{
-			var saves = Saves(Continue(Saved(-0.5f, 4.3f, "fishing_rod:1"),
+			var saves = Players(Continue(Saved(-0.5f, 4.3f, "fishing_rod:1"),
 				new[] { "click QuickSlot(Clone)" }, Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 20).SelectMany(c => c), Save));
 
 			Assert.StartsWith("raw_fish:", Items(saves[0], "ItemsInSlots"));
@@ -206,14 +186,14 @@ namespace Game.Tests
 				new[] { "click QuickSlot(Clone)" }, Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 4).SelectMany(c => c),
 				new[] { "key A 0.5", "click AttackButton", "wait 1" }, Save);
 
-			Assert.StartsWith("coconut:3 wood:3 -", Items(Saves(output)[0], "ItemsInSlots"));
+			Assert.StartsWith("coconut:3 wood:3 -", Items(Players(output)[0], "ItemsInSlots"));
 			Assert.Equal(new[] { 75f, 100f, 100f, 100f }, Hp(output));
 		}
 
 		[Fact]
 		public void AMiningHatchetTakesWoodFromATreeAndMiningTrainsStrength()
 		{
-			var saves = Saves(Continue(Saved(-6f, 9.5f, "stone_hatchet:1", y: 0f, island: "HarborIsland"), new[] { "wait 2", "click QuickSlot(Clone)" },
+			var saves = Players(Continue(Saved(-6f, 9.5f, "stone_hatchet:1", y: 0f, island: "HarborIsland"), new[] { "wait 2", "click QuickSlot(Clone)" },
 				Enumerable.Repeat(new[] { "click AttackButton", "wait 1" }, 3).SelectMany(c => c), Save));
 
 			Assert.Matches("^wood:[6-9] -", Items(saves[0], "ItemsInSlots"));
@@ -223,7 +203,7 @@ namespace Game.Tests
 		[Fact]
 		public void ATinCanFromAStackIsFilledFromTheSeaPurifiedOnTheRaftAndDrunk()
 		{
-			var saves = Saves(Continue(Saved(-0.5f, 1.5f, "tincan:2", groundItems: Device("water_purifier", -0.5f, 3.9f, 0f)),
+			var saves = Players(Continue(Saved(-0.5f, 1.5f, "tincan:2", groundItems: Device("water_purifier", -0.5f, 3.9f, 0f)),
 				new[] { "key Space", "wait 1.5", "key W 1.2" }, LookDown, new[] { "click QuickSlot(Clone)", "click AttackButton" }, Save,
 				new[] { "key S 0.5", "key Space", "wait 1.5", "key S 0.5", "key E", "wait 31", "key E", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
 
@@ -237,10 +217,10 @@ namespace Game.Tests
 		{
 			var first = Continue(Saved(1.5f, 1.5f, "bandage:2", health: 20),
 				new[] { "click QuickSlot(Clone)", "click QuickSlot(Clone)" }, Save);
-			var second = Continue(SaveLines(first).Last(), Save);
+			var second = Continue(Saves(first).Last().ToJsonString(), Save);
 
-			Assert.Equal(8f, (float) Saves(first)[0]["Skills"]["Medical"]);
-			Assert.Equal(8f, (float) Saves(second)[0]["Skills"]["Medical"]);
+			Assert.Equal(8f, (float) Players(first)[0]["Skills"]["Medical"]);
+			Assert.Equal(8f, (float) Players(second)[0]["Skills"]["Medical"]);
 		}
 
 		private class Swimmer : Character

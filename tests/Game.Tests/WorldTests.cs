@@ -8,13 +8,13 @@ using Controllers.CraftResources;
 using Controllers.World;
 using Controllers.World.Spawn;
 using Controllers.World.Underwater;
-using Extensions;
 using Models;
 using Models.MultiplayerWorld;
 using UnityEngine;
-using WorkWithFiles;
 using Xunit;
 using Object = UnityEngine.Object;
+
+using static Game.Tests.GameProcess;
 
 namespace Game.Tests
 {
@@ -38,7 +38,7 @@ namespace Game.Tests
 
 		private static JsonNode LastSave(string output)
 		{
-			return Printed(output, "SaveLocalProgress from GameWorldModel: ");
+			return Saves(output).Last();
 		}
 
 		private static string[] Items(JsonNode save, string list = "ItemsInSlots")
@@ -83,22 +83,7 @@ namespace Game.Tests
 			{
 				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { [island] = scene } }
 			};
-			var user = new JsonObject
-			{
-				["username"] = "player_world", ["password"] = "secret", ["Money"] = AES.Encrypt("0", "YOUR_AES_KEY_16B"),
-				["SaveData"] = StringCompression.Compress(AES.Encrypt(save.ToJsonString(), "SAVE_ENCRYPTION_KEY_PLACEHOLDER"))
-			};
-			string dataPath = GameProcess.NewFolder();
-			File.WriteAllText(Path.Combine(dataPath, "prefs.json"), new JsonObject { ["LocalUserData"] = user.ToJsonString() }.ToJsonString());
-			return dataPath;
-		}
-
-		private static string Run(string dataPath, params string[] commands)
-		{
-			using (var game = new GameProcess(dataPath))
-			{
-				return game.RunToEnd(commands);
-			}
+			return WithSave(save.ToJsonString());
 		}
 
 		[Fact]
@@ -115,7 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void ProducerZonePlacesATreeInFrontOfThePlayer()
 		{
-			var output = Run(SavedGame("HarborIsland", -6, 0, 9.5f, false), Play(Continue, new[] { "wait 2", "look" }));
+			var output = PlayOn(SavedGame("HarborIsland", -6, 0, 9.5f, false), Play(Continue, new[] { "wait 2", "look" }));
 
 			Assert.Contains("ScreenCenter/CentralInfoLabel: Tree", output);
 		}
@@ -124,7 +109,7 @@ namespace Game.Tests
 		public void BearChasesBitesAndDiesOfHatchetHits()
 		{
 			var attack = new[] { "click AttackButton", "wait 1" };
-			var output = Run(SavedGame("HarborIsland", 40, 0, 32, false, "hatchet"), Play(Continue, new[] { "wait 5", "click QuickSlot(Clone)" }, attack, attack, attack, attack, Save));
+			var output = PlayOn(SavedGame("HarborIsland", 40, 0, 32, false, "hatchet"), Play(Continue, new[] { "wait 5", "click QuickSlot(Clone)" }, attack, attack, attack, attack, Save));
 
 			Assert.InRange((float) LastSave(output)["PlayerSaveModel"]["Stats"]["health"], 1, 90);
 			Assert.Equal(1, (int) Printed(output, "SaveLocalRatings : ")["BestHunter"]);
@@ -133,7 +118,7 @@ namespace Game.Tests
 		[Fact]
 		public void DroneFliesOverAndTheAirplaneStartsItsFlightOnceADay()
 		{
-			var output = Run(SavedGame("MainIsland", 1.5f, 0.5f, 1.5f, true), Play(Continue, new[] { "wait 250" }, Save));
+			var output = PlayOn(SavedGame("MainIsland", 1.5f, 0.5f, 1.5f, true), Play(Continue, new[] { "wait 250" }, Save));
 
 			Assert.Contains("START FLYING", output);
 			Assert.Contains("STOP FLYING", output);
