@@ -111,7 +111,8 @@ namespace UnityEngine
 		// A free body falls until it rests on the ground or a solid collider's top below it.
 		internal void Fall(float step)
 		{
-			var box = GetComponent<Collider>() != null ? GetComponent<Collider>().bounds : new Bounds(transform.position, Vector3.zero);
+			var body = GetComponent<Collider>();
+			var box = body != null ? body.bounds : new Bounds(transform.position, Vector3.zero);
 			float drop = box.min.y - Physics.FloorUnder(box, transform, box.min.y + 0.01f);
 			if (isKinematic || drop <= 0f)
 			{
