@@ -1,4 +1,4 @@
-// Stand-in for the game's backend server (a Parse-style REST server): users with sign-up, log-in by session token, log-out and their fields, and the stored objects (classes/<Name>: create, query by equal fields, read, update), all kept in memory on 127.0.0.1; every answer carries a Date header, which the game's server time is read from (GET <base>/time).
+// Stand-in for the game's backend server (a Parse-style REST server): users with sign-up, log-in by session token, log-out and their fields, and the stored objects (classes/<Name>: create, query by equal fields, update), all kept in memory on 127.0.0.1; every answer carries a Date header, which the game's server time is read from (GET <base>/time).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,15 +40,6 @@ namespace ParseServer
 			_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			_listener.Start();
 			new Thread(Serve) { IsBackground = true, Name = "LocalParseServer" }.Start(_listener);
-		}
-
-		public static void Stop()
-		{
-			if (_listener != null)
-			{
-				_listener.Close();
-				_listener = null;
-			}
 		}
 
 		private static bool IsListening(int port)
@@ -142,18 +133,13 @@ namespace ParseServer
 					result = new JsonObject();
 					return 200;
 				case "GET users/":
-					var id = parts[1] == "me" ? userId : parts[1];
-					if (id == null || !Users.ContainsKey(id))
+					if (parts[1] != "me" || userId == null)
 					{
-						return parts[1] == "me" ? Error(400, 209, "Invalid session token", out result) : Error(404, 101, "Object not found.", out result);
+						return Error(400, 209, "Invalid session token", out result);
 					}
 
-					result = PublicUser(Users[id]);
-					if (parts[1] == "me")
-					{
-						result["sessionToken"] = request.Headers["X-Parse-Session-Token"];
-					}
-
+					result = PublicUser(Users[userId]);
+					result["sessionToken"] = request.Headers["X-Parse-Session-Token"];
 					return 200;
 				case "PUT users/":
 					if (userId != parts[1])
@@ -180,16 +166,8 @@ namespace ParseServer
 						.Select(o => o.DeepClone());
 					result = new JsonObject { ["results"] = new JsonArray(found.ToArray()) };
 					return 200;
-				case "GET classes//":
-					JsonObject item;
-					if (!Class(parts[1]).TryGetValue(parts[2], out item))
-					{
-						return Error(404, 101, "Object not found.", out result);
-					}
-
-					result = item.DeepClone();
-					return 200;
 				case "PUT classes//":
+					JsonObject item;
 					if (!Class(parts[1]).TryGetValue(parts[2], out item))
 					{
 						return Error(404, 101, "Object not found.", out result);

@@ -77,7 +77,8 @@ namespace Game.Tests
 				game.Send("wait 5", "look");
 				game.WaitFor("scene: MainMenuSceneNew");
 
-				var user = Backend(game, "users/" + (string) LocalUser(game)["objectId"]);
+				var local = LocalUser(game);
+				var user = Backend(game, "login?username=" + (string) local["username"] + "&password=" + (string) local["password"]);
 
 				Assert.Equal("local:" + Environment.UserName, (string) user["googlePlayId"]);
 			}

@@ -4,18 +4,7 @@ namespace Models.PlayerStats
 {
     public class PlayerStatUpgradable : PlayerStatBase
     {
-        public int CurrentLevel
-        {
-            get
-            {
-                int level = 0;
-                while (level + 1 < MaxOnLevels.Count && CurrentValue >= MaxOnLevels[level])
-                {
-                    level++;
-                }
-                return level;
-            }
-        }
+        public int CurrentLevel;
         public List<float> MaxOnLevels; 
 
         public void AddLevels(List<float> levelsMax)
@@ -29,7 +18,14 @@ namespace Models.PlayerStats
 
             if (CurrentValue >= MaxOnLevels[CurrentLevel])
             {
-                CurrentValue = MaxOnLevels[CurrentLevel];
+                if (MaxOnLevels.Count > CurrentLevel + 1)
+                {
+                    CurrentLevel++;
+                }
+                else
+                {
+                    CurrentValue = MaxOnLevels[CurrentLevel];
+                }
             }
         }
 

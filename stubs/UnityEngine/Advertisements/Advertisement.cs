@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads, legacy API (Advertisement, ShowOptions, ShowResult): no ad network here, so no ad is ever ready and Show reports Failed; no reward is paid. TestVideo (null by default) lets a test supply a video: while set, IsReady answers true and Show reports the result it returns.
+// Stand-in for Unity Ads, legacy API (Advertisement, ShowOptions, ShowResult): no ad network here, so no ad is ever ready and Show reports Failed; no reward is paid.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,8 +17,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static Func<ShowResult> TestVideo;
-
 		public static bool isSupported
 		{
 			get { return true; }
@@ -33,15 +31,14 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady()
 		{
-			return isInitialized && TestVideo != null;
+			return false;
 		}
 
 		public static void Show(ShowOptions options)
 		{
-			var result = IsReady() ? TestVideo() : ShowResult.Failed;
 			if (options != null && options.resultCallback != null)
 			{
-				options.resultCallback(result);
+				options.resultCallback(ShowResult.Failed);
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityPurchasing, ConfigurationBuilder, StandardPurchasingModule, IDs, IStoreListener, IStoreController, Product, ProductCollection, ProductMetadata, PurchaseEventArgs and the enums): the store knows the products the builder names but no prices, and every purchase is unpaid: InitiatePurchase reports OnPurchaseFailed(PaymentDeclined). TestPayment (null by default) lets a test pay: when it returns true for a product, the purchase goes to ProcessPurchase with a receipt.
+// Stand-in for Unity IAP (UnityPurchasing, ConfigurationBuilder, StandardPurchasingModule, IDs, IStoreListener, IStoreController, Product, ProductCollection, ProductMetadata, PurchaseEventArgs and the enums): the store knows the products the builder names but no prices, and every purchase is unpaid: InitiatePurchase reports OnPurchaseFailed(PaymentDeclined).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,21 +20,13 @@ namespace UnityEngine.Purchasing
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
+		NoProductsAvailable
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public interface IPurchasingModule
@@ -186,8 +178,7 @@ namespace UnityEngine.Purchasing
 		{
 			get { return true; }
 		}
-		public string receipt { get; internal set; }
-		public string transactionID { get; internal set; }
+		public string transactionID { get; private set; }
 	}
 
 	public class ProductCollection
@@ -207,18 +198,11 @@ namespace UnityEngine.Purchasing
 
 	public class PurchaseEventArgs
 	{
-		internal PurchaseEventArgs(Product purchasedProduct)
-		{
-			this.purchasedProduct = purchasedProduct;
-		}
-
 		public Product purchasedProduct { get; private set; }
 	}
 
 	public static class UnityPurchasing
 	{
-		public static Func<Product, bool> TestPayment;
-
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			if (builder.Products.Count == 0)
@@ -254,15 +238,8 @@ namespace UnityEngine.Purchasing
 					_listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
 					return;
 				}
-				if (TestPayment == null || !TestPayment(product))
-				{
-					Debug.Log("Billing: " + product.definition.id + " not paid");
-					_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-					return;
-				}
-				product.transactionID = Guid.NewGuid().ToString("N");
-				product.receipt = "{\"Store\":\"" + GooglePlay.Name + "\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
-				_listener.ProcessPurchase(new PurchaseEventArgs(product));
+				Debug.Log("Billing: " + product.definition.id + " not paid");
+				_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 			}
 		}
 	}

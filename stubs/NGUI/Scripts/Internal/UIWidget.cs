@@ -9,14 +9,7 @@ namespace NGUI.Scripts.Internal
 		public enum Pivot
 		{
 			TopLeft,
-			Top,
-			TopRight,
-			Left,
-			Center,
-			Right,
-			BottomLeft,
-			Bottom,
-			BottomRight
+			Center
 		}
 
 		public class AnchorPoint
