@@ -94,10 +94,6 @@ namespace Models
                 SendSocialPlayerRatings(nycRatings);
 
             }
-            else
-            {
-                _gameManager.NetworkService.GetAllRatings();
-            }
 		}
 			
 		/// <summary>

@@ -1,7 +1,7 @@
 /*
- * State machine of a BasicLifeForm; every state gets the life form as StateParams. The base states
- * set the move speed and animation of idling, walking, running and dying; a dead animal counts
- * as hunted by the player.
+ * State machine of a BasicLifeForm; every state gets the life form as StateParams. The idle, walk
+ * and run states are the bases of a behaviour's own; the dead state stops the animal, plays its
+ * death and counts it as hunted by the player.
  */
 using Controllers.ZoneSystem;
 using Models;
@@ -15,10 +15,7 @@ namespace Controllers.Characters.Behaviours
         {
         }
 
-        public virtual void Activate()
-        {
-            GoTo<BaseIdleState>();
-        }
+        public abstract void Activate();
 
         public abstract void CalculateFear();
 
@@ -26,29 +23,14 @@ namespace Controllers.Characters.Behaviours
 
         public class BaseIdleState : State<BasicLifeForm>
         {
-            public override void Enter()
-            {
-                StateParams.NavigationAgent.MoveSpeed = 0f;
-                StateParams.SetAnimationState("Idle");
-            }
         }
 
         public class BaseWalkState : State<BasicLifeForm>
         {
-            public override void Enter()
-            {
-                StateParams.NavigationAgent.MoveSpeed = StateParams.WalkSpeed;
-                StateParams.SetAnimationState("Walk");
-            }
         }
 
         public class BaseRunState : State<BasicLifeForm>
         {
-            public override void Enter()
-            {
-                StateParams.NavigationAgent.MoveSpeed = StateParams.RunSpeed;
-                StateParams.SetAnimationState("Run");
-            }
         }
 
         public class BaseDeadState : State<BasicLifeForm>

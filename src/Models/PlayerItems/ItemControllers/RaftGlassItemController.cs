@@ -73,17 +73,6 @@ namespace Models.PlayerItems.ItemControllers
                     int i = 0;
                     foreach (var holder in Player.Inventory.QuickSlots)
                     {
-                        if (holder == _selectedItemHolder && holder.Amount > 1)
-                        {
-                            holder.Amount -= 1;
-                            var filled = FactoryManager.ItemHolderFactory.GetItem("tincan_raw_water", 1);
-                            if (!Player.Inventory.TryAddToQuickSlots(filled))
-                            {
-                                Player.Inventory.Add(filled);
-                            }
-                            Player.Interface.QuickslotsPanel.Refresh();
-                            return;
-                        }
                         if (holder == _selectedItemHolder)
                         {
                             Player.Inventory.QuickSlots[i] =
