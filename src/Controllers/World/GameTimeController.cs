@@ -18,6 +18,7 @@ namespace Controllers.World
         private int _currentDay = 122;
         private int _daysInYear = 365;
         private GameManager _gameManager;
+        private bool _airDropDue;
 
         public int Hours { get; private set; }
         public int Minutes { get; private set; }
@@ -35,6 +36,19 @@ namespace Controllers.World
         private void Update()
         {
             IncTime();
+            if (_airDropDue)
+            {
+                // decided a frame after the day's data, once a new or loaded game has set the player's
+                _airDropDue = false;
+                var player = _gameManager.LevelManager.Player;
+                var airplane = FindObjectOfType<PassingAirplane>();
+                if (airplane != null && !airplane.InFlight && player.LastAirDropDay != _currentDay)
+                {
+                    player.LastAirDropDay = _currentDay;
+                    airplane.Init(_gameManager, _gameManager.LevelManager.WorldController.WeatherManager.SkyController.IsNight);
+                    airplane.StartFlight();
+                }
+            }
         }
 
         public float GetDayNightCycleSmoothPercent()
@@ -81,14 +95,7 @@ namespace Controllers.World
                 }
             }
 
-            var player = _gameManager.LevelManager.Player;
-            var airplane = FindObjectOfType<PassingAirplane>();
-            if (airplane != null && !airplane.InFlight && player.LastAirDropDay != _currentDay)
-            {
-                player.LastAirDropDay = _currentDay;
-                airplane.Init(_gameManager, _gameManager.LevelManager.WorldController.WeatherManager.SkyController.IsNight);
-                airplane.StartFlight();
-            }
+            _airDropDue = true;
         }
 
         private void UpdateCurrentTemp()
