@@ -828,6 +828,7 @@ namespace Models
                 PlayerStatsManager.UpgradableStats["Mechanics"].CurrentValue = saveModel.Skills["Mechanics"];
             if (saveModel.Skills.ContainsKey("Farming"))
                 PlayerStatsManager.UpgradableStats["Farming"].CurrentValue = saveModel.Skills["Farming"];
+            foreach (var skill in PlayerStatsManager.UpgradableStats.Values) skill.CurrentLevel = Math.Min(skill.MaxOnLevels.FindAll(max => skill.CurrentValue >= max).Count, skill.MaxOnLevels.Count - 1);
 
             //set up inventory
             for (int i = 0; i < 15; i++)
