@@ -149,7 +149,7 @@ namespace Controllers.Characters.Behaviours
             {
                 if (_behavior.ZoneState == NavZoneApiState.Disabled)
                 {
-                    // While the habitat zone reports None, the animal freezes in place and does no
+                    // While the habitat zone is Disabled, the animal freezes in place and does no
                     // checks, including the death check.
                     return;
                 }
@@ -198,8 +198,8 @@ namespace Controllers.Characters.Behaviours
 
             public override void Enter()
             {
-                // Keeps an existing route, so a walk interrupted by idle resumes toward the same
-                // waypoint target.
+                // Keeps an existing route, so a walk interrupted by idle resumes the same route
+                // between the zone's waypoints (the agent's Player target).
                 if (StateParams.NavigationAgent.CurrentPath == null) StateParams.NavigationAgent.UpdatePath(PathTarget.Player);
                 _behavior = (PredatorBehaviour)Fsm;
                 StateParams.NavigationAgent.MoveSpeed = StateParams.WalkSpeed;
@@ -237,7 +237,8 @@ namespace Controllers.Characters.Behaviours
             public override void Enter()
             {
                 _behavior = ((PredatorBehaviour)Fsm);
-                // The old path is dropped so that UpdatePath plans a fresh route to the player.
+                // The old path is dropped so that UpdatePath searches a fresh way to the player
+                // (the agent's Waypoint target).
                 StateParams.NavigationAgent.CurrentPath = null;
                 StateParams.NavigationAgent.UpdatePath(PathTarget.Waypoint);
                 StateParams.NavigationAgent.MoveSpeed = StateParams.RunSpeed;

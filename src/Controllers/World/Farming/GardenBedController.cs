@@ -145,7 +145,9 @@ namespace Controllers.World.Farming
                     _plantsGameObjects.Clear();
                     CurrentPlant = null;
                     if (MainInventory.Slots[0] != null)
+                    {
                         _gameManager.LevelManager.Player.Inventory.Add(MainInventory.Slots[0]);
+                    }
                     MainInventory.Slots[0] = slotItem;
                     MainInventory.NeedsRefresh = true;
                     CurrentPlant = null;
