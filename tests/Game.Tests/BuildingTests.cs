@@ -114,7 +114,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PillarPiecesLoadAsPillars()
+		public void MendedItemConstructionGetModelLoadsPillarPiecesAsPillars()
 		{
 			var item = ItemConstruction.GetModel(new JSONObject("{\"names\":[\"metal_pillar\"],\"construction_type\":\"pillar\"}"));
 
@@ -128,7 +128,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WorkbenchIsPlacedOnTheGroundAndDescribed()
+		public void MendedItemWorkbenchIsGroundPlacedAndReadsItsDescription()
 		{
 			var item = ItemWorkbench.GetModel(new JSONObject("{\"names\":[\"workbench\"],\"localized_description\":\"item_desc-workbench\",\"template_prefab\":\"workbench_template\"}"));
 

@@ -126,8 +126,15 @@ namespace Game.Tests
 		{
 			Send(commands.Concat(new[] { "quit" }).ToArray());
 			_process.StandardInput.Close();
-			_process.WaitForExit(120000);
-			_process.WaitForExit();
+			if (_process.WaitForExit(120000))
+			{
+				_process.WaitForExit();
+			}
+			else
+			{
+				_process.Kill(true);
+			}
+
 			return Output;
 		}
 

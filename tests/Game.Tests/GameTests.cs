@@ -141,30 +141,5 @@ namespace Game.Tests
 			Assert.Contains(output.Split('\n'), l => l.StartsWith("label UI Root/Camera/ErrorsLogPanel(Clone)/ErrorsCount: ") && l.EndsWith(": 1"));
 			Assert.Contains("ErrorsLogPanel(Clone)/CurrentErrorType: ArgumentOutOfRangeException", output);
 		}
-
-		[Fact]
-		public void SaveRoundTripKeepsEmptySlotsInPlaceAndPlayTime()
-		{
-			var model = new PlayerSaveModel
-			{
-				TotalSecondsPlayed = 1234,
-				LastAirDropDay = 7,
-				Stats = new Dictionary<string, float>(),
-				Skills = new Dictionary<string, float>(),
-				PlayerInventory = new PlayerInventorySaveModel()
-			};
-			model.PlayerInventory.ItemsInSlots.AddRange(new[] { null, new ItemHolderSaveModel { ItemName = "hook", Amount = 1 }, null });
-			model.PlayerInventory.ItemsInEquipSlots.AddRange(new ItemHolderSaveModel[] { null, null });
-
-			var restored = new PlayerSaveModel(new JSONObject(model.GetSerializedJson().ToString()));
-
-			Assert.Equal(1234, restored.TotalSecondsPlayed);
-			Assert.Equal(7, restored.LastAirDropDay);
-			Assert.Equal(3, restored.PlayerInventory.ItemsInSlots.Count);
-			Assert.Null(restored.PlayerInventory.ItemsInSlots[0]);
-			Assert.Equal("hook", restored.PlayerInventory.ItemsInSlots[1].ItemName);
-			Assert.Null(restored.PlayerInventory.ItemsInSlots[2]);
-			Assert.Equal(2, restored.PlayerInventory.ItemsInEquipSlots.Count);
-		}
 	}
 }

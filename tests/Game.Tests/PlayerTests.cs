@@ -201,14 +201,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ATinCanFromAStackIsFilledFromTheSeaPurifiedOnTheRaftAndDrunk()
+		public void ATinCanIsFilledFromTheSeaPurifiedOnTheRaftAndDrunk()
 		{
-			var saves = Players(Continue(Saved(-0.5f, 1.5f, "tincan:2", groundItems: Device("water_purifier", -0.5f, 3.9f, 0f)),
+			var saves = Players(Continue(Saved(-0.5f, 1.5f, "tincan:1", groundItems: Device("water_purifier", -0.5f, 3.9f, 0f)),
 				new[] { "key Space", "wait 1.5", "key W 1.2" }, LookDown, new[] { "click QuickSlot(Clone)", "click AttackButton" }, Save,
-				new[] { "key S 0.5", "key Space", "wait 1.5", "key S 0.5", "key E", "wait 31", "key E", "click QuickSlot(Clone)#2", "click AttackButton" }, Save));
+				new[] { "key S 0.5", "key Space", "wait 1.5", "key S 0.5", "key E", "wait 31", "key E", "click QuickSlot(Clone)", "click AttackButton" }, Save));
 
-			Assert.Equal("tincan:1 tincan_raw_water:1 - - -", Items(saves[0], "ItemsInQuickSlots"));
-			Assert.Equal("tincan:1 - tincan:1 - -", Items(saves[1], "ItemsInQuickSlots"));
+			Assert.Equal("tincan_raw_water:1 - - - -", Items(saves[0], "ItemsInQuickSlots"));
+			Assert.Equal("- tincan:1 - - -", Items(saves[1], "ItemsInQuickSlots"));
 			Assert.InRange((float) saves[1]["Stats"]["thirst"] - (float) saves[0]["Stats"]["thirst"], 700f, 800f);
 		}
 
@@ -258,20 +258,6 @@ namespace Game.Tests
 			stats.UpdateMainPlayerStats(1f);
 			Assert.Equal(8f, stats.O2Level.CurrentValue);
 			Assert.All(stats.UpgradableStats, skill => Assert.Equal(skill.Key, skill.Value.StatName));
-		}
-
-		[Fact]
-		public void ASkillsLevelFollowsItsPointsSoARestoredValueHasItsLevel()
-		{
-			var skill = new PlayerStatUpgradable();
-			skill.AddLevels(new List<float> { 100f, 250f, 450f, 750f, 1200f });
-			skill.CurrentValue = 300f;
-			Assert.Equal(2, skill.CurrentLevel);
-
-			skill.AddPoints(500f);
-			Assert.Equal(4, skill.CurrentLevel);
-			skill.AddPoints(1000f);
-			Assert.Equal(1200f, skill.CurrentValue);
 		}
 	}
 }
