@@ -183,16 +183,17 @@ namespace Game.Tests
 		[Fact]
 		public void GroundItemsArePlacedWhereTheViewFallsAndStayAfterLoad()
 		{
-			string dataPath = PreparedGame(new[] { "grill:1", "wood_table:1" }, new string[0]);
+			string dataPath = PreparedGame(new[] { "grill:1", "wood_table:1", "item_box:1" }, new string[0]);
 			string first = Play(dataPath, Drag(0, -400), new[] { "click QuickSlot(Clone)", "wait 0.5" }, Attack, Drag(320, 0),
-				new[] { "click QuickSlot(Clone)#2", "wait 0.5" }, Attack, Save);
+				new[] { "click QuickSlot(Clone)#2", "wait 0.5" }, Attack, Drag(320, 0), new[] { "click QuickSlot(Clone)#3", "wait 0.5" }, Attack, Save);
 			string second = Play(dataPath, Save);
 
 			var placed = Scene(Saves(first).Last(), "GroundItems").AsArray();
-			Assert.Equal("grill wood_table", string.Join(" ", placed.Select(i => (string) i["BaseItemName"])));
+			Assert.Equal("grill wood_table item_box", string.Join(" ", placed.Select(i => (string) i["BaseItemName"])));
 			Assert.True(Math.Abs((float) placed[0]["Position"][0]) < 0.1 && (float) placed[0]["Position"][2] > 1, placed[0].ToJsonString());
 			Assert.True((float) placed[1]["Position"][0] > 1 && Math.Abs((float) placed[1]["Position"][2]) < 0.3, placed[1].ToJsonString());
-			Assert.Equal(0, Amount(Saves(first).Last(), "grill") + Amount(Saves(first).Last(), "wood_table"));
+			Assert.True(Math.Abs((float) placed[2]["Position"][0]) < 0.3 && (float) placed[2]["Position"][2] < -1, placed[2].ToJsonString());
+			Assert.Equal(0, new[] { "grill", "wood_table", "item_box" }.Sum(i => Amount(Saves(first).Last(), i)));
 			var loaded = Scene(Saves(second).Last(), "GroundItems").AsArray();
 			Assert.Equal(placed.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()), loaded.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()));
 		}
