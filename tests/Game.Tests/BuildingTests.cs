@@ -198,11 +198,18 @@ namespace Game.Tests
 			Assert.Equal(placed.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()), loaded.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()));
 		}
 
-		// Uses a converter standing north of the player, looking down at it, then runs the commands, looks and saves.
+		// Uses a converter standing north of the player, looking down at it, a building hammer in the first quick slot, then runs the
+		// commands, looks and saves.
 		private static string UseConverter(string converter, string[] slots, string inventories, params string[][] commands)
 		{
-			string dataPath = PreparedGame(new string[0], slots, GroundItem(converter, "0", "1.4", "-1", "", inventories));
+			string dataPath = PreparedGame(new[] { "building_hammer:1" }, slots, GroundItem(converter, "0", "1.4", "-1", "", inventories));
 			return Play(dataPath, new[] { Drag(0, -400), Use }.Concat(commands).Concat(new[] { new[] { "look" }, Save }).ToArray());
+		}
+
+		// Closes the panel that Use opened, chooses the first quick slot (the building hammer) and walks west.
+		private static string[] CloseChooseAndWalk(string panel)
+		{
+			return new[] { "click " + panel + "/CloseButton", "click QuickSlot(Clone)", "key A 0.3" };
 		}
 
 		private static JsonNode ConverterSlot(string output, int inventory)
@@ -211,10 +218,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FurnaceCampfireAndWellOpenTheirPanelsBurnFuelConvertCookAndGiveADrink()
+		public void FurnaceCampfireAndWellOpenTheirPanelsBurnFuelConvertCookAndGiveADrinkAndThePanelCloses()
 		{
 			string furnace = UseConverter("furnace", new[] { "wood:3", "metal_scrap:2" }, "null", Move("Root/Slots/Slot_0", "FurnacePanel/SlotsGrid/Slot_0"),
-				Move("Root/Slots/Slot_1", "FurnacePanel/SlotsGrid/Slot_1"), new[] { "click FurnacePanel/StartConvertButton", "wait 21" });
+				Move("Root/Slots/Slot_1", "FurnacePanel/SlotsGrid/Slot_1"), new[] { "click FurnacePanel/StartConvertButton", "wait 21", "look" }, CloseChooseAndWalk("FurnacePanel"));
 			string campfire = UseConverter("campfire", new[] { "raw_fish:1", "wood:2" }, "null", Move("Root/Slots/Slot_0", "CampfirePanel/SlotsGrid/Slot_0"),
 				Move("Root/Slots/Slot_1", "CampfirePanel/SlotsGrid/Slot_1"), new[] { "click CampfirePanel/StartConvertButton", "wait 21" });
 			// The well's saved inventories hold the can of sea water.
@@ -225,6 +232,8 @@ namespace Game.Tests
 			Assert.Equal("metal_fragment 2", ConverterSlot(furnace, 1)["ItemName"] + " " + ConverterSlot(furnace, 1)["Amount"]);
 			Assert.Null(ConverterSlot(furnace, 0));
 			Assert.Equal(0, Amount(Saves(furnace).Last(), "wood"));
+			Assert.Contains("button UI Root/MainHud(Clone)/ConstructionButtons/ShowConstructionTypeSelectPanelButton", furnace);
+			Assert.True((float) Saves(furnace).Last()["PlayerSaveModel"]["Position"][0] < -0.5);
 			Assert.Contains("CampfirePanel/SecondInventorySlotsGrid/Slot_0/ItemIcon: grilled_fish", campfire);
 			Assert.Equal("grilled_fish", (string) ConverterSlot(campfire, 1)["ItemName"]);
 			Assert.Contains("WellPanel/SecondInventorySlotsGrid/Slot_0/ItemIcon: tincan_water", well);
@@ -233,10 +242,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GardenBedTakesASeedShowsItsPlantAndIsHarvestedKeepingTheSeedsLeft()
+		public void GardenBedTakesASeedShowsItsPlantClosesAndIsHarvestedKeepingTheSeedsLeft()
 		{
-			string planted = Play(PreparedGame(new[] { "garden_bed:1" }, new[] { "seed_lettuce:3" }), Drag(0, -400), new[] { "click QuickSlot(Clone)", "wait 0.5" },
-				Attack, Use, Move("Root/Slots/Slot_0", "GardenBedPanel/Slots/Slot_0"), new[] { "click PlantButton", "wait 1", "look" }, Save);
+			string planted = Play(PreparedGame(new[] { "building_hammer:1", "garden_bed:1" }, new[] { "seed_lettuce:3" }), Drag(0, -400),
+				new[] { "click QuickSlot(Clone)#2", "wait 0.5" }, Attack, Use, Move("Root/Slots/Slot_0", "GardenBedPanel/Slots/Slot_0"),
+				new[] { "click PlantButton", "wait 1", "look" }, CloseChooseAndWalk("GardenBedPanel"), new[] { "look" }, Save);
 			string bed = "{\"BaseItemName\":\"garden_bed\",\"CurrentPlant\":\"plant_lettuce\",\"StartTime\":\"" + DateTime.Now.AddMinutes(-1)
 				+ "\",\"Position\":[0,0.4,1.2],\"Rotation\":[0,0,0],\"InventoryList\":[{\"SlotAmount\":1,\"Items\":[{\"ItemName\":\"seed_lettuce\",\"Amount\":2}]}]}";
 			string grown = Play(PreparedGame(new string[0], new string[0], gardenBeds: bed), Drag(0, -400), Use, new[] { "look" },
@@ -247,6 +257,8 @@ namespace Game.Tests
 			var saved = Scene(Saves(planted).Last(), "GardenBeds")[0];
 			Assert.Equal("plant_lettuce", (string) saved["CurrentPlant"]);
 			Assert.Equal(2, (int) saved["InventoryList"][0]["Items"][0]["Amount"]);
+			Assert.Contains("button UI Root/MainHud(Clone)/ConstructionButtons/ShowConstructionTypeSelectPanelButton", planted);
+			Assert.True((float) Saves(planted).Last()["PlayerSaveModel"]["Position"][0] < -0.5);
 			Assert.Contains("GardenBedPanel/Slots/Slot_0/ItemIcon: lettuce", grown);
 			Assert.Equal(new[] { 3, 2 }, new[] { "lettuce", "seed_lettuce" }.Select(i => Amount(Saves(grown).Last(), i)));
 			Assert.Equal("", (string) Scene(Saves(grown).Last(), "GardenBeds")[0]["CurrentPlant"]);

@@ -1,13 +1,23 @@
-// Stand-in for NGUI (EventDelegate): callbacks kept in lists and called in order by Execute.
+// Stand-in for NGUI (EventDelegate): callbacks kept in lists and called in order by Execute; an entry a prefab describes
+// names its target component and the public method to call.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace NGUI.Scripts.Internal
 {
+	[Serializable]
 	public class EventDelegate
 	{
 		public delegate void Callback();
 
+		private MonoBehaviour mTarget;
+		private string mMethodName;
 		private readonly Callback _callback;
+
+		public EventDelegate()
+		{
+		}
 
 		public EventDelegate(Callback callback)
 		{
@@ -28,7 +38,14 @@ namespace NGUI.Scripts.Internal
 		{
 			foreach (var d in list.ToArray())
 			{
-				d._callback();
+				if (d._callback != null)
+				{
+					d._callback();
+				}
+				else
+				{
+					d.mTarget.GetType().GetMethod(d.mMethodName).Invoke(d.mTarget, null);
+				}
 			}
 		}
 	}
