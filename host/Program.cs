@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using NGUI.Scripts.Interaction;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using UI;
@@ -148,9 +149,9 @@ namespace Host
 				text.AppendLine("panel: " + PathOf(panel.transform));
 			}
 
-			foreach (var button in Object.FindObjectsOfType<UIEventListener>())
+			foreach (var button in Object.FindObjectsOfType<UIEventListener>().Select(b => b.transform).Concat(Object.FindObjectsOfType<UIButton>().Select(b => b.transform)))
 			{
-				text.AppendLine("button " + Named(button.transform));
+				text.AppendLine("button " + Named(button));
 			}
 
 			foreach (var label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled))
