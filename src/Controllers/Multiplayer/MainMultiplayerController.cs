@@ -70,7 +70,7 @@ namespace Controllers.Multiplayer
 			Disconnect();
 			var client = new TcpClient();
 			_peers[client] = new List<byte>();
-			_connecting = client.ConnectAsync(ip, Port);
+			_connecting = Task.Run(() => client.ConnectAsync(ip, Port));
 			Debug.Log("Multiplayer: connecting to " + ip + ":" + Port);
 		}
 
