@@ -68,14 +68,6 @@ namespace Game.Tests
 					Type("Host.Program").GetMethod("Execute").Invoke(null, new object[] { line });
 				}
 			}
-
-			public dynamic ShowView(string prefab)
-			{
-				var load = Type("UnityEngine.Resources").GetMethod("Load").MakeGenericMethod(Type("UnityEngine.GameObject"));
-				var view = GameManager.DisplayManager.ShowView((dynamic)load.Invoke(null, new object[] { prefab }), null);
-				view.Init(GameManager);
-				return view;
-			}
 		}
 
 		private static void Until(Func<bool> done, params Instance[] games)
@@ -136,12 +128,9 @@ namespace Game.Tests
 			var client = games[1];
 			var early = DropWood(host, 1f);
 
-			host.ShowView("Prefabs/IngameMultiplayerPanel");
-			host.Execute("click StartLocalServerButton");
-			host.ShowView("Prefabs/IngameMultiplayerPanel");
+			host.Execute("click OptionsButton", "click MultiplayerButton", "click StartLocalServerButton", "click MultiplayerButton");
 			Assert.Contains("MyIpAdressLabel: My IP Adress is: 127.0.0.1", host.Look());
-			client.ShowView("Prefabs/IngameMultiplayerPanel");
-			client.Execute(new[] { "ConnectToServerButton", "Digit1", "Digit2", "Digit7", "DigitDot", "Digit0", "DigitDot", "Digit0", "DigitDot", "Digit1", "ConnectButton" }
+			client.Execute(new[] { "OptionsButton", "MultiplayerButton", "ConnectToServerButton", "Digit1", "Digit2", "Digit7", "DigitDot", "Digit0", "DigitDot", "Digit0", "DigitDot", "Digit1", "ConnectButton" }
 				.Select(button => "click " + button).ToArray());
 			Until(() => Has(client, early), host, client);
 

@@ -16,6 +16,13 @@ namespace UI.Menu
         public GameObject SaveButton;
         public GameObject ExitButton;
         public GameObject ErrorLogButton;
+        public GameObject LoadButton;
+        public GameObject ShopButton;
+        public GameObject HelpButton;
+        public GameObject RespawnButton;
+        public GameObject AchievementsButton;
+        public GameObject RatingsButton;
+        public GameObject MultiplayerButton;
 
         public override void Init(GameManager gameManager)
         {
@@ -26,6 +33,13 @@ namespace UI.Menu
             UIEventListener.Get(ExitButton).onClick += OnExitClicked;
             UIEventListener.Get(CloseWindowButton).onClick += OnCloseClicked;
             UIEventListener.Get(ErrorLogButton).onClick += OnErrorLogButtonClicked;
+            UIEventListener.Get(LoadButton).onClick += go => OnLoadClicked();
+            UIEventListener.Get(ShopButton).onClick += OnShopClicked;
+            UIEventListener.Get(HelpButton).onClick += OnHelpClicked;
+            UIEventListener.Get(RespawnButton).onClick += OnRespawnClicked;
+            UIEventListener.Get(AchievementsButton).onClick += OnAchievementsClicked;
+            UIEventListener.Get(RatingsButton).onClick += OnRatingsClicked;
+            UIEventListener.Get(MultiplayerButton).onClick += OnMultiplayerClicked;
         }
 
         private void OnErrorLogButtonClicked(GameObject go)
@@ -70,6 +84,12 @@ namespace UI.Menu
         {
             var helpView = GameManager.DisplayManager.ShowView("HelperScreenPanel");
             helpView.Init(GameManager);
+        }
+
+        private void OnMultiplayerClicked(GameObject go)
+        {
+            var multiplayerView = GameManager.DisplayManager.ShowView("IngameMultiplayerPanel");
+            multiplayerView.Init(GameManager);
         }
 
         private void OnRespawnClicked(GameObject go)
