@@ -9,6 +9,9 @@ namespace UI.HUD
 
         public GameObject JumpButton;
         public GameObject SprintButton;
+        public GameObject MapButton;
+        public GameObject StatsPanelButton;
+        public GameObject StatsButton;
         public ButtonController UseButton;
 
         protected override void OnInitialize()
@@ -19,6 +22,9 @@ namespace UI.HUD
             UIEventListener.Get(AttackButton).onClick += playerVC.AttackButtonClicked;
             UIEventListener.Get(JumpButton).onClick += playerVC.JumpButtonClicked;
             UIEventListener.Get(SprintButton).onPress += playerVC.SprintButtonPressed;
+            UIEventListener.Get(MapButton).onClick += playerVC.MapButtonClicked;
+            UIEventListener.Get(StatsPanelButton).onClick += playerVC.StatsPanelButtonClicked;
+            UIEventListener.Get(StatsButton).onClick += playerVC.StatsButtonClicked;
         }
     }
 }
