@@ -130,6 +130,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OptionsAndHudButtonsOpenTheirScreensOrDoTheirActionAndEachScreenClosesAgain()
+		{
+			var output = GameProcess.Play(Play(NewGame, new[] { "key Space", "wait 1", "key W 0.5" }, Save,
+				new[] { "click OptionsButton", "click LoadButton", "click BackButton", "click OptionsButton", "click LoadButton", "look", "click LoadGameButton", "wait 3" },
+				new[] { "click OptionsButton", "click RespawnButton" }, Save,
+				new[] { "click OptionsButton", "click ShopButton", "click IngameShopPanel(Clone)/CloseWindowButton", "click AchievementsButton", "click RatingsButton" },
+				new[] { "click HelpButton", "click CategoryButtonsGrid/HelpScreenButton(Clone)#2", "click CategoryItemsGrid/HelpScreenButton(Clone)#2", "look" },
+				new[] { "click HelperScreenPanel(Clone)/Root/CloseWindowButton", "click MultiplayerButton", "click ConnectToServerButton", "click ConnectButton", "wait 1" },
+				new[] { "click CloseButton", "click MapButton", "look", "press CloseButton", "click StatsPanelButton", "look", "click StatsPanelButton", "click StatsButton", "look" }));
+
+			var looks = output.Split("scene: ").Skip(1).ToArray();
+			Assert.Contains("IngameLoadGameView(Clone)/LoadGameButton/Label: Load last save", looks[0]);
+			Assert.Contains("LoadingGame", output);
+			Assert.NotEqual("[1.5,0.5,1.5]", Saves(output)[0]["PlayerSaveModel"]["Position"].ToJsonString());
+			Assert.Equal("[1.5,0.5,1.5]", LastSave(output)["PlayerSaveModel"]["Position"].ToJsonString());
+			Assert.Contains("Init:IngameShopPanel(Clone)", output);
+			Assert.Contains("Play Games: Achievements of", output);
+			Assert.Contains("Play Games: Leaderboards of", output);
+			Assert.Contains("ContentPlacer/help_hunt-paw_button(Clone)/Label: Paw button", looks[1]);
+			Assert.Contains("Multiplayer: connecting to :", output);
+			Assert.Contains("Multiplayer: Disconnected", output);
+			Assert.Contains("view: UI Root/Camera/MapPanel(Clone)", looks[2]);
+			Assert.Contains("view: UI Root/Camera/CharacterStatsPanel(Clone)", looks[3]);
+			Assert.Equal("MainIsland\nview: UI Root/MainHud(Clone)/QuickSlots\nbutton", looks[4].Substring(0, looks[4].IndexOf("button") + 6));
+			Assert.DoesNotContain("Exception", output);
+		}
+
+		[Fact]
 		public void ErrorsDuringPlayAreCollectedForTheErrorLog()
 		{
 			// A save from before the inventory was kept: restoring it fails while the level loads.
