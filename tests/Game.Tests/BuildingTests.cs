@@ -15,10 +15,6 @@ namespace Game.Tests
 	{
 		private static readonly string[] Continue = { "wait 3", "click ContinueGameButton", "wait 3", "key Space", "wait 1" };
 
-		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
-
-		private static readonly string[] Use = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
-
 		private static readonly string[] Attack = { "click AttackButton", "wait 1" };
 
 		// A drag on the right half of the screen: up turns the view down, right turns it right (320 pixels make a quarter turn).

@@ -16,6 +16,14 @@ namespace Game.Tests
 	// fresh data folder and its own backend port, and collects what it prints.
 	public sealed class GameProcess : IDisposable
 	{
+		public static readonly string[] NewGame = { "wait 3", "click NewGameButton", "click YesButton", "wait 3" };
+
+		// Saves through the options view.
+		public static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
+
+		// A tap on the HUD's Use button.
+		public static readonly string[] Use = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
+
 		private readonly Process _process;
 		private readonly List<string> _lines = new List<string>();
 
@@ -120,6 +128,17 @@ namespace Game.Tests
 		{
 			const string marker = "SaveLocalProgress from GameWorldModel: ";
 			return output.Split('\n').Where(l => l.StartsWith(marker)).Select(l => JsonNode.Parse(l.Substring(marker.Length))).ToArray();
+		}
+
+		// Drags one NGUI object onto another.
+		public static string[] Drag(string from, string to)
+		{
+			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
+		}
+
+		public static JsonNode LastSave(string output)
+		{
+			return Saves(output).Last();
 		}
 
 		public string RunToEnd(params string[] commands)

@@ -12,21 +12,9 @@ namespace Game.Tests
 {
 	public class GameTests
 	{
-		private static readonly string[] NewGame = { "wait 3", "click NewGameButton", "click YesButton", "wait 3" };
-
-		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
-
-		private static readonly string[] UseBoat = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
-
 		private static string[] Play(params IEnumerable<string>[] parts)
 		{
 			return parts.SelectMany(p => p).ToArray();
-		}
-
-		// The last save the game printed, as JSON.
-		private static JsonNode LastSave(string output)
-		{
-			return Saves(output).Last();
 		}
 
 		private static string[] Ids(JsonNode save, string scene)
@@ -99,7 +87,7 @@ namespace Game.Tests
 		[Fact]
 		public void BoatMapTravelsToHarborIslandAndBackKeepingEachIsland()
 		{
-			var output = GameProcess.Play(Play(NewGame, UseBoat, new[] { "look", "click HarborIsland", "wait 3", "look" }, UseBoat,
+			var output = GameProcess.Play(Play(NewGame, Use, new[] { "look", "click HarborIsland", "wait 3", "look" }, Use,
 				new[] { "click HarborIsland", "wait 1", "click MainIsland", "wait 3", "look" }, Save));
 
 			Assert.Contains("view: UI Root/Camera/WorldMapPanel(Clone)", output);

@@ -15,10 +15,6 @@ namespace Game.Tests
 	{
 		private static readonly string[] Continue = { "wait 3", "click ContinueGameButton", "wait 3" };
 
-		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
-
-		private static readonly string[] Use = { "press UseButton", "wait 0.2", "release UseButton", "wait 0.5" };
-
 		private static readonly string[] LookDown = { "key Space", "wait 1", "mouse 1000 500 0", "mouse 1000 350 0", "mouse 1000 350" };
 
 		// The craft screen: the HUD's mode button, a category, an item of it, then Craft.
@@ -26,11 +22,6 @@ namespace Game.Tests
 		{
 			return new[] { "click InteractivePanelButton", "wait 1", "click " + category, "click InteractiveHudSlot(Clone)#" + slot,
 				"click SubPanel/ItemInfoPanel/BottomPartClickable" };
-		}
-
-		private static string[] Drag(string from, string to)
-		{
-			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
 		}
 
 		private static string[] Play(params IEnumerable<string>[] parts)
@@ -56,12 +47,6 @@ namespace Game.Tests
 				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
 			};
 			return WithSave(save.ToJsonString(), money);
-		}
-
-		// The last save the game printed.
-		private static JsonNode LastSave(string output)
-		{
-			return Saves(output).Last();
 		}
 
 		private static string Stacks(JsonNode holders)
@@ -181,7 +166,7 @@ namespace Game.Tests
 		[Fact]
 		public void LootBoxOnTheLootIslandHoldsTheFirstDaysTier()
 		{
-			var output = GameProcess.Play(Play(new[] { "wait 3", "click NewGameButton", "click YesButton", "wait 3" }, Use,
+			var output = GameProcess.Play(Play(NewGame, Use,
 				new[] { "click LootIsland", "wait 3", "key Space", "wait 1", "key W 25", "wait 1" }, LookDown, Use, new[] { "look" }));
 
 			var loot = output.Split('\n').Where(l => l.Contains("InventoryBox/Slots/Slot_") && l.Contains("/ItemIcon: ")).Select(l => l.Split(": ")[1]).ToArray();

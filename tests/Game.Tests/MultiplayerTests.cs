@@ -80,8 +80,6 @@ namespace Game.Tests
 			Assert.True(done(), string.Join("\n", games.Select(game => game.Log)));
 		}
 
-		private static readonly string[] NewGame = { "wait 3", "click NewGameButton", "click YesButton", "wait 3" };
-
 		public class Recorder : DispatchProxy
 		{
 			public static readonly List<string> Calls = new List<string>();
@@ -102,7 +100,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_MP_PORT", GameProcess.FreePort().ToString());
 			Environment.SetEnvironmentVariable("PLAYGAMES_ROOM", Path.Combine(folder, "room"));
 			var games = new[] { new Instance(), new Instance() };
-			Array.ForEach(games, game => game.Execute(NewGame));
+			Array.ForEach(games, game => game.Execute(GameProcess.NewGame));
 			return games;
 		}
 

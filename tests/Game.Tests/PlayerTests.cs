@@ -12,8 +12,6 @@ namespace Game.Tests
 {
 	public class PlayerTests
 	{
-		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
-
 		// A saved game: MainIsland's raft of four foundations with the ground items, the player on the island at the position with the stats, and
 		// stacks given as "name:amount,,name:amount" in the quick slots and the inventory.
 		private static string Saved(float x, float z, string quickSlots, string slots = "", string groundItems = "", float y = 0.5f, float health = 100,
@@ -39,11 +37,6 @@ namespace Game.Tests
 		private static string Device(string name, float x, float z, float progress)
 		{
 			return "{\"BaseItemName\":\"" + name + "\",\"Hp\":50,\"ProgressAmount\":" + progress + ",\"Position\":[" + x + ",0.5," + z + "],\"Rotation\":[0,0,0]}";
-		}
-
-		private static string[] Drag(string from, string to)
-		{
-			return new[] { "mouse 0 0", "press " + from, "mouse 10 10 0", "release " + to };
 		}
 
 		private static readonly string[] LookDown = { "mouse 1500 500 0", "mouse 1500 100 0", "mouse 1500 100" };

@@ -20,11 +20,7 @@ namespace Game.Tests
 {
 	public class WorldTests
 	{
-		private static readonly string[] NewGame = { "wait 3", "click NewGameButton", "click YesButton", "wait 3" };
-
 		private static readonly string[] Continue = { "wait 3", "click ContinueGameButton", "wait 3" };
-
-		private static readonly string[] Save = { "click OptionsButton", "click SaveButton", "click YesButton", "wait 1" };
 
 		private static string[] Play(params string[][] parts)
 		{
@@ -34,11 +30,6 @@ namespace Game.Tests
 		private static JsonNode Printed(string output, string marker)
 		{
 			return JsonNode.Parse(output.Split('\n').Last(l => l.StartsWith(marker)).Substring(marker.Length));
-		}
-
-		private static JsonNode LastSave(string output)
-		{
-			return Saves(output).Last();
 		}
 
 		private static string[] Items(JsonNode save, string list = "ItemsInSlots")
@@ -147,7 +138,7 @@ namespace Game.Tests
 			Engine.Reset();
 			Application.Output = new StringWriter();
 			Host.Program.Boot();
-			Play("wait 3", "click NewGameButton", "click YesButton", "wait 3");
+			Play(GameProcess.NewGame);
 		}
 
 		public PlayerViewController Player
