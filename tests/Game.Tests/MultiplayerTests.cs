@@ -134,6 +134,10 @@ namespace Game.Tests
 
 			var late = DropWood(host, 3f);
 			Until(() => Has(client, late), host, client);
+			host.GameManager.MultiplayerManager.MainMultiplayerController.SendJsonMessage("{\"MessageType\":\"JM_CreateResourceSpawner\",\"Items\":"
+				+ "[{\"GlobalItemId\":7,\"PrefabName\":\"sunken_rock\"},{\"GlobalItemId\":8,\"PrefabName\":\"producer_tree\"}]}");
+			Until(() => client.Static("Models.MultiplayerWorld.WorldObjectsPool", "FreeResSpawnerId") == 9, host, client);
+			Assert.True(client.Static("Models.MultiplayerWorld.WorldObjectsPool", "ResourceSpawnersPool").ContainsKey(8));
 			host.GameManager.LevelManager.WorldObjectsCreator.RemoveWorldItem(host.Static("Models.MultiplayerWorld.WorldObjectsPool", "WorldItemsPool")[early]);
 			Until(() => !Has(client, early), host, client);
 			Assert.Equal(3f, (float)client.Static("Models.MultiplayerWorld.WorldObjectsPool", "WorldItemsPool")[late].transform.position.x);

@@ -178,7 +178,7 @@ namespace Models.MultiplayerWorld
                 {
                     if (!GameResourcesManager.Paths.ContainsKey(serverItem.PrefabName))
                     {
-                        return;
+                        continue;
                     }
                     _prefabsDictionary[serverItem.PrefabName] = Resources.Load<GameObject>(GameResourcesManager.Paths[serverItem.PrefabName]);
                 }
