@@ -54,6 +54,7 @@ namespace Models.SaveModels
         
         public SceneSaveModel()
         {
+            Cars = new List<CarSaveModel>();
         }
         
         
@@ -80,6 +81,13 @@ namespace Models.SaveModels
                 gardenBedArr.Add(gBed.GetSerializedJson());
             }
             json.AddField("GardenBeds", gardenBedArr);
+
+            var carArr = new JSONObject(JSONObject.Type.ARRAY);
+            foreach (var car in Cars)
+            {
+                carArr.Add(car.GetSerializedJson());
+            }
+            json.AddField("Cars", carArr);
             return json;
         }
     }
