@@ -144,7 +144,7 @@ namespace Models
 		        return;
 	        }
 
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0.0f)
             {
                 SelfDestroy();

@@ -78,7 +78,7 @@ namespace Models.Interactive
 
         public void Hit(Models.Items.ItemBase item, float damageCoeff)
         {
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
             if (StrengthPoints <= 0)
             {
                 SelfDestroy();

@@ -37,6 +37,10 @@ namespace Models.Interactive
         public void Hit(Models.Items.ItemBase item, float damageCoeff)
         {
             _hp -= item.DamagePoints * damageCoeff;
+            if (_hp <= 0)
+            {
+                SelfDestroy();
+            }
         }
 
         public Controllers.World.Base.MaterialType GetMaterialType()

@@ -129,7 +129,7 @@ namespace Models.Interactive
 
         public void Hit(ItemBase item, float damageCoeff)
         {
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
 
             if (item.Names.Contains("Crowbar"))
             {

@@ -226,7 +226,7 @@ namespace Models.MapConstructions
 
         public void Hit(ItemBase item, float damage)
         {
-            _hp -= item.DamagePoints;
+            _hp -= item.DamagePoints * damage;
             if (item.Names.Contains("crowbar"))
             {
                 _hp = -1;
