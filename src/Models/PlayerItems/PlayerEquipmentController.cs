@@ -104,7 +104,7 @@ namespace Models.PlayerItems
 
         public bool CanSelectItem(ItemHolder itemHolder)
         {
-            if (_player.IsUnderWater && itemHolder.Item.IsUsedUnderwater)
+            if (!_player.IsUnderWater || itemHolder.Item.IsUsedUnderwater)
             {
                 return true;
             }
@@ -130,7 +130,7 @@ namespace Models.PlayerItems
                 }
             }
 
-            if (itemHolder != null)
+            if (itemHolder != null && itemHolder.Item != null)
             {
                 UseItem(itemHolder);
             }
