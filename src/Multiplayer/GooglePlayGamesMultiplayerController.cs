@@ -179,6 +179,10 @@ namespace Multiplayer
                 }
             } else {
 			    ShowMpStatus("Uh-oh. Encountered some error connecting to the room.");
+			    if (OnRoomConnectedAction != null)
+			    {
+			        OnRoomConnectedAction(false);
+			    }
 		    }
         }
 

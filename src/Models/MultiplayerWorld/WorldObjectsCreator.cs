@@ -44,6 +44,7 @@ namespace Models.MultiplayerWorld
                 itemComponent.GlobalId = itemId;
             }
             go.transform.position = position;
+            go.transform.rotation = Quaternion.Euler(rotation);
 
             WorldObjectsPool.AddWorldItem(itemComponent, itemId);
             MultiplayerController.SendWorldMessage("JM_CreateWorldItem", new[] { itemComponent }, WorldObjectsPool.FreeId);

@@ -97,7 +97,7 @@ namespace Models.PlayerItems.ItemControllers
 
                 Vector3 startPos = _raftHands.WeaponStartPoint.transform.position;
 
-                float dist = (_currentHookPos - startPos).sqrMagnitude;
+                float dist = (_currentHookPos - startPos).magnitude;
                 _rope.SetPosition(0, startPos);
                 _rope.SetPosition(1, _raftHands.WeaponEndPoint.transform.position);
                 _rope.material.SetTextureScale("_MainTex", new Vector2(dist * 2, 1));
@@ -166,6 +166,7 @@ namespace Models.PlayerItems.ItemControllers
         {
             if (_rope != null)
             {
+                Destroy(_rope.material);
                 Destroy(_rope.gameObject);
             }
         }
