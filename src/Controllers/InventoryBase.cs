@@ -78,6 +78,7 @@ namespace Controllers
 
         public int AddItemsPack(ItemBase item, int amount = 1) {
             if (item.IsStackable) {
+                var stacked = amount;
                 for (int i = 0; i < Slots.Count; i++) {
                     var itemInSlot = Slots[i];
                     if (itemInSlot != null && itemInSlot.Item.Names.Contains(item.Names[0]) && amount > 0) {
@@ -90,6 +91,15 @@ namespace Controllers
                             itemInSlot.Amount += freeCount;
                             amount -= freeCount;
                         }
+                    }
+                }
+
+                stacked -= amount;
+                if (stacked > 0) {
+                    NeedsRefresh = true;
+                    if (OnChange != null) OnChange();
+                    if (PlayerInventory && OnItemAdded != null) {
+                        OnItemAdded(item.Names[0], stacked);
                     }
                 }
 

@@ -126,9 +126,9 @@ namespace Game.Tests
 		[Fact]
 		public void ShopSellsAPackForGameMoneyAndRefusesWithoutMoneyPaymentOrVideo()
 		{
-			using (var game = new GameProcess(SavedGame(120, "hook:1")))
+			using (var game = new GameProcess(SavedGame(120, "hook:1,wood:5")))
 			{
-				game.Send(Play(Continue, new[] { "click ItemsShopButton", "click slot_0/BuyButton", "wait 1", "click slot_0/BuyButton", "wait 1" }));
+				game.Send(Play(Continue, new[] { "click ItemsShopButton", "click slot_0/BuyButton", "wait 1", "look", "click slot_0/BuyButton", "wait 1" }));
 				game.WaitFor("Analytics: event Buy / starter_pack");
 				string purchases = new HttpClient().GetStringAsync("http://127.0.0.1:" + game.ServerPort + "/parse/classes/ItemsPurchases").Result;
 				var output = game.RunToEnd(Play(new[] { "click MoneyModeButton", "click slot_0/BuyButton", "click WatchAdButton", "wait 6", "look" }, Save));
@@ -137,7 +137,8 @@ namespace Game.Tests
 				Assert.Single(output.Split('\n'), l => l.Contains("Analytics: event Buy"));
 				Assert.Contains("MoneyBalanceLabel: 20", output);
 				Assert.Contains("WarningDialogPanel(Clone)/WarningText: No video available now.", output);
-				Assert.Equal("hook:1,wood:10,rope:5,nail:10,,,,,,,,,,,", Inventory(LastSave(output)));
+				Assert.Contains("AddedResourceInfo(Clone)/IconSprite: wood", output);
+				Assert.Equal("hook:1,wood:15,rope:5,nail:10,,,,,,,,,,,", Inventory(LastSave(output)));
 				Assert.Contains("Purchase failed: ", output);
 				Assert.DoesNotContain("ProcessPurchase", output);
 			}
