@@ -131,7 +131,8 @@ namespace Game.Tests
 				game.Send(Play(Continue, new[] { "click ItemsShopButton", "click slot_0/BuyButton", "wait 1", "look", "click slot_0/BuyButton", "wait 1" }));
 				game.WaitFor("Analytics: event Buy / starter_pack");
 				string purchases = new HttpClient().GetStringAsync("http://127.0.0.1:" + game.ServerPort + "/parse/classes/ItemsPurchases").Result;
-				var output = game.RunToEnd(Play(new[] { "click MoneyModeButton", "click slot_0/BuyButton", "click WatchAdButton", "wait 6", "look" }, Save));
+				var output = game.RunToEnd(Play(new[] { "click MoneyModeButton", "click slot_0/BuyButton", "click WatchAdButton", "click IngameShopPanel(Clone)/CloseWindowButton",
+					"click ItemsShopButton", "click WatchAdButton", "wait 6", "look" }, Save));
 
 				Assert.Contains("\"item\":\"starter_pack\"", purchases);
 				Assert.Single(output.Split('\n'), l => l.Contains("Analytics: event Buy"));

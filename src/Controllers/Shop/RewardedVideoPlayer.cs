@@ -64,6 +64,7 @@ namespace Controllers.Shop
             {
                 StopCoroutine(_playAdCoroutine);
             }
+            _tryingToStartAd = false;
         }
 
         IEnumerator PlayAdCoroutine()
