@@ -66,7 +66,7 @@ namespace Controllers
             {
                 ItemGroundPlaced itemGrounPlaced = FactoryManager.ItemHolderFactory.GetItem(model.BaseItemName, 1).Item as ItemGroundPlaced;
 
-                if (!string.IsNullOrEmpty(itemGrounPlaced.TemplatePrefab))
+                if (itemGrounPlaced != null && !string.IsNullOrEmpty(itemGrounPlaced.TemplatePrefab))
                 {
                     GameObject groundItem = GameResourcesManager.InstantiateFromReference(itemGrounPlaced.Prefab, this._groundItemsRoot);
                     Vector3 pos = model.Position;

@@ -194,6 +194,14 @@ namespace Game.Tests
 			Assert.Equal(placed.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()), loaded.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()));
 		}
 
+		[Fact]
+		public void ASavedGroundItemThatIsNoGroundPlacedItemIsSkippedAndTheOthersLoad()
+		{
+			string output = Play(PreparedGame(new string[0], new string[0], GroundItem("wood", "0", "1.2", "0") + "," + GroundItem("grill", "0", "1.2", "0")), Save);
+
+			Assert.Equal("grill", string.Join(" ", Scene(Saves(output).Last(), "GroundItems").AsArray().Select(i => (string) i["BaseItemName"])));
+		}
+
 		// Uses a converter standing north of the player, looking down at it, a building hammer in the first quick slot, then runs the
 		// commands, looks and saves.
 		private static string UseConverter(string converter, string[] slots, string inventories, params string[][] commands)
