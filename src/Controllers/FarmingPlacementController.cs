@@ -97,6 +97,7 @@ namespace Controllers
 		bool CanPlace()
 		{
 			_mainCollider.enabled = false;
+			IsReady = false;
 
 			Ray cents = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
 

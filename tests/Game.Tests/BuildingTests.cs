@@ -195,6 +195,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GardenBedIsNotPlacedHighOnAWallAfterAValidSpot()
+		{
+			string wall = ",{\"BaseItemName\":\"wood_wall\",\"Id\":\"1001\",\"ParentId\":\"1000\",\"ParentPlacerId\":4,\"Hp\":100,\"Position\":[0,0.5,1.4],\"Rotation\":[0,0,0]}";
+			string output = Play(PreparedGame(new[] { "garden_bed:1" }, new string[0], pieces: wall), Drag(0, -400),
+				new[] { "click QuickSlot(Clone)", "wait 0.5" }, Drag(0, 200), new[] { "wait 0.5" }, Attack, Save);
+
+			Assert.Empty(Scene(Saves(output).Last(), "GardenBeds").AsArray());
+			Assert.Equal(1, Amount(Saves(output).Last(), "garden_bed"));
+		}
+
+		[Fact]
 		public void ASavedGroundItemThatIsNoGroundPlacedItemIsSkippedAndTheOthersLoad()
 		{
 			string output = Play(PreparedGame(new string[0], new string[0], GroundItem("wood", "0", "1.2", "0") + "," + GroundItem("grill", "0", "1.2", "0")), Save);
