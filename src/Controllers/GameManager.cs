@@ -237,15 +237,20 @@ namespace Controllers
 					bool isRefsFileLoaded = RefLoadStatus == RefLoadStatus.RefsFileLoaded;
 					if (isRefsFileLoaded)
 					{
-						while (RefLoadStatus != RefLoadStatus.RefsFileWritten)
+						timeout = 20;
+						while (RefLoadStatus != RefLoadStatus.RefsFileWritten && timeout > 0)
 						{
 							yield return new WaitForEndOfFrame();
+							timeout -= Time.deltaTime;
 							Debug.Log("WAIT fileWritten?");
 						}
 
-						Debug.Log("STOP fileWritten!");
-						Debug.Log("SET local ReferenceVersion = " + ReferencesManager.RemoteRefVersion);
-						PlayerPrefs.SetInt("ReferenceVersion", ReferencesManager.RemoteRefVersion);
+						if (RefLoadStatus == RefLoadStatus.RefsFileWritten)
+						{
+							Debug.Log("STOP fileWritten!");
+							Debug.Log("SET local ReferenceVersion = " + ReferencesManager.RemoteRefVersion);
+							PlayerPrefs.SetInt("ReferenceVersion", ReferencesManager.RemoteRefVersion);
+						}
 					}
 					else
 					{
@@ -267,8 +272,11 @@ namespace Controllers
 			}
 			else
 			{
-				Debug.Log("SET local ReferenceVersion = " + ReferencesManager.RemoteRefVersion);
-				PlayerPrefs.SetInt("ReferenceVersion", ReferencesManager.RemoteRefVersion);
+				if (RefLoadStatus == RefLoadStatus.RefsFileWritten)
+				{
+					Debug.Log("SET local ReferenceVersion = " + ReferencesManager.RemoteRefVersion);
+					PlayerPrefs.SetInt("ReferenceVersion", ReferencesManager.RemoteRefVersion);
+				}
 				ReferencesManager.LoadLocalReferences();
 			}
 
