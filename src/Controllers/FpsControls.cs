@@ -327,7 +327,7 @@ namespace Controllers
 				RotationY = Mathf.Clamp(RotationY, MinimumY, MaximumY);
 
 				transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0.0f, _originalRotation + RotationX, 0.0f), 0.8f);
-				CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation, Quaternion.Euler(CameraPivot.localRotation.x - RotationY, 0, 0), 0.8f);
+				CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation, Quaternion.Euler(-RotationY, 0, 0), 0.8f);
 			}
 			RotateSkyCamera();
 		}

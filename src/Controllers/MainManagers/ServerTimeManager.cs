@@ -81,7 +81,10 @@ namespace Controllers.MainManagers
           return;
         }
 
-        DateTime.TryParse(sc.Value.ToString().Replace("\"", string.Empty), out dateUTC);
+        if (!DateTime.TryParse(sc.Value.ToString().Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateUTC))
+        {
+          return;
+        }
 
         CurrentServerTime = dateUTC;
 
@@ -113,8 +116,8 @@ namespace Controllers.MainManagers
         if (!string.IsNullOrEmpty(lastLaunchTimeString))
         {
           DateTime lastLaunchTime;
-          DateTime.TryParse(lastLaunchTimeString, out lastLaunchTime);
-          return lastLaunchTime;
+          if (DateTime.TryParse(lastLaunchTimeString, out lastLaunchTime))
+            return lastLaunchTime;
         }
       }
       return null;

@@ -27,7 +27,7 @@ namespace Controllers.ScriptedScenes
         {
             StartCoroutine(ChangeAlpha(fadeInTime, 0, 1));
             yield return new WaitForSeconds(fadeInTime + showTime);
-            StartCoroutine(ChangeAlpha(fadeOutTime, 1, 0));
+            yield return StartCoroutine(ChangeAlpha(fadeOutTime, 1, 0));
             Text.enabled = false;
         }
 
