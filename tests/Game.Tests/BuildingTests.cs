@@ -194,6 +194,25 @@ namespace Game.Tests
 			Assert.Equal(placed.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()), loaded.Select(i => i["Position"][0].ToJsonString() + i["Position"][2].ToJsonString()));
 		}
 
+		[Fact]
+		public void GardenBedIsNotPlacedHighOnAWallAfterAValidSpot()
+		{
+			string wall = ",{\"BaseItemName\":\"wood_wall\",\"Id\":\"1001\",\"ParentId\":\"1000\",\"ParentPlacerId\":4,\"Hp\":100,\"Position\":[0,0.5,1.4],\"Rotation\":[0,0,0]}";
+			string output = Play(PreparedGame(new[] { "garden_bed:1" }, new string[0], pieces: wall), Drag(0, -400),
+				new[] { "click QuickSlot(Clone)", "wait 0.5" }, Drag(0, 200), new[] { "wait 0.5" }, Attack, Save);
+
+			Assert.Empty(Scene(Saves(output).Last(), "GardenBeds").AsArray());
+			Assert.Equal(1, Amount(Saves(output).Last(), "garden_bed"));
+		}
+
+		[Fact]
+		public void ASavedGroundItemThatIsNoGroundPlacedItemIsSkippedAndTheOthersLoad()
+		{
+			string output = Play(PreparedGame(new string[0], new string[0], GroundItem("wood", "0", "1.2", "0") + "," + GroundItem("grill", "0", "1.2", "0")), Save);
+
+			Assert.Equal("grill", string.Join(" ", Scene(Saves(output).Last(), "GroundItems").AsArray().Select(i => (string) i["BaseItemName"])));
+		}
+
 		// Uses a converter standing north of the player, looking down at it, a building hammer in the first quick slot, then runs the
 		// commands, looks and saves.
 		private static string UseConverter(string converter, string[] slots, string inventories, params string[][] commands)
