@@ -154,6 +154,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHitShowsItsDamageAfterTheInventoryOpenedDuringTheNotEnoughResourcesMessage()
+		{
+			string output = Play(PreparedGame(new[] { "building_hammer:1", "stone_hatchet:1" }, new string[0]), Drag(0, -150),
+				new[] { "click QuickSlot(Clone)" }, Piece("FoundationModeButton"), new[] { "click AttackButton", "look", "click InteractivePanelButton", "click Background" },
+				Drag(0, -250), new[] { "click QuickSlot(Clone)#2" }, Attack, new[] { "look" });
+
+			Assert.Contains("ScreenCenter/InfoLog/TextLabel: Not enough resources.", output);
+			Assert.Contains("ScreenCenter/InfoLog/TextLabel: 90/100", output);
+		}
+
+		[Fact]
 		public void RaftDevicesFinishAfterLoadHandOverTheirProductsStartAgainAndKeepTheirProgress()
 		{
 			string devices = string.Join(",", GroundItem("grill", "0", "1.2", "0.9", "shark_raw_meat"), GroundItem("water_purifier", "1.2", "0", "0.9"),

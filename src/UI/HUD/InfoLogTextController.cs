@@ -22,6 +22,11 @@ namespace UI.HUD
                 StartCoroutine(ShowTextCoroutine());
             }
         }
+
+        private void OnDisable()
+        {
+            _canInterrupt = true;
+        }
         
         private IEnumerator ShowTextCoroutine()
         {
