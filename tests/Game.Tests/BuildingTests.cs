@@ -91,13 +91,16 @@ namespace Game.Tests
 		public void HammerBuildsFoundationWallAndFloorFromResourcesTheyStandAfterLoadAndACrowbarTearsOneDownForItsResources()
 		{
 			string dataPath = PreparedGame(new[] { "building_hammer:1", "crowbar:1" }, new[] { "wood:20", "rope:10", "wood_plank:20", "nail:20" });
-			string first = Play(dataPath, new[] { "click QuickSlot(Clone)", "click RotateItemButton" }, Piece("FoundationModeButton"), Drag(0, -150), Attack,
+			string first = Play(dataPath, new[] { "click QuickSlot(Clone)", "click RotateItemButton", "click ShowConstructionTypeSelectPanelButton", "click ItemCatcherModeButton" },
+				new[] { "click FoundationModeButton", "look", "click CloseWindowButton" }, Drag(0, -150), Attack,
 				Drag(0, 150), Piece("WallModeButton"), new[] { "click RotateItemButton", "click RotateItemButton", "click RotateItemButton" }, Attack,
 				Drag(0, 400), Piece("FloorModeButton"), Attack, Save);
 			string second = Play(dataPath, Save, new[] { "click QuickSlot(Clone)#2" }, Attack, Drag(0, -100), new[] { "wait 1.5" }, Use, Use, Save);
 
 			var built = Saves(first).Last();
 			Assert.Equal("wood_foundation<0:0 wood_foundation<1:0 wood_wall<1:4 wood_ceiling<3:0", Pieces(built));
+			Assert.Contains("SelectedInfo/RecipeItem2/CountLabel: 10/2", first);
+			Assert.DoesNotContain("SelectedInfo/RecipeItem3", first);
 			Assert.Equal(90, (float) Scene(built, "ConstructionObjects")[1]["Rotation"][1], 3);
 			Assert.Equal(new[] { 16, 8, 12, 16 }, new[] { "wood", "rope", "wood_plank", "nail" }.Select(i => Amount(built, i)));
 			var loaded = Saves(second).First();

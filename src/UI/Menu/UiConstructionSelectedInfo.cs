@@ -69,6 +69,7 @@ namespace UI.Menu
 
                 RecipeItems[0].gameObject.SetActive(false);
                 RecipeItems[1].gameObject.SetActive(false);
+                RecipeItems[2].gameObject.SetActive(false);
                 int i = 0;
                 foreach (var resource in item.Recipe)
                 {
