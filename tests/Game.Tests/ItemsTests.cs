@@ -164,6 +164,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BoxPanelShowsEverySlotOfTheBoxOpened()
+		{
+			var box = new JsonArray(new JsonObject
+			{
+				["BaseItemName"] = "item_box", ["Hp"] = 50, ["Position"] = new JsonArray(1.5, 1, 3.5), ["Rotation"] = new JsonArray(0, 0, 0),
+				["InventoryList"] = new JsonArray(new JsonObject { ["SlotAmount"] = 10, ["Items"] = Holders(",,,,,,,,,nail:7", 10) })
+			});
+			var output = PlayOn(SavedGame(0, "hook:1", "", box), Play(Continue, LookDown, Use, new[] { "look" }));
+
+			Assert.Contains("InventoryBox/Slots/Slot_9/ItemIcon: nail", output);
+		}
+
+		[Fact]
 		public void LootBoxOnTheLootIslandHoldsTheFirstDaysTier()
 		{
 			var output = GameProcess.Play(Play(NewGame, Use,

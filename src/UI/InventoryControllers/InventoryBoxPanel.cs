@@ -38,7 +38,7 @@ namespace UI.InventoryControllers
                 Slots = new List<InventorySlotController>();
             }
             
-            for (var i = 0; i < SlotsCount; ++i)
+            for (var i = 0; i < slotsAmount; ++i)
             {
                 var go = GameResourcesManager.AddChildFromReference(SlotsGrid.gameObject, "InventorySlot");
                 go.name = "Slot_" + i;
