@@ -72,7 +72,7 @@ namespace UI.InventoryControllers
                 SecondInventorySlots = new List<InventorySlotController>();
             }
 
-            for (int i = 0; i < SecondInventorySlotsCount; i++)
+            for (int i = 0; i < slotsAmount; i++)
             {
                 var go = GameResourcesManager.AddChildFromReference(SecondInventorySlotsGrid.gameObject,
                     "InventorySlot");
