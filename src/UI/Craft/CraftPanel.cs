@@ -115,13 +115,20 @@ namespace UI.Craft
 				var item = FactoryManager.ItemBasePool.GetItem(itemBaseSaveModel.ItemName);
 				if (item != null)
 				{
-					_items.Add(item);
+					if (!_items.Contains(item))
+					{
+						_items.Add(item);
+					}
 					LearnedItemsOnly.Add(item);
 				}
 			}
 
 			foreach (var item in LearnedItemsOnly)
 			{
+				if (_itemsGo.ContainsKey(item))
+				{
+					continue;
+				}
 				var slot = GameResourcesManager.AddChildFromReference(Grid.gameObject, "CraftSlot");
 				_itemsGo[item] = slot.GetComponent<CraftSlotController>();
 				_itemsGo[item].Init(item, _gameManager);
