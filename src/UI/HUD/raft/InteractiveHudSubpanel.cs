@@ -188,7 +188,7 @@ namespace UI.HUD.raft
         
         public void ClosePanel()
         {
-            gameObject.SetActive(true);
+            gameObject.SetActive(false);
         }
         
         private void OnItemButtonCliked(GameObject go)
