@@ -10,7 +10,7 @@ namespace UI.HUD.raft
 
         public void Init(UISprite icon, int inventoryCount, int recipeCount)
         {
-            Icon = icon;
+            Icon.spriteName = icon.spriteName;
             CountLabel.text = $"{inventoryCount}/{recipeCount}";
         }
         
