@@ -30,10 +30,7 @@ namespace UI.Menu
 
             MoneyBalanceLabel.text = GameManager.GameMoney.GetMoneyAmount().ToString();
 
-            GameManager.GameMoney.OnMoneyChanged += (money) =>
-            {
-                MoneyBalanceLabel.text = money.ToString();
-            };
+            GameManager.GameMoney.OnMoneyChanged += OnMoneyChanged;
 
             InitInappSlots();
             InitPackSlots();
@@ -46,6 +43,16 @@ namespace UI.Menu
             UIEventListener.Get(ItemsModeButton).onClick += OnItemsModeClicked;
 
             SetMoneyMode(true);
+        }
+
+        private void OnMoneyChanged(int money)
+        {
+            MoneyBalanceLabel.text = money.ToString();
+        }
+
+        private void OnDestroy()
+        {
+            GameManager.GameMoney.OnMoneyChanged -= OnMoneyChanged;
         }
 
         private void OnMoneyModeClicked(GameObject go)
