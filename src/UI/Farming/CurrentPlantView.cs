@@ -49,6 +49,8 @@ namespace UI.Farming
 				if (progress > 1.0f)
 				{
 					progress = 1.0f;
+					TimeProgressSprite.fillAmount = progress;
+					TimeProgressLabel.text = GameHelper.GetLocalizedTimeSpan(TimeSpan.Zero);
 				}
 				else
 				{
