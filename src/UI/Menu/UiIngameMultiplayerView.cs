@@ -29,6 +29,7 @@ namespace UI.Menu
 
         private void RefreshStatus()
         {
+            MyIpAdressLabel.gameObject.SetActive(false);
             if (GameManager.MultiplayerManager.MainMultiplayerController.IsOnline())
             {
                 if (GameManager.MultiplayerManager.MainMultiplayerController.MpState == MultiplayerControllerState.Host)
