@@ -29,7 +29,8 @@ namespace Game.Tests
 			return parts.SelectMany(p => p).ToArray();
 		}
 
-		// A data folder whose account holds the money and a save on MainIsland with these stacks and ground items.
+		// A data folder whose account holds the money and a save on MainIsland with these stacks and ground items, the player on a raft's
+		// foundation, out of the shark's water.
 		private static string SavedGame(int money, string slots, string quickSlots = "", JsonArray groundItems = null)
 		{
 			var player = new JsonObject
@@ -41,7 +42,9 @@ namespace Game.Tests
 					["ItemsInSlots"] = Holders(slots, 15), ["ItemsInQuickSlots"] = Holders(quickSlots, 5), ["ItemsInEquipSlots"] = Holders("", 4)
 				}
 			};
-			var scene = new JsonObject { ["ConstructionObjects"] = new JsonArray(), ["GroundItems"] = groundItems ?? new JsonArray(), ["GardenBeds"] = new JsonArray() };
+			var foundation = JsonNode.Parse("{\"BaseItemName\":\"wood_foundation\",\"Id\":\"1\",\"ParentId\":\"\",\"ParentPlacerId\":0,\"Hp\":100,"
+				+ "\"Position\":[1.5,0,1.5],\"Rotation\":[0,0,0],\"CustomObjects\":[]}");
+			var scene = new JsonObject { ["ConstructionObjects"] = new JsonArray(foundation), ["GroundItems"] = groundItems ?? new JsonArray(), ["GardenBeds"] = new JsonArray() };
 			var save = new JsonObject
 			{
 				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
@@ -148,7 +151,7 @@ namespace Game.Tests
 		{
 			var box = new JsonArray(new JsonObject
 			{
-				["BaseItemName"] = "item_box", ["Hp"] = 50, ["Position"] = new JsonArray(1.5, 1, 3.5), ["Rotation"] = new JsonArray(0, 0, 0),
+				["BaseItemName"] = "item_box", ["Hp"] = 50, ["Position"] = new JsonArray(1.5, 1, 3), ["Rotation"] = new JsonArray(0, 0, 0),
 				["InventoryList"] = new JsonArray(new JsonObject { ["SlotAmount"] = 8, ["Items"] = Holders("nail:7", 8) })
 			});
 			var output = PlayOn(SavedGame(0, "hook:1,wood:5", "hatchet:1", box), Play(Continue, LookDown, Use, Drag("InventoryBox/Slots/Slot_0", "Root/Slots/Slot_2"),

@@ -241,10 +241,12 @@ namespace Game.Tests
 			float health = player.PlayerStatsManager.Health.CurrentValue;
 			player.transform.position = shark.transform.position + new Vector3(1, 0, 0);
 			player.MoveController.InWaterMode = true;
-			_game.Play("wait 5.5");
+			_game.Play("wait 2");
 			player.MoveController.InWaterMode = false;
 
-			Assert.InRange(player.PlayerStatsManager.Health.CurrentValue, 1, health - 7);
+			// a bite every third of a second or so
+			Assert.InRange(player.PlayerStatsManager.Health.CurrentValue, 1, health - 28);
+			_game.Play("wait 3.5");
 			var fish = Object.FindObjectsOfType<FishController>().Where(f => !f.IsFarFromPlayer()).Select(f => f.transform.position).ToArray();
 			_game.Play("wait 1");
 			Assert.NotEmpty(fish);

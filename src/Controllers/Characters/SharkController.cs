@@ -87,7 +87,8 @@ namespace Controllers.Characters
                     {
                         NavMeshAgent.isStopped = true;
                         SetAnimationTrigger("bite");
-                        _currentAttackTime -= deltaTime;
+                        // the time since the last check, which runs every 0.1 s
+                        _currentAttackTime -= 0.1f - _timer;
                         if (_currentAttackTime <= 0f)
                         {
                             _player.MakeDamage(_damagePoints);
