@@ -207,6 +207,12 @@ namespace Game.Tests
 			Assert.Equal("ammo_colt", items[3]);
 			_game.Play("wait 8");
 			Assert.InRange(drop.transform.position.y, 0f, 1f);
+
+			// the next day's flight drops a box of its own
+			_game.Play("wait 7");
+			GameManager.Instance.LevelManager.WorldController.GameTimeController.SetCurrentCycleTime(1200);
+			_game.Play("wait 16");
+			Assert.Equal(2, Object.FindObjectsOfType<InventoryBox>().Count(b => b.Name == "Air Drop"));
 		}
 
 		[Fact]

@@ -38,7 +38,8 @@ namespace Controllers.World.Airplanes
         private float _soundPlayDistancePart;
         private float _dropPointDistancePart;
         /// <summary>
-        /// Set by PlaySound and MakeDrop, so Update fires each of them only once.
+        /// Set by PlaySound and MakeDrop, so Update fires each of them only once a flight;
+        /// StartFlight clears them.
         /// </summary>
         private bool _soundPlayPointPassed;
         private bool _dropPointPassed;
@@ -80,6 +81,9 @@ namespace Controllers.World.Airplanes
             // Starts 3000 units behind the placed position on z, with x and y unchanged.
             _cachedTransform.position = new Vector3(_initPosition.x, _initPosition.y, _initPosition.z - _flightDistance / 2 );
             _startFlightPosition = _cachedTransform.position;
+            _flightDistancePassed = 0f;
+            _soundPlayPointPassed = false;
+            _dropPointPassed = false;
             AirplaneModel.SetActive(true);
             InFlight = true;
         }
