@@ -258,5 +258,26 @@ namespace Game.Tests
 			Assert.NotEmpty(fish);
 			Assert.NotEqual(fish[0], Object.FindObjectsOfType<FishController>().First(f => !f.IsFarFromPlayer()).transform.position);
 		}
+
+		[Fact]
+		public void AFishBoxedInByWallsSwimsOnOnceTheyAreGone()
+		{
+			var fish = Object.Instantiate(Object.FindObjectOfType<FishSpawnController>().FishPrefab, new Vector3(700, -1, 700), Quaternion.identity).GetComponent<FishController>();
+			fish.Initialize(GameManager.Instance);
+			fish.SetBusy(true);
+			// a unit cube 0.1 away on each side: every way is blocked within 0.2
+			var walls = new[] { new Vector3(0.6f, 0, 0), new Vector3(-0.6f, 0, 0), new Vector3(0, 0, 0.6f), new Vector3(0, 0, -0.6f) }.Select(side =>
+			{
+				var wall = new GameObject("Wall");
+				wall.transform.position = fish.transform.position + side;
+				wall.AddComponent<BoxCollider>();
+				return wall;
+			}).ToArray();
+			_game.Play("wait 1");
+			Array.ForEach(walls, Object.Destroy);
+			_game.Play("wait 1");
+
+			Assert.NotEqual(new Vector3(700, -1, 700), fish.transform.position);
+		}
 	}
 }

@@ -44,6 +44,11 @@ namespace UnityEngine
 			return Clamp(value, 0f, 1f);
 		}
 
+		public static float Max(float a, float b)
+		{
+			return a > b ? a : b;
+		}
+
 		public static float Lerp(float a, float b, float t)
 		{
 			return a + (b - a) * Clamp01(t);

@@ -134,7 +134,7 @@ namespace Controllers.World.Underwater
 			RaycastHit hit;
 			if (Physics.Raycast(forwardRay, out hit, _travelRange))
 			{
-				_travelRange = (hit.point - _startPoint).magnitude - 0.2f;
+				_travelRange = Mathf.Max((hit.point - _startPoint).magnitude - 0.2f, 0f);
 			}
 			_targetPoint = _startPoint + direction * _travelRange;
 		}
