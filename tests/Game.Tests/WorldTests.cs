@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Controllers;
 using Controllers.Characters;
+using Controllers.Characters.Behaviours;
 using Controllers.CraftResources;
 using Controllers.World;
 using Controllers.World.Spawn;
 using Controllers.World.Underwater;
+using Controllers.ZoneSystem;
+using Controllers.ZoneSystem.ZoneApi;
 using Models;
 using Models.MultiplayerWorld;
 using UnityEngine;
@@ -257,6 +261,35 @@ namespace Game.Tests
 			_game.Play("wait 1");
 			Assert.NotEmpty(fish);
 			Assert.NotEqual(fish[0], Object.FindObjectsOfType<FishController>().First(f => !f.IsFarFromPlayer()).transform.position);
+		}
+
+		[Fact]
+		public void ABearThatLosesThePlayerWalksBackToItsZone()
+		{
+			var zone = new GameObject("BearZone");
+			zone.transform.position = new Vector3(900, 0, 900);
+			zone.AddComponent<Pathfinding.AStarAdHocPathfinder>();
+			zone.AddComponent<NavigationZoneApi>().MaxDistanceBetweenWaypoints = 7;
+			foreach (var z in new[] { -6, 0, 6 })
+			{
+				var waypoint = new GameObject("Waypoint");
+				waypoint.transform.position = new Vector3(900, 0, 900 + z);
+				waypoint.transform.parent = zone.transform;
+				waypoint.AddComponent<NavigationZoneWaypoint>();
+			}
+			var bears = zone.AddComponent<AnimalsSpawnZone>();
+			bears.SpawnList = new List<SerializedAnimalSpawnObject> { new SerializedAnimalSpawnObject { SpawnableAnimal = AnimalType.Bear, Amount = 1, Chance = 100 } };
+			_game.Player.transform.position = new Vector3(900, 0, 890);
+			bears.Init(GameManager.Instance);
+			bears.InitializeZoneApi();
+			bears.ActivateZone();
+			_game.Play("wait 4");
+			_game.Player.transform.position = new Vector3(900, 0, 840);
+			_game.Play("wait 12");
+
+			var bear = zone.GetComponentInChildren<PredatorAnimal>();
+			Assert.IsNotType<PredatorBehaviour.PredatorGoBackState>(bear.Behaviour.CurrentState);
+			Assert.InRange((bear.transform.position - zone.transform.position).magnitude, 0, 8);
 		}
 
 		[Fact]

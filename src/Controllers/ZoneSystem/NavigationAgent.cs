@@ -265,6 +265,11 @@ namespace Controllers.ZoneSystem
 				//set end position as zone waypoint
 				_endWaypoint = null;
 				TargetPathEndWaypointPos = _startWaypoint.CachedTransform.position;
+				Chase = false;
+				NeedMove = false;
+				_pathFinder.Target = TargetPathEndWaypointPos;
+				_pathFinder.Start = _controlledTransform.position;
+				_pathFinder.FindPathToTarget ();
 			} 
 			else if (_lifeForm.SqrDistanceToPlayer <= 25) //chase player if distance is too small
 			{
