@@ -8,6 +8,7 @@ using Controllers.Characters;
 using Controllers.Characters.Behaviours;
 using Controllers.CraftResources;
 using Controllers.World;
+using Controllers.World.Base;
 using Controllers.World.Spawn;
 using Controllers.World.Underwater;
 using Controllers.ZoneSystem;
@@ -241,6 +242,21 @@ namespace Game.Tests
 			Assert.False(WorldObjectsPool.ResourceSpawnersPool.ContainsValue(tree));
 			_game.Play("wait 1.1");
 			Assert.True(tree == null);
+		}
+
+		[Fact]
+		public void APooledWorldItemPickedUpAgainAtAnotherPlacerMarksThatPlacerCollected()
+		{
+			var pool = GameManager.Instance.LevelManager.SpawnPoolController;
+			var first = new WorldItemSpawnPlacer { Position = new Vector3(300, 0, 320), ItemName = "wood" };
+			var second = new WorldItemSpawnPlacer { Position = new Vector3(300, 0, 330), ItemName = "wood" };
+			pool.EnableWorldItemPlacer(first);
+			var item = Object.FindObjectsOfType<WorldItem>().Single(i => i.transform.position == first.Position);
+			pool.RemoveWorldItem(item);
+			pool.EnableWorldItemPlacer(second);
+			pool.RemoveWorldItem(item);
+
+			Assert.True(second.IsCollected);
 		}
 
 		[Fact]

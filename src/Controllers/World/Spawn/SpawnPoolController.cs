@@ -142,6 +142,7 @@ namespace Controllers.World.Spawn
                     {
                         AddFreeWorldItem(wItemPlacer.Key);
                         wItemPlacer.Key.IsCollected = true;
+                        _worldItemPlacers[wItemPlacer.Key] = null;
                         return true;
                     }
                 }
