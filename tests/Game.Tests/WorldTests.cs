@@ -245,6 +245,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AZoneUnderAParentPicksItsPointsInsideItsOwnTriangles()
+		{
+			var parent = new GameObject("Island");
+			parent.transform.position = new Vector3(300, 0, 340);
+			var zone = new GameObject("TreeZone");
+			zone.transform.parent = parent.transform;
+			zone.transform.localPosition = new Vector3(10, 0, 0);
+			zone.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(0, 0, 1) }, triangles = new[] { 0, 1, 2 } };
+
+			Assert.InRange((zone.AddComponent<TriangulateZoneApi>().GetRandomPointVector3() - zone.transform.position).magnitude, 0, 1.5f);
+		}
+
+		[Fact]
 		public void APooledWorldItemPickedUpAgainAtAnotherPlacerMarksThatPlacerCollected()
 		{
 			var pool = GameManager.Instance.LevelManager.SpawnPoolController;

@@ -34,7 +34,7 @@ namespace Controllers.ZoneSystem.ZoneApi
 						VertexC = mesh.vertices[mesh.triangles[triangleNumber*3 + 2]]
 					};
 
-					return triangle.GetRandomPoint() + transform.localPosition;
+					return transform.TransformPoint(triangle.GetRandomPoint());
 				}
 				return Vector3.zero;
 			}
