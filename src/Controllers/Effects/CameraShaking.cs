@@ -39,9 +39,8 @@ namespace Controllers.Effects
                 // rotation, so the angles add up frame by frame rather than following the curve as
                 // an absolute angle.
                 val = Curve.Evaluate(x * speed);
-                Quaternion rotation = ShakedCamera.transform.rotation;
 
-                ShakedCamera.transform.Rotate(rotation.x, rotation.y, val);
+                ShakedCamera.transform.Rotate(0f, 0f, val);
             }
             else
             {
