@@ -1,7 +1,7 @@
 /*
  * Fades a full-screen blur in and out by driving one material property from a coroutine.
  * Initialize must run first to cache the renderer and its material; EnableEffect and DisableEffect
- * each stop the other's running fade before starting their own, and the renderer is shown when a
+ * each stop any running fade, in or out, before starting their own, and the renderer is shown when a
  * fade in starts and hidden when a fade out ends.
  */
 using System.Collections;
@@ -40,6 +40,10 @@ namespace Controllers.Effects
             {
                 StopCoroutine(_disableCoroutine);
             }
+            if (_enableCoroutine != null)
+            {
+                StopCoroutine(_enableCoroutine);
+            }
             _enableCoroutine = StartCoroutine(EnableEffectCoroutine(effectValue, adjustTime));
             
         }
@@ -49,6 +53,10 @@ namespace Controllers.Effects
             if (_enableCoroutine != null)
             {
                 StopCoroutine(_enableCoroutine);
+            }
+            if (_disableCoroutine != null)
+            {
+                StopCoroutine(_disableCoroutine);
             }
             _disableCoroutine = StartCoroutine(DisableEffectCoroutine(adjustTime));
         }
