@@ -38,7 +38,7 @@ public class FishMovements : MonoBehaviour
         Debug.Log("Collision");
         foreach (ContactPoint contact in collision.contacts)
         {
-            rndShift = maxDist * contact.normal;
+            rndShift = transform.position + maxDist * contact.normal;
             rndShift.y = startingPoint.y; 
         }
     }
