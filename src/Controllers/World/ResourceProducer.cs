@@ -94,14 +94,14 @@ namespace Controllers.World
 				var left = item.Value - count;
 				Products[idx] = new KeyValuePair<ItemBase, int>(item.Key, left);
 				
-				if (left <= 0 && SelfDestroyWhenEmpty)
+				if (left <= 0 && SelfDestroyWhenEmpty && Products.All(p => p.Value <= 0))
 				{
 					StartCoroutine(SelfDestroy());
 					return new ItemHolder(item.Key, item.Value);
 				}
-				return new ItemHolder(item.Key, count);
+				return new ItemHolder(item.Key, Math.Min(count, item.Value));
 			}
-			if (SelfDestroyWhenEmpty)
+			if (SelfDestroyWhenEmpty && Products.All(p => p.Value <= 0))
 			{
 				StartCoroutine(SelfDestroy());
 			}
