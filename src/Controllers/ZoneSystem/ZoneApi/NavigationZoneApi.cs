@@ -49,6 +49,7 @@ namespace Controllers.ZoneSystem.ZoneApi
 			RefreshConnectedWaypoints();
 			CalculateZoneCenter();
 			CalcTrackPlayerSqrDistance();
+			UpdateSqrDistanceToPlayer();
 			CheckState();
 		}
 
