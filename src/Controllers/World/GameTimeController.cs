@@ -63,7 +63,7 @@ namespace Controllers.World
             {
                 _currentCycleTime -= _fullCycleTime;
                 _currentDay++;
-                if (_currentDay > _daysInYear)
+                if (_currentDay >= _daysInYear)
                 {
                     _currentDay = 0;
                 }
