@@ -1,13 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Controllers;
 using Controllers.Characters;
+using Controllers.Characters.Behaviours;
 using Controllers.CraftResources;
 using Controllers.World;
+using Controllers.World.Base;
 using Controllers.World.Spawn;
 using Controllers.World.Underwater;
+using Controllers.ZoneSystem;
+using Controllers.ZoneSystem.ZoneApi;
 using Models;
 using Models.MultiplayerWorld;
 using UnityEngine;
@@ -207,6 +212,12 @@ namespace Game.Tests
 			Assert.Equal("ammo_colt", items[3]);
 			_game.Play("wait 8");
 			Assert.InRange(drop.transform.position.y, 0f, 1f);
+
+			// the next day's flight drops a box of its own
+			_game.Play("wait 7");
+			GameManager.Instance.LevelManager.WorldController.GameTimeController.SetCurrentCycleTime(1200);
+			_game.Play("wait 16");
+			Assert.Equal(2, Object.FindObjectsOfType<InventoryBox>().Count(b => b.Name == "Air Drop"));
 		}
 
 		[Fact]
@@ -234,6 +245,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AZoneUnderAParentPicksItsPointsInsideItsOwnTriangles()
+		{
+			var parent = new GameObject("Island");
+			parent.transform.position = new Vector3(300, 0, 340);
+			var zone = new GameObject("TreeZone");
+			zone.transform.parent = parent.transform;
+			zone.transform.localPosition = new Vector3(10, 0, 0);
+			zone.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(0, 0, 1) }, triangles = new[] { 0, 1, 2 } };
+
+			Assert.InRange((zone.AddComponent<TriangulateZoneApi>().GetRandomPointVector3() - zone.transform.position).magnitude, 0, 1.5f);
+		}
+
+		[Fact]
+		public void APooledWorldItemPickedUpAgainAtAnotherPlacerMarksThatPlacerCollected()
+		{
+			var pool = GameManager.Instance.LevelManager.SpawnPoolController;
+			var first = new WorldItemSpawnPlacer { Position = new Vector3(300, 0, 320), ItemName = "wood" };
+			var second = new WorldItemSpawnPlacer { Position = new Vector3(300, 0, 330), ItemName = "wood" };
+			pool.EnableWorldItemPlacer(first);
+			var item = Object.FindObjectsOfType<WorldItem>().Single(i => i.transform.position == first.Position);
+			pool.RemoveWorldItem(item);
+			pool.EnableWorldItemPlacer(second);
+			pool.RemoveWorldItem(item);
+
+			Assert.True(second.IsCollected);
+		}
+
+		[Fact]
 		public void SharkBitesAPlayerInTheWaterAndFishSwimNearIt()
 		{
 			var shark = Object.FindObjectOfType<SharkController>();
@@ -241,14 +280,66 @@ namespace Game.Tests
 			float health = player.PlayerStatsManager.Health.CurrentValue;
 			player.transform.position = shark.transform.position + new Vector3(1, 0, 0);
 			player.MoveController.InWaterMode = true;
-			_game.Play("wait 5.5");
+			_game.Play("wait 2");
 			player.MoveController.InWaterMode = false;
 
-			Assert.InRange(player.PlayerStatsManager.Health.CurrentValue, 1, health - 7);
+			// a bite every third of a second or so
+			Assert.InRange(player.PlayerStatsManager.Health.CurrentValue, 1, health - 28);
+			_game.Play("wait 3.5");
 			var fish = Object.FindObjectsOfType<FishController>().Where(f => !f.IsFarFromPlayer()).Select(f => f.transform.position).ToArray();
 			_game.Play("wait 1");
 			Assert.NotEmpty(fish);
 			Assert.NotEqual(fish[0], Object.FindObjectsOfType<FishController>().First(f => !f.IsFarFromPlayer()).transform.position);
+		}
+
+		[Fact]
+		public void ABearThatLosesThePlayerWalksBackToItsZone()
+		{
+			var zone = new GameObject("BearZone");
+			zone.transform.position = new Vector3(900, 0, 900);
+			zone.AddComponent<Pathfinding.AStarAdHocPathfinder>();
+			zone.AddComponent<NavigationZoneApi>().MaxDistanceBetweenWaypoints = 7;
+			foreach (var z in new[] { -6, 0, 6 })
+			{
+				var waypoint = new GameObject("Waypoint");
+				waypoint.transform.position = new Vector3(900, 0, 900 + z);
+				waypoint.transform.parent = zone.transform;
+				waypoint.AddComponent<NavigationZoneWaypoint>();
+			}
+			var bears = zone.AddComponent<AnimalsSpawnZone>();
+			bears.SpawnList = new List<SerializedAnimalSpawnObject> { new SerializedAnimalSpawnObject { SpawnableAnimal = AnimalType.Bear, Amount = 1, Chance = 100 } };
+			_game.Player.transform.position = new Vector3(900, 0, 890);
+			bears.Init(GameManager.Instance);
+			bears.InitializeZoneApi();
+			bears.ActivateZone();
+			_game.Play("wait 4");
+			_game.Player.transform.position = new Vector3(900, 0, 840);
+			_game.Play("wait 12");
+
+			var bear = zone.GetComponentInChildren<PredatorAnimal>();
+			Assert.IsNotType<PredatorBehaviour.PredatorGoBackState>(bear.Behaviour.CurrentState);
+			Assert.InRange((bear.transform.position - zone.transform.position).magnitude, 0, 8);
+		}
+
+		[Fact]
+		public void AFishBoxedInByWallsSwimsOnOnceTheyAreGone()
+		{
+			var fish = Object.Instantiate(Object.FindObjectOfType<FishSpawnController>().FishPrefab, new Vector3(700, -1, 700), Quaternion.identity).GetComponent<FishController>();
+			fish.Initialize(GameManager.Instance);
+			fish.SetBusy(true);
+			// a unit cube 0.1 away on each side: every way is blocked within 0.2
+			var walls = new[] { new Vector3(0.6f, 0, 0), new Vector3(-0.6f, 0, 0), new Vector3(0, 0, 0.6f), new Vector3(0, 0, -0.6f) }.Select(side =>
+			{
+				var wall = new GameObject("Wall");
+				wall.transform.position = fish.transform.position + side;
+				wall.AddComponent<BoxCollider>();
+				return wall;
+			}).ToArray();
+			_game.Play("wait 1");
+			Array.ForEach(walls, Object.Destroy);
+			_game.Play("wait 1");
+
+			Assert.NotEqual(new Vector3(700, -1, 700), fish.transform.position);
 		}
 	}
 }
