@@ -116,6 +116,20 @@ namespace Game.Tests
 			return dataPath;
 		}
 
+		// A saved player on MainIsland at (1.5, 0.5, 1.5), fed and watered, with these stacks.
+		public static JsonObject Player(string slots = "", string quickSlots = "")
+		{
+			return new JsonObject
+			{
+				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(1.5, 0.5, 1.5), ["Rotation"] = new JsonArray(0, 0, 0),
+				["Stats"] = new JsonObject { ["health"] = 100, ["hunger"] = 3000, ["thirst"] = 3000, ["comfort"] = 0 },
+				["PlayerInventory"] = new JsonObject
+				{
+					["ItemsInSlots"] = Holders(slots, 15), ["ItemsInQuickSlots"] = Holders(quickSlots, 5), ["ItemsInEquipSlots"] = Holders("", 4)
+				}
+			};
+		}
+
 		// Stacks as "name:amount,,name:amount" (an empty entry is an empty slot), as the save keeps them.
 		public static JsonArray Holders(string stacks, int count)
 		{

@@ -68,14 +68,8 @@ namespace Game.Tests
 		{
 			var car = JsonNode.Parse("{\"PrefabName\":\"pickup\",\"GasLevel\":5,\"BodyCondition\":1,\"OilCondition\":1,\"BeltCondition\":1,\"SparkPlugsCondition\":1,"
 				+ "\"WheelFRCondition\":1,\"WheelFLCondition\":1,\"WheelRRCondition\":1,\"WheelRLCondition\":1,\"Position\":[1,0,1],\"Rotation\":[0,0,0]}");
-			var player = new JsonObject
-			{
-				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(1.5, 0.5, 1.5), ["Rotation"] = new JsonArray(0, 0, 0),
-				["Stats"] = new JsonObject { ["health"] = 100, ["hunger"] = 3000, ["thirst"] = 3000, ["comfort"] = 0 },
-				["PlayerInventory"] = new JsonObject { ["ItemsInSlots"] = Holders("", 15), ["ItemsInQuickSlots"] = Holders("", 5), ["ItemsInEquipSlots"] = Holders("", 4) }
-			};
 			var scenes = new JsonObject { ["MainIsland"] = new JsonObject(), ["HarborIsland"] = new JsonObject { ["Cars"] = new JsonArray(car) } };
-			var save = new JsonObject { ["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = scenes } };
+			var save = new JsonObject { ["PlayerSaveModel"] = Player(), ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = scenes } };
 
 			var output = PlayOn(WithSave(save.ToJsonString()), Play(new[] { "wait 3", "click ContinueGameButton", "wait 3" }, Save));
 

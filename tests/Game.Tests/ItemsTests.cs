@@ -33,21 +33,12 @@ namespace Game.Tests
 		// foundation, out of the shark's water.
 		private static string SavedGame(int money, string slots, string quickSlots = "", JsonArray groundItems = null)
 		{
-			var player = new JsonObject
-			{
-				["CurrentScene"] = "MainIsland", ["Position"] = new JsonArray(1.5, 0.5, 1.5), ["Rotation"] = new JsonArray(0, 0, 0),
-				["Stats"] = new JsonObject { ["health"] = 100, ["hunger"] = 3000, ["thirst"] = 3000, ["comfort"] = 0 },
-				["PlayerInventory"] = new JsonObject
-				{
-					["ItemsInSlots"] = Holders(slots, 15), ["ItemsInQuickSlots"] = Holders(quickSlots, 5), ["ItemsInEquipSlots"] = Holders("", 4)
-				}
-			};
 			var foundation = JsonNode.Parse("{\"BaseItemName\":\"wood_foundation\",\"Id\":\"1\",\"ParentId\":\"\",\"ParentPlacerId\":0,\"Hp\":100,"
 				+ "\"Position\":[1.5,0,1.5],\"Rotation\":[0,0,0],\"CustomObjects\":[]}");
 			var scene = new JsonObject { ["ConstructionObjects"] = new JsonArray(foundation), ["GroundItems"] = groundItems ?? new JsonArray(), ["GardenBeds"] = new JsonArray() };
 			var save = new JsonObject
 			{
-				["PlayerSaveModel"] = player, ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
+				["PlayerSaveModel"] = Player(slots, quickSlots), ["AllScenesSaveModel"] = new JsonObject { ["ScenesData"] = new JsonObject { ["MainIsland"] = scene } }
 			};
 			return WithSave(save.ToJsonString(), money);
 		}
