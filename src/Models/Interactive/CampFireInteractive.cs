@@ -135,6 +135,7 @@ namespace Models.Interactive
                     _panel.Refresh();
                     ActivateBurnEffect();
                     _gameManager.DataManager.SocialManager.AchievementsController.Unlock(AchievementType.Firemage);
+                    break;
                 }
             }
         }

@@ -122,6 +122,7 @@ namespace Models.Interactive
                     }
                     _panel.Refresh();
                     ActivateBurnEffect();
+                    break;
                 }
             }
         }
