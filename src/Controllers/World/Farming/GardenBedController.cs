@@ -224,7 +224,7 @@ namespace Controllers.World.Farming
 
         public void Hit(ItemBase item, float damageCoeff)
         {
-            StrengthPoints -= item.DamagePoints;
+            StrengthPoints -= item.DamagePoints * damageCoeff;
 
             if (StrengthPoints <= 0f)
             {
