@@ -118,11 +118,11 @@ namespace Controllers.World
 			{
 				Products.Add(new KeyValuePair<ItemBase, int>(
 					FactoryManager.ItemBasePool.GetItem (data.Key),
-					Random.Range((int)data.Value.Min, (int)data.Value.Max)));
+					Random.Range(data.Value.Min, data.Value.Max)));
 			}
 			
 			//product size
-			ProductSize = Random.Range((int)template.ProductSize.Min, (int)template.ProductSize.Max);
+			ProductSize = Random.Range(template.ProductSize.Min, template.ProductSize.Max);
 			SelfDestroyWhenEmpty = template.SelfDestroyWhenEmpty;
 		}
 
