@@ -23,7 +23,7 @@ namespace Controllers.World.Wheather
 			base.UpdateStateData(power);
 			if (power < 0.99f)
 			{
-				SkyController.Clouds.Brightness = Mathf.Lerp(1.0f, RainCloudsBrightness, power);
+				SkyController.Clouds.Brightness = Mathf.Lerp(DefaultCloudsBrightness, RainCloudsBrightness, power);
 				SkyController.Clouds.Coverage = Mathf.Lerp(DefaultCloudsCoverage, RainCloudsCoverage, power);
 				SkyController.Clouds.Opacity = Mathf.Lerp(DefaultCloudsOpacity, RainCloudsOpacity, power);
 				SkyController.Clouds.Size = Mathf.Lerp(DefaultCloudsSize, RainCloudsSize, power);
@@ -48,7 +48,7 @@ namespace Controllers.World.Wheather
 			}
 			else
 			{
-				SkyController.Clouds.Brightness = Mathf.Lerp(1.0f, RainCloudsBrightness, power);
+				SkyController.Clouds.Brightness = Mathf.Lerp(DefaultCloudsBrightness, RainCloudsBrightness, power);
 				SkyController.Clouds.Coverage = Mathf.Lerp(DefaultCloudsCoverage, RainCloudsCoverage, power);
 				SkyController.Clouds.Opacity = Mathf.Lerp(DefaultCloudsOpacity, RainCloudsOpacity, power);
 				SkyController.Clouds.Size = Mathf.Lerp(DefaultCloudsSize, RainCloudsSize, power);
