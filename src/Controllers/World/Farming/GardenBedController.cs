@@ -116,9 +116,7 @@ namespace Controllers.World.Farming
             {
                 return;
             }
-            DateTime currentTime;
-            currentTime = DateTime.Now;
-            TimeSpan timeSpan = currentTime.Subtract(PlantTime);
+            TimeSpan timeSpan = DateTime.Now.Subtract(PlantTime);
             float progress = (float)(timeSpan.TotalMinutes / (CurrentPlant.HoursToGrow * 60f));
             if (progress <= 1f)
             {
