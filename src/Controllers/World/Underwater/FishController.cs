@@ -99,9 +99,9 @@ namespace Controllers.World.Underwater
 
 		private void RecalculateDistToFishingRod()
 		{
-			var riverWeapon = _pvc.PlayerEquipmentController.GetCurrentItemController () as RaftFishingRodController;
-			if (riverWeapon != null) {
-				SqrDistToFishingRod = (riverWeapon.PrevInWaterPos - _cachedTransform.position).sqrMagnitude;
+			var fishingRod = _pvc.PlayerEquipmentController.GetCurrentItemController () as RaftFishingRodController;
+			if (fishingRod != null) {
+				SqrDistToFishingRod = (fishingRod.PrevInWaterPos - _cachedTransform.position).sqrMagnitude;
 			} else {
 				SqrDistToFishingRod = 1000;
 			}
