@@ -114,10 +114,10 @@ namespace Controllers.World.Boats
 
         private void LoadIsland(string islandName)
         {
-            var sgmc = GameManager.DataManager.SaveLoadManager;
+            var saveLoadManager = GameManager.DataManager.SaveLoadManager;
             GameManager.DisplayManager.LoaderScreen.Show();
             UiMenuPanel.ClearAllPanels();
-            sgmc.TravelToScene(islandName);
+            saveLoadManager.TravelToScene(islandName);
         }
 
         public bool CanTravel()
