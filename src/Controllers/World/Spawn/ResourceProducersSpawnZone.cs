@@ -19,12 +19,12 @@ namespace Controllers.World.Spawn
                 {
                     if (UnityEngine.Random.Range(0f, 100f) <= spawnObj.Chance)
                     {
-                        var worldItemPlacer = new ResourceProducerWorldPlacer();
+                        var producerPlacer = new ResourceProducerWorldPlacer();
                         var pos = ZoneApi.GetRandomPointVector3();
                         pos.y = Terrain.activeTerrain.SampleHeight(pos) + 0.6f;
-                        worldItemPlacer.Position = pos;
-                        worldItemPlacer.ProducerType = spawnObj.ResourceProducerPlacerType;
-                        ResourceProducerPlacers.Add(worldItemPlacer);
+                        producerPlacer.Position = pos;
+                        producerPlacer.ProducerType = spawnObj.ResourceProducerPlacerType;
+                        ResourceProducerPlacers.Add(producerPlacer);
                     }
                 }
             }
