@@ -46,17 +46,17 @@ namespace Controllers.MainManagers.EventManager
       var deltaTime = UnityEngine.Time.deltaTime;
       switch (EventState)
       {
-        case global::Controllers.MainManagers.EventManager.EventState.Starting:
+        case EventState.Starting:
           StartTimer += deltaTime;
           if (StartTimer >= StartTime)
           {
             StartEventAction();
             StartTimer = 0.0f;
-            EventState = global::Controllers.MainManagers.EventManager.EventState.InProgress;
+            EventState = EventState.InProgress;
           }
           break;
 
-        case global::Controllers.MainManagers.EventManager.EventState.InProgress:
+        case EventState.InProgress:
           RepeatTimer += deltaTime;
           EventTimer += deltaTime;
           if (EventTimer >= EventTime)
@@ -69,7 +69,7 @@ namespace Controllers.MainManagers.EventManager
           }
           break;
 
-        case global::Controllers.MainManagers.EventManager.EventState.Wait:
+        case EventState.Wait:
           RepeatTimer += deltaTime;
           if (RepeatTimer >= RepeatTime)
           {
@@ -77,7 +77,7 @@ namespace Controllers.MainManagers.EventManager
           }
           break;
 
-        case global::Controllers.MainManagers.EventManager.EventState.Disabled:
+        case EventState.Disabled:
           StartTimer = 0.0f;
           EventTimer = 0.0f;
           RepeatTimer = 0.0f;
