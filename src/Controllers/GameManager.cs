@@ -343,7 +343,7 @@ namespace Controllers
 
 		private void OnLevelWasLoaded(int level)
 		{
-			if (level == 1)
+			if (level == SaveLoadManager.SCENE_MAIN_MENU)
 			{
 				var backgroundCameraSelector = FindObjectOfType<BackgroundCameraSelector>();
 				backgroundCameraSelector.Initialize();
@@ -369,12 +369,12 @@ namespace Controllers
 				}
 				
 			}
-			else if (level == 2)
+			else if (level == SaveLoadManager.SCENE_INTRO)
 			{
 				CurrentGameState = GameState.IntroScene;
 				UiMenuPanel.ClearAllPanels();
 			}
-			else if (level >= 3)
+			else if (level >= SaveLoadManager.SCENE_MAIN_ISLAND)
 			{
 				CurrentGameState = GameState.LevelWasLoaded;
 				LevelManager.LevelWasLoaded();
