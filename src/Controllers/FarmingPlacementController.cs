@@ -99,11 +99,11 @@ namespace Controllers
 			_mainCollider.enabled = false;
 			IsReady = false;
 
-			Ray cents = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
+			Ray centerRay = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
 
 			RaycastHit hit;
 
-			if (Physics.Raycast(cents, out hit, 12))
+			if (Physics.Raycast(centerRay, out hit, 12))
 			{
 				var screenStep = 1;
 				var heightStep = 0.2f;
@@ -120,24 +120,24 @@ namespace Controllers
 				                              hit.point.z - (hit.point.z % screenStep));
 
 				var testPoint = calcPos - new Vector3(2f, 0f, 2f);
-				var hig = Terrain.activeTerrain.SampleHeight(testPoint);
+				var terrainHeight = Terrain.activeTerrain.SampleHeight(testPoint);
 
-				if (Mathf.Abs(hig - calcHeight) > ObjectHeight)
+				if (Mathf.Abs(terrainHeight - calcHeight) > ObjectHeight)
 					return false;
 
 				testPoint = calcPos + new Vector3(2f, 0f, -2f);
-				hig = Terrain.activeTerrain.SampleHeight(testPoint);
-				if (Mathf.Abs(hig - calcHeight) > ObjectHeight)
+				terrainHeight = Terrain.activeTerrain.SampleHeight(testPoint);
+				if (Mathf.Abs(terrainHeight - calcHeight) > ObjectHeight)
 					return false;
 
 				testPoint = calcPos + new Vector3(2f, 0f, 2f);
-				hig = Terrain.activeTerrain.SampleHeight(testPoint);
-				if (Mathf.Abs(hig - calcHeight) > ObjectHeight)
+				terrainHeight = Terrain.activeTerrain.SampleHeight(testPoint);
+				if (Mathf.Abs(terrainHeight - calcHeight) > ObjectHeight)
 					return false;
 
 				testPoint = calcPos + new Vector3(-2f, 0f, 2f);
-				hig = Terrain.activeTerrain.SampleHeight(testPoint);
-				if (Mathf.Abs(hig - calcHeight) > ObjectHeight)
+				terrainHeight = Terrain.activeTerrain.SampleHeight(testPoint);
+				if (Mathf.Abs(terrainHeight - calcHeight) > ObjectHeight)
 					return false;
 
 				_lastCalcPos = calcPos;
