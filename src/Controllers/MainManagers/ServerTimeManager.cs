@@ -75,13 +75,13 @@ namespace Controllers.MainManagers
       {
         DateTime dateUTC = DateTime.MinValue;
 
-        var sc = response.Headers.FirstOrDefault(x => x.Name == "Date");
-        if (sc == null || sc.Value == null)
+        var dateHeader = response.Headers.FirstOrDefault(x => x.Name == "Date");
+        if (dateHeader == null || dateHeader.Value == null)
         {
           return;
         }
 
-        if (!DateTime.TryParse(sc.Value.ToString().Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateUTC))
+        if (!DateTime.TryParse(dateHeader.Value.ToString().Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dateUTC))
         {
           return;
         }
