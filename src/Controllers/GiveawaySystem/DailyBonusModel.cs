@@ -27,13 +27,13 @@ namespace Controllers.GiveawaySystem
 
         public void UpdateState(TimeSpan? time, string takedBonuses)
         {
-            TimeSpan timedsp = TimeSpan.FromDays(Day);
+            TimeSpan dayStart = TimeSpan.FromDays(Day);
 
-            if (time >= timedsp && time < timedsp + TimeSpan.FromDays(1))
+            if (time >= dayStart && time < dayStart + TimeSpan.FromDays(1))
             {
                 State = takedBonuses.Contains(Day.ToString()) ? DailyBonusState.Taken : DailyBonusState.Now;
             }
-            else if (timedsp < time)
+            else if (dayStart < time)
             {
                 State = DailyBonusState.Past;
             }
