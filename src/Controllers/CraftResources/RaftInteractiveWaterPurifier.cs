@@ -39,7 +39,6 @@ namespace Controllers.CraftResources
             WaterObject.gameObject.SetActive(true);
             _currentItem = FactoryManager.ItemBasePool.GetItem("tincan_raw_water");
             Player.Inventory.RemoveAmountResourceByName("tincan_raw_water", 1);
-            var itemsCount = Player.Inventory.GetAmountResourceByName("tincan_raw_water");
             Player.Interface.InventoryPanel.Refresh();
             Player.Interface.QuickslotsPanel.Refresh();
             Player.PlayerEquipmentController.UpdateItem();

@@ -140,8 +140,6 @@ namespace Controllers.MainManagers
 
       LoadCurrentIslandObjects();
 
-      var wpController = FindObjectOfType<WaterVolumeController>();
-
       _gameManager.InGameEventManager.Init(_gameManager);
       _gameManager.InGameEventManager.StartEvent(InGameEvents.DroneFlying);
     }
