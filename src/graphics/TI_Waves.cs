@@ -16,7 +16,7 @@ namespace graphics
         public float Force = 0.1f;
         
         private float _buf;
-        private float _iterator;
+        private float _phase;
         private int _meshCounter;
         /// <summary>
         /// Holds the offset applied to each vertex on the previous frame, indexed like the mesh
@@ -28,7 +28,7 @@ namespace graphics
         private void Awake()
         {
             _buf = 0;
-            _iterator = 0;
+            _phase = 0;
             _meshCounter = 0;
             var i = 0;
 
@@ -62,8 +62,8 @@ namespace graphics
                         // 0.650·0.2·0.0707 ≈ 0.0092.
                         dy = new Vector3(
                             0,
-                            Mathf.Sin(Time.deltaTime + _buf + _iterator) * WavesHeight *
-                            Mathf.Cos((Time.deltaTime + _buf + _iterator) * Force)
+                            Mathf.Sin(Time.deltaTime + _buf + _phase) * WavesHeight *
+                            Mathf.Cos((Time.deltaTime + _buf + _phase) * Force)
                         );
                         // Subtracting last frame's offset keeps the vertex at its base position
                         // plus the current dy.
@@ -92,7 +92,7 @@ namespace graphics
             _meshCounter = 0;
             // The phase advances by Speed once per frame, not per second, so the wave speed
             // follows the frame rate.
-            _iterator += Speed;
+            _phase += Speed;
         }
     }
 }
