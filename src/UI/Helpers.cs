@@ -66,21 +66,17 @@ namespace UI
 		{
 			sprite.MakePixelPerfect();
 
-			var line = sprite;
-			
-			float koeff = (float)height / (float)line.height;
+			float koeff = (float)height / sprite.height;
 
 			sprite.height = height;
-			float tmp = (float)(line.width * koeff);
-			sprite.width = (int)tmp;
+			sprite.width = (int)(sprite.width * koeff);
 			if (maxWidth > 0 && sprite.width > maxWidth)
 			{
 				// вычисляем коэффициент-превосходство
-				var koeffFit = (float)sprite.width / (float)maxWidth;
+				var koeffFit = (float)sprite.width / maxWidth;
 				sprite.width = maxWidth;
 				// изменяем высоту, чтобы не исказить пропорции
-				var tmp2 = (int)((float)sprite.height / koeffFit);
-				sprite.height = tmp2;
+				sprite.height = (int)(sprite.height / koeffFit);
 			}
 		}
 
