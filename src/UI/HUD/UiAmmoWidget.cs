@@ -32,7 +32,7 @@ namespace UI.HUD
                 AmmoLabel.text = ammo + @"/" + _oldAmmoCount;
                 IconSprite.spriteName = ammoItem.Icon;
                 GameHelper.SetSpriteSizeByHeight(IconSprite, 100, 0);
-                FilledSprite.fillAmount = (float) ammo/(float) weaponItem.MaxAmmo;
+                FilledSprite.fillAmount = (float) ammo/weaponItem.MaxAmmo;
                 Enable();
             }
             else

@@ -78,7 +78,7 @@ namespace UI.InventoryControllers
                     if (ItemHolder.Item.IsBreakable)
                     {
                         ConditionObject.SetActive(true);
-                        ConditionSprite.fillAmount = (float) ItemHolder.Condition / ItemHolder.Item.MaxConditionPoints;
+                        ConditionSprite.fillAmount = ItemHolder.Condition / ItemHolder.Item.MaxConditionPoints;
                     }
                     else if (ItemHolder.Item is ItemFluidCan)
                     {

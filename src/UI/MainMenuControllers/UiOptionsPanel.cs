@@ -51,7 +51,7 @@ namespace UI.MainMenuControllers
             var settings = GameManager.DataManager.SettingsManager;
 
             _videoQualityValue = settings.CurrentPreset.GraphicsQuality;
-            _videoQuality.ScrollBar.value = (float)_videoQualityValue / (float)(UnityEngine.QualitySettings.names.Length - 2);
+            _videoQuality.ScrollBar.value = (float)_videoQualityValue / (UnityEngine.QualitySettings.names.Length - 2);
             _soundVolumeValue = settings.CurrentPreset.SoundVolume;
             _soundVolume.ScrollBar.value = _soundVolumeValue;
             _controlSensivityValue = settings.CurrentPreset.ControlSensivity / 4f;
