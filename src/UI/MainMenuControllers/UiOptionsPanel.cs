@@ -56,8 +56,7 @@ namespace UI.MainMenuControllers
             _soundVolume.ScrollBar.value = _soundVolumeValue;
             _controlSensivityValue = settings.CurrentPreset.ControlSensivity / 4f;
             _controlSensivity.ScrollBar.value = _controlSensivityValue;
-            var val = _videoQuality.ScrollBar.value;
-            _videoQualityValue = (int)(val * (UnityEngine.QualitySettings.names.Length - 2));
+            _videoQualityValue = (int)(_videoQuality.ScrollBar.value * (UnityEngine.QualitySettings.names.Length - 2));
             UnityEngine.QualitySettings.SetQualityLevel(_videoQualityValue);
 
             _waterQualityValue = settings.CurrentPreset.WaterQuality;
@@ -66,8 +65,7 @@ namespace UI.MainMenuControllers
 
         private void WriteSettings()
         {
-            var val = _videoQuality.ScrollBar.value;
-            _videoQualityValue = (int)(val * (UnityEngine.QualitySettings.names.Length - 2));
+            _videoQualityValue = (int)(_videoQuality.ScrollBar.value * (UnityEngine.QualitySettings.names.Length - 2));
             UnityEngine.QualitySettings.SetQualityLevel(_videoQualityValue);
             _waterQualityValue = (int)_waterQuality.ScrollBar.value;
 
