@@ -29,8 +29,8 @@ namespace UI.HUD
 
             UIEventListener.Get(CloseButton.gameObject).onPress += CloseButtonPressed;
 
-            var screenW = UIRoot.list[0].manualHeight / 2;
-            var texturSize = screenW - 100;
+            var halfScreenHeight = UIRoot.list[0].manualHeight / 2;
+            var texturSize = halfScreenHeight - 100;
 
             _textureSizeXhalf = Mathf.RoundToInt(texturSize*0.76f);
             _textureSizeYhalf = Mathf.RoundToInt(texturSize*0.76f);

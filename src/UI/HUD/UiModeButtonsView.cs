@@ -31,10 +31,10 @@ namespace UI.HUD
                 return;
             }
 
-            var ob = GameResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, "IngameShopPanel").GetComponent<UIView>();
-            ob.Init(GameManager);
+            var shopView = GameResourcesManager.AddChildFromReference(UIRoot.list[0].gameObject, "IngameShopPanel").GetComponent<UIView>();
+            shopView.Init(GameManager);
 
-            ((UiNewShopView) ob).SetMoneyMode(false);
+            ((UiNewShopView) shopView).SetMoneyMode(false);
         }
 
         private void OnInteractiveClick(GameObject go)
