@@ -16,7 +16,6 @@ using GameObject = UnityEngine.GameObject;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using UIEventListener = NGUI.Scripts.Internal.UIEventListener;
-using System.Collections.Generic;
 
 
 namespace UI.HUD.raft
@@ -149,7 +148,7 @@ namespace UI.HUD.raft
             
             foreach (var c in catItems)
             {
-                var itemGo = (NGUITools.AddChild(SlotsGrid.gameObject, PanelSlotPrefab));
+                var itemGo = NGUITools.AddChild(SlotsGrid.gameObject, PanelSlotPrefab);
                 InitSlot(itemGo, c);
                 Slots.Add(itemGo);
             }
