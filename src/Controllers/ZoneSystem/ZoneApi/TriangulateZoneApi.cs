@@ -10,10 +10,10 @@ namespace Controllers.ZoneSystem.ZoneApi
 
 		protected override void OnAwake()
 		{
-			var ter = GetComponent<MeshRenderer>();
-			if (ter != null && ter.enabled)
+			var meshRenderer = GetComponent<MeshRenderer>();
+			if (meshRenderer != null && meshRenderer.enabled)
 			{
-				ter.enabled = false;
+				meshRenderer.enabled = false;
 			}
 		}
 
