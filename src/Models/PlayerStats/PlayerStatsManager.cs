@@ -181,22 +181,22 @@ namespace Models.PlayerStats
                 O2Level.CurrentValue = 100;
             }
 
-            bool flag = false;
+            bool isLosingHealth = false;
 
             if (Hunger.CurrentValue <= 0)
             {
                 Health.CurrentValue -= deltaTime * Health.MaxValue * 0.2f / 60f;
-                flag = true;
+                isLosingHealth = true;
             }
             if (Thirst.CurrentValue <= 0)
             {
                 Health.CurrentValue -= deltaTime * Health.MaxValue * 0.2f / 60f;
-                flag = true;
+                isLosingHealth = true;
             }
             if (O2Level.CurrentValue <= 0)
             {
                 Health.CurrentValue -= deltaTime * Health.MaxValue * 4f / 60f;
-                flag = true;
+                isLosingHealth = true;
             }
 
             if (Health.CurrentValue <= 0)
@@ -205,7 +205,7 @@ namespace Models.PlayerStats
                 return;
             }
 
-            if(!flag && Health.CurrentValue < 50 && !_character.IsDead)
+            if(!isLosingHealth && Health.CurrentValue < 50 && !_character.IsDead)
             {
                 float maxHealth = Strength.GetProgressToMax() * 10f + Medical.GetProgressToMax() * 40f;
 
