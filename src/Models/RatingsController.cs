@@ -87,11 +87,11 @@ namespace Models
 
 				Debug.Log("RATINGS FROM LOCAL" + CurrentRatingsString);
 
-                var nycRatings = DeserializeRatingsToDict();
+                var notUploadedRatings = DeserializeRatingsToDict();
 
                 // отправляем на парс и на сервис игры
-                SendParsePlayerRatings(nycRatings);
-                SendSocialPlayerRatings(nycRatings);
+                SendParsePlayerRatings(notUploadedRatings);
+                SendSocialPlayerRatings(notUploadedRatings);
 
             }
 		}
@@ -192,9 +192,9 @@ namespace Models
 		{
             Debug.Log("SendSocialPlayerRatings()");
 
-            foreach (var nycRating in ratings)
+            foreach (var rating in ratings)
             {
-                UpdateRating(nycRating.Key, nycRating.Value);
+                UpdateRating(rating.Key, rating.Value);
             }
 		}
 
