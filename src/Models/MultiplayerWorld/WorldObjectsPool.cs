@@ -41,21 +41,21 @@ namespace Models.MultiplayerWorld
             }
         }
 
-        public static void RemoveWorldItem(int item)
+        public static void RemoveWorldItem(int globalId)
         {
             if (WorldItemsPool == null)
             {
                 WorldItemsPool = new Dictionary<int, WorldItem>();
             }
 
-            if (WorldItemsPool.ContainsKey(item))
+            if (WorldItemsPool.ContainsKey(globalId))
             {
-                WorldItemsPool[item].DestroyObject();
-                WorldItemsPool.Remove(item);
+                WorldItemsPool[globalId].DestroyObject();
+                WorldItemsPool.Remove(globalId);
             }
             else
             {
-                Debug.LogError("World item with ID " + item + " not found");
+                Debug.LogError("World item with ID " + globalId + " not found");
             }
         }
 
@@ -79,24 +79,24 @@ namespace Models.MultiplayerWorld
             }
         }
 
-        public static void RemoveResourceSpawner(int item)
+        public static void RemoveResourceSpawner(int globalId)
         {
             if (ResourceSpawnersPool == null)
             {
                 ResourceSpawnersPool = new Dictionary<int, ResourceProducer>();
             }
 
-            if (ResourceSpawnersPool.ContainsKey(item))
+            if (ResourceSpawnersPool.ContainsKey(globalId))
             {
-                if (!ResourceSpawnersPool[item].OnDestroyState)
+                if (!ResourceSpawnersPool[globalId].OnDestroyState)
                 {
-                    ResourceSpawnersPool[item].DestroyObject();
+                    ResourceSpawnersPool[globalId].DestroyObject();
                 }
-                ResourceSpawnersPool.Remove(item);
+                ResourceSpawnersPool.Remove(globalId);
             }
             else
             {
-                Debug.LogError("World item with ID " + item + " not found");
+                Debug.LogError("World item with ID " + globalId + " not found");
             }
         }
 
@@ -120,22 +120,22 @@ namespace Models.MultiplayerWorld
             }
         }
 
-        public static void RemoveGroundPlacedItem(int item)
+        public static void RemoveGroundPlacedItem(int globalId)
         {
             if (InteractiveObjectsPool == null)
             {
                 InteractiveObjectsPool = new Dictionary<int, IBaseInteractive>();
             }
 
-            if (InteractiveObjectsPool.ContainsKey(item))
+            if (InteractiveObjectsPool.ContainsKey(globalId))
             {
-                var go = InteractiveObjectsPool[item].MainGameObject;
-                InteractiveObjectsPool.Remove(item);
+                var go = InteractiveObjectsPool[globalId].MainGameObject;
+                InteractiveObjectsPool.Remove(globalId);
                 UnityEngine.Object.Destroy(go);
             }
             else
             {
-                Debug.LogError("Interactive item with ID " + item + " not found");
+                Debug.LogError("Interactive item with ID " + globalId + " not found");
             }
         }
 
