@@ -60,7 +60,6 @@ namespace Models
 		
 		public bool Use(PlayerViewController pvc = null)
 		{
-			PlayerViewController player = _gameManager.LevelManager.Player;
             var hudPanel = _gameManager.DisplayManager.ShowView("InteractiveHUDPanel") as InteractiveHudPanel;
             hudPanel.AsShop = false;
             hudPanel.ShowInventoryBox = true;

@@ -40,8 +40,6 @@ namespace Models
 
         public ItemBase GetItem(string itemId)
         {
-            ItemBase retVal = null;
-
             if (Controllers.ModelsManager.ModelsData.AllItems.ContainsKey(itemId))
             {
                 return Controllers.ModelsManager.ModelsData.AllItems[itemId];
@@ -53,7 +51,7 @@ namespace Models
             }
 
 			Debug.LogError("Item not found : " + itemId);
-            return retVal;
+            return null;
         }
     }
 }

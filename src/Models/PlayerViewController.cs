@@ -386,7 +386,7 @@ namespace Models
             if (interactiveObj != null)
             {
                 CurrentUsableObject = interactiveObj;
-                var propagate = interactiveObj.Use(this);
+                interactiveObj.Use(this);
                 
                 CurrentUsableObject = null;
                 return true;
@@ -777,8 +777,7 @@ namespace Models
                     PlayerInventory = Inventory.GetModel()
                 };
 
-            var d2 = DateTime.Now;
-            var currSecondsPlayed = (int)(d2.Subtract(StartGameTime)).TotalSeconds;
+            var currSecondsPlayed = (int)(DateTime.Now.Subtract(StartGameTime)).TotalSeconds;
             
             TotalSecondsPlayed += currSecondsPlayed;
             model.TotalSecondsPlayed = TotalSecondsPlayed;
