@@ -64,9 +64,9 @@ namespace Models.PlayerItems.ItemControllers
                         IHitable hitable = go.GetComponent<IHitable>();
                         if (hitable == null)
                         {
-                            HitableReference hrefer = go.GetComponent<HitableReference>();
-                            if (hrefer != null)
-                                hitable = hrefer.HitableObject.GetComponent<IHitable>();
+                            HitableReference reference = go.GetComponent<HitableReference>();
+                            if (reference != null)
+                                hitable = reference.HitableObject.GetComponent<IHitable>();
                         }
 
                         if (hitable != null)
@@ -79,10 +79,10 @@ namespace Models.PlayerItems.ItemControllers
 
                             if(hitable != null)
                             { 
-                                var dmgVal = hitable as IDamageable;
-                                if (dmgVal != null && dmgVal.NeedShowDamage())
+                                var damageable = hitable as IDamageable;
+                                if (damageable != null && damageable.NeedShowDamage())
                                 { 
-                                    string text = dmgVal.GetHp() + "/" + dmgVal.GetMaxHp();
+                                    string text = damageable.GetHp() + "/" + damageable.GetMaxHp();
                                     player.Interface.MainHud.ShowLogText(text);
                                 }
                             }
