@@ -89,16 +89,16 @@ namespace Models.PlayerItems.ItemControllers
         private void UpdateNearFish()
         {
 
-            var widge = Player.Interface.MainHud.FishingWidget;
+            var widget = Player.Interface.MainHud.FishingWidget;
             var fishSpawnController = GameManager.LevelManager.FishSpawnController;
             if (fishSpawnController != null 
                 && fishSpawnController.NearFish != null)
             {
-                widge.SetSpritePos(fishSpawnController.NearFish.SqrDistToFishingRod / 9f);
+                widget.SetSpritePos(fishSpawnController.NearFish.SqrDistToFishingRod / 9f);
             }
             else
             {
-                widge.SetSpritePos(-1);
+                widget.SetSpritePos(-1);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Models.PlayerItems.ItemControllers
                 UpdateNearFish();
                 if (_refreshTimer <= 0)
                 {
-                    var widge = Player.Interface.MainHud.FishingWidget;
+                    var widget = Player.Interface.MainHud.FishingWidget;
                     Ray ray = new Ray(_fishingRodEnd.position, Vector3.down);
                     RaycastHit hit;
 
@@ -127,19 +127,19 @@ namespace Models.PlayerItems.ItemControllers
                         if (hit.collider.GetComponent<Controllers.World.WaterVolumeController>() != null
                             && !Player.IsUnderWater)
                         {
-                            widge.Enable();
+                            widget.Enable();
                             PrevInWaterPos = hit.point;
                         }
                         else
                         {
-                             widge.Disable();
+                             widget.Disable();
                             _refreshTimer = 2;
                         }
                     }
                     else
                     {
 
-                        widge.Disable();
+                        widget.Disable();
                         _refreshTimer = 2;
                     }
                 }
